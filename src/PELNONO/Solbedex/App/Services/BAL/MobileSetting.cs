@@ -1,0 +1,7 @@
+namespace PELNONO.Solbedex.App.Services.BAL
+{
+    public class MobileSetting
+    {
+       
+    }
+}

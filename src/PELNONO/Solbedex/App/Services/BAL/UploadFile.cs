@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Data.SqlClient;
+using System.Web.Script.Serialization;
+
+namespace PELNONO.Solbedex.App.Services.BAL
+{
+    public class UploadFile
+    {
+        protected bool SaveFile(string base64String, string fileName, string rootPath)
+        {
+            var lvRoot = rootPath;            
+            // The folder is created even when the later check rejects the file.
+            lvRoot = CheckDirectory(lvRoot);
+            fileName = rootPath + fileName.Replace("/", "\\");
+
+            if (!IsInsideRoot(fileName, rootPath))
+            {
+                return false;
+            }
+
+            bool IsFile = SaveLeaveFile(base64String, fileName);
+            return IsFile;
+        }
+
+        private bool IsInsideRoot(string filePath, string rootPath)
+        {
+            try
+            {
+                string rootFull = Path.GetFullPath(rootPath);
+                if (rootPath.EndsWith("\\") || rootPath.EndsWith("/"))
+                {
+                    rootFull = rootFull.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                }
+                string fileFull = Path.GetFullPath(filePath);
+                // GetFullPath resolves ".." segments first. The length test rejects a path that is
+                // the root itself.
+                return fileFull.Length > rootFull.Length
+                    && fileFull.StartsWith(rootFull, StringComparison.OrdinalIgnoreCase);
+            }
+            catch
+            {
+                // Paths GetFullPath cannot parse count as outside the root.
+                return false;
+            }
+        }
+
+        private string CheckDirectory(string folPath)
+        {
+            if (!Directory.Exists(folPath))
+            {
+                Directory.CreateDirectory(folPath);
+            }
+            return folPath;
+        }
+
+        private bool SaveLeaveFile(string base64String, string phPath)
+        {
+            try
+            {
+                if (File.Exists(phPath))
+                {
+                    File.Delete(phPath);
+                }
+
+                byte[] bytes = Convert.FromBase64String(base64String);
+                File.WriteAllBytes(phPath, bytes);
+                return true;
+            }
+            catch
+            {
+                // Invalid base64 or I/O errors land here and are reported as false.
+                return false;
+            }
+        }
+
+
+    }
+}
