@@ -1,3 +1,4 @@
+using PELNONO.Solbedex.AppServices;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -36,11 +37,14 @@ using System.Web;
                 UserID = ConDataAccess.GetUserID("0").ToString();
 
             }
-            if (MailType.ToString() == "UserInfo")
+            // Every block that opens a mail with the user's details is the user-info block; the
+            // password mail is the forgot-password block; _NONE adds nothing.
+            if (MailType.ToString() == "UserInfo" || MailType == MailBodyType.middle || MailType == MailBodyType.Greeting
+                || MailType == MailBodyType.Header || MailType == MailBodyType.Personalized || MailType == MailBodyType.UserMailHeader)
             {
                 OutPut = GetUserInfo(UserID);
             }
-            else if (MailType.ToString() == "LoginForgotPassword")
+            else if (MailType.ToString() == "LoginForgotPassword" || MailType == MailBodyType.OnlyUserPassword)
             {
                 OutPut = GetForgotPassportDetails(UserID);
             }
@@ -104,15 +108,41 @@ using System.Web;
         {
             UserInfo,
             LoginForgotPassword,
-            AdminKeyPassword
+            AdminKeyPassword,
+            _NONE, Greeting, Header, middle, OnlyUserPassword, Personalized, UserMailHeader
         }
+        public enum MailHeadFormat
+        {
+            TestMail
+        }
+        /// <summary>
+        /// Sent as @EmailStyleType (its number) to [dbo].[EmailFormatStyleDetails], which answers
+        /// the style attribute text; the numbers must not change.
+        /// </summary>
         public enum EmailFormatStyle
         {
             MainDiv,
             Table,
             Th,
             TrAlternate,
-            Td
+            Td,
+            _HEADER, _TABLE, _TABLE_COLUMN, _TABLE_ROW, Body, Design_bggray, Design_PurBorder, Design_Tabstyle,
+            Design_th, Design_th_light, div, Div, Header, LableStyle, MailFormat_TableCSS, MailFormatTableCell,
+            MailFormatTableHeaderCSS, MailFormatTableRow, MailFormatTrBgcolor, MailTableCelltd, MailTableTd, MaiTableTh,
+            mMainTable, mMainTableTd, mMainTableTh, mMainTableTR, Row, RowColor, Style1, Style2, Style3, Style4,
+            table, TableHead, TableHeader, TableHeading, TableRow, td, TD, th, tr, TR, TRAlter
+        }
+
+        /// <summary>
+        /// The mail frame for the given body; the enum forms frame it as GetMailFormat(body, 0) does.
+        /// </summary>
+        public string GetMailFormat(string MailBody, MailBodyType MailType)
+        {
+            return GetMailFormat(MailBody, 0);
+        }
+        public string GetMailFormat(string MailBody, MailHeadFormat HeadFormat)
+        {
+            return GetMailFormat(MailBody, 0);
         }
 
         public string GetMailFormat(string MailBody, int PrintFlag = 0)
@@ -124,7 +154,7 @@ using System.Web;
             string Style = "";
             string BgBody = "";
             StringBuilder stringBulder = new StringBuilder();
-            string RealPath = HttpContext.Current.Server.MapPath("/ImagesMail/MailBg.jpg");
+            string RealPath = System.Web.Hosting.HostingEnvironment.MapPath("~/ImagesMail/MailBg.jpg");
             if (System.IO.File.Exists(RealPath))
                 BgBody = PELNONO.Solbedex.BaseLibrary.GeneralFunction.GetMailURL() + "ImagesMail/MailBg.jpg";
             else

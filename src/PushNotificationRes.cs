@@ -1,3 +1,4 @@
+using PELNONO.Solbedex.App.Services;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

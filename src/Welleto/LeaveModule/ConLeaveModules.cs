@@ -1,3 +1,4 @@
+using PELNONO.Solbedex.AppServices;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using PELNONO.Solbedex.AppServices;
 using PELNONO.Solbedex.App.Services.BAL;
 
 namespace PELNONO.Solbedex.App.Services
@@ -52,6 +53,11 @@ namespace PELNONO.Solbedex.App.Services
             BAL.UserLogin b = new BAL.UserLogin();
             return b.SaveFCMDeviceID(loginReq,tokenNo);
         }
+        public MenuVisableRes GetMenuVisability(ContactDetailsReq Req)
+        {
+            BAL.UserLogin b = new BAL.UserLogin();
+            return b.GetMenuVisability(Req, tokenNo);
+        }
 
         #endregion Login Module
 
@@ -78,6 +84,11 @@ namespace PELNONO.Solbedex.App.Services
         {
             BAL.Attendance b = new BAL.Attendance();
             return b.GetStatusOfPunchInOut(tokenNo, Req);
+        }
+        public CalendarResList GetAttendanceCalendar(CalendarReq Req)
+        {
+            BAL.AttendanceCalendar b = new BAL.AttendanceCalendar();
+            return b.MyAttendance(Req, tokenNo);
         }
         #endregion
 
@@ -119,77 +130,77 @@ namespace PELNONO.Solbedex.App.Services
         
         public ARBasicResList OD_GetBasicDetails(ARBasicReq Req)
         {
-            BAL.AttendanceRegularization b = new BAL.AttendanceRegularization();
+            AttendanceRegularization b = new AttendanceRegularization();
             return b.GetBasicDetails(Req, tokenNo);
         }
         public AttendanceRegularizationRes OD_SubmitRequest(RegularizationReq Req)
         {
-            BAL.AttendanceRegularization b = new BAL.AttendanceRegularization();
+            AttendanceRegularization b = new AttendanceRegularization();
             return b.SubmitRequest(Req, tokenNo);
         }
         public ARGetDataListRes OD_MyRequest(ARGetListReq Req)
         {
-            BAL.AttendanceRegularization b = new BAL.AttendanceRegularization();
+            AttendanceRegularization b = new AttendanceRegularization();
             return b.MyRequest(Req, tokenNo);
         }
         public ARGetDataListRes OD_ArchiveRequest(ARGetListReq Req)
         {
-            BAL.AttendanceRegularization b = new BAL.AttendanceRegularization();
+            AttendanceRegularization b = new AttendanceRegularization();
             return b.ArchiveRequest(Req, tokenNo);
         }
         public ARGetDataListRes OD_PendingRequest(ARGetListReq Req)
         {
-            BAL.AttendanceRegularization b = new BAL.AttendanceRegularization();
+            AttendanceRegularization b = new AttendanceRegularization();
             return b.PendingRequest(Req, tokenNo);
         }
         public ViewAttendanceRegularizationRes OD_ViewRequestDetails(ViewRegularizationReq Req)
         {
-            BAL.AttendanceRegularization b = new BAL.AttendanceRegularization();
+            AttendanceRegularization b = new AttendanceRegularization();
             return b.ViewRequestDetails(Req, tokenNo);
         }
         public RegularizationActionRes OD_ApproveRequest(RegularizationActionReq Req)
         {
-            BAL.AttendanceRegularization b = new BAL.AttendanceRegularization();
+            AttendanceRegularization b = new AttendanceRegularization();
             return b.ApproveRequest(Req, tokenNo);
         }
         public RegularizationActionRes OD_DisapproveRequest(RegularizationActionReq Req)
         {
-            BAL.AttendanceRegularization b = new BAL.AttendanceRegularization();
+            AttendanceRegularization b = new AttendanceRegularization();
             return b.DisapproveRequest(Req, tokenNo);
         }
         public RegularizationActionRes OD_CancelledRequest(RegularizationActionReq Req)
         {
-            BAL.AttendanceRegularization b = new BAL.AttendanceRegularization();
+            AttendanceRegularization b = new AttendanceRegularization();
             return b.CancelledRequest(Req, tokenNo);
         }
         public ARRegCancelRes OD_CancellationReqList(ARRegCancelReq Req)
         {
-            BAL.AttendanceRegularization b = new BAL.AttendanceRegularization();
+            AttendanceRegularization b = new AttendanceRegularization();
             return b.CancellationReqList(Req, tokenNo);
         }
         public AttendanceRegularizationRes OD_CancelRequest(ARRegCancelledReq Req)
         {
-            BAL.AttendanceRegularization b = new BAL.AttendanceRegularization();
+            AttendanceRegularization b = new AttendanceRegularization();
             return b.CancelRequest(Req, tokenNo);
         }
         public ARRegCancelRes OD_CancellationPendingList(ARRegCancelReq Req)
         {
-            BAL.AttendanceRegularization b = new BAL.AttendanceRegularization();
+            AttendanceRegularization b = new AttendanceRegularization();
             return b.CancellationPendingList(Req, tokenNo);
         }
         public AttendanceRegularizationRes OD_CancellationApprove(ARRegCancelledReq Req)
         {
-            BAL.AttendanceRegularization b = new BAL.AttendanceRegularization();
+            AttendanceRegularization b = new AttendanceRegularization();
             return b.CancellationApprove(Req, tokenNo);
         }
         public AttendanceRegularizationRes OD_CancellationDisapprove(ARRegCancelledReq Req)
         {
-            BAL.AttendanceRegularization b = new BAL.AttendanceRegularization();
+            AttendanceRegularization b = new AttendanceRegularization();
             return b.CancellationDisapprove(Req, tokenNo);
         }
         public ARRegCalHourRes OD_HourCalculation(ARRegCalHourReq Req)
         {
-            BAL.AttendanceRegularization b = new BAL.AttendanceRegularization();
+            AttendanceRegularization b = new AttendanceRegularization();
             return b.HourCalculation(Req, tokenNo);
         }
         /// <summary>
@@ -199,27 +210,27 @@ namespace PELNONO.Solbedex.App.Services
         /// </summary>
         public ARGetDataListRes ConOD_ArchiveRequest(ARGetListReq Req)
         {
-            BAL.ConAttendanceRegularization b = new BAL.ConAttendanceRegularization();
+            ConAttendanceRegularization b = new ConAttendanceRegularization();
             return b.ConArchiveRequest(Req, tokenNo);
         }
         public ARGetDataListRes ConOD_PendingRequest(ARGetListReq Req)
         {
-            BAL.ConAttendanceRegularization b = new BAL.ConAttendanceRegularization();
+            ConAttendanceRegularization b = new ConAttendanceRegularization();
             return b.ConPendingRequest(Req, tokenNo);
         }
         public ViewAttendanceRegularizationRes ConOD_ViewRequestDetails(ViewRegularizationReq Req)
         {
-            BAL.ConAttendanceRegularization b = new BAL.ConAttendanceRegularization();
+            ConAttendanceRegularization b = new ConAttendanceRegularization();
             return b.ConViewRequestDetails(Req, tokenNo);
         }
         public RegularizationActionRes ConOD_ApproveRequest(RegularizationActionReq Req)
         {
-            BAL.ConAttendanceRegularization b = new BAL.ConAttendanceRegularization();
+            ConAttendanceRegularization b = new ConAttendanceRegularization();
             return b.ConApproveRequest(Req, tokenNo);
         }
         public RegularizationActionRes ConOD_DisapproveRequest(RegularizationActionReq Req)
         {
-            BAL.ConAttendanceRegularization b = new BAL.ConAttendanceRegularization();
+            ConAttendanceRegularization b = new ConAttendanceRegularization();
             return b.ConDisapproveRequest(Req, tokenNo);
         }
         #endregion
@@ -766,6 +777,11 @@ namespace PELNONO.Solbedex.App.Services
         {
             BAL.TaxiRequisition b = new BAL.TaxiRequisition();
             return b.CheckEmployeeEligibility(Req, tokenNo);
+        }
+        public TaxiRequisitionSubmitRes TaxtReq_Submit(TaxiRequisitionSubmitReq Req)
+        {
+            BAL.TaxiRequisition b = new BAL.TaxiRequisition();
+            return b.Submit(Req, tokenNo);
         }
         #endregion TaxiRequisition
 

@@ -1,3 +1,4 @@
+using PELNONO.Solbedex.AppServices;
 using PELNONO.BaseLibrary;
 using Welleto.LeaveModule;
 using PELNONO.Solbedex.App.Services.BAL;

@@ -1,3 +1,4 @@
+using PELNONO.Solbedex.AppServices;
 using System;
 using System.Collections.Generic;
 using System.Configuration;

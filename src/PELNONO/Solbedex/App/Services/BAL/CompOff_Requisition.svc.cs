@@ -236,10 +236,10 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     DataTable dt = DataAccess.GetDataTable("[dbo].[CompOff_Select]", CommandType.StoredProcedure, _parms);
                     if (dt.Rows.Count > 0)
                     {
-                        List<Services.CompOffGetDataRes> objGPGetDataRes = new List<Services.CompOffGetDataRes>();
+                        List<BAL.CompOffGetDataRes> objGPGetDataRes = new List<BAL.CompOffGetDataRes>();
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
-                            objGPGetDataRes.Add(new Services.CompOffGetDataRes()
+                            objGPGetDataRes.Add(new BAL.CompOffGetDataRes()
                             {
                                 ReqID = Convert.ToString(dt.Rows[i]["CompOffID"]),
                                 ReqNo = dt.Rows[i]["ReqNo"].ToString(),
@@ -301,10 +301,10 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     DataTable dt = DataAccess.GetDataTable("[dbo].[CompOff_Select]", CommandType.StoredProcedure, _parms);
                     if (dt.Rows.Count > 0)
                     {
-                        List<Services.CompOffGetDataRes> objGPGetDataRes = new List<Services.CompOffGetDataRes>();
+                        List<BAL.CompOffGetDataRes> objGPGetDataRes = new List<BAL.CompOffGetDataRes>();
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
-                            objGPGetDataRes.Add(new Services.CompOffGetDataRes()
+                            objGPGetDataRes.Add(new BAL.CompOffGetDataRes()
                             {
                                 ReqID = Convert.ToString(dt.Rows[i]["CompOffID"]),
                                 ReqNo = dt.Rows[i]["ReqNo"].ToString(),
@@ -369,10 +369,10 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     DataTable dt = DataAccess.GetDataTable("[dbo].[CompOff_Select]", CommandType.StoredProcedure, _parms);
                     if (dt.Rows.Count > 0)
                     {
-                        List<Services.CompOffGetDataRes> objGPGetDataRes = new List<Services.CompOffGetDataRes>();
+                        List<BAL.CompOffGetDataRes> objGPGetDataRes = new List<BAL.CompOffGetDataRes>();
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
-                            objGPGetDataRes.Add(new Services.CompOffGetDataRes()
+                            objGPGetDataRes.Add(new BAL.CompOffGetDataRes()
                             {
                                 ReqID = Convert.ToString(dt.Rows[i]["CompOffID"]),
                                 ReqNo = dt.Rows[i]["ReqNo"].ToString(),

@@ -1,4 +1,4 @@
-using Welleto.MobileAppLeave;
+using PELNONO.Solbedex.AppServices;
 using PELNONO.Solbedex.BaseLibrary;
 using System;
 using System.Data;

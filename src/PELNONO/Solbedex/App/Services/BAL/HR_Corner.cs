@@ -7,7 +7,6 @@ using System.Configuration;
 using System.IO;
 using PELNONO.BaseLibrary;
 using PELNONO.Solbedex.BaseLibrary;
-using PELNONO.Solbedex.BaseLibrary.BAL;
 using System.Web;
 
 namespace PELNONO.Solbedex.App.Services.BAL

@@ -1,5 +1,4 @@
 using PELNONO.BaseLibrary;
-using PELNONO.Solbedex.App.Services.BAL._Service_Helper.HelpDesk;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,8 +1,5 @@
 using PELNONO.BaseLibrary;
 using PELNONO.Solbedex.BaseLibrary;
-using PELNONO.Solbedex.App.Services.DAL;
-using PELNONO.Solbedex.App.Services.Lib;
-using PELNONO.Solbedex.App.Services.Lib.DataModels;
 using System;
 using System.Collections.Generic;
 using System.Configuration;

@@ -50,7 +50,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             List<OpinionPollList> OpinionPollList = new List<OpinionPollList>();
                             for (int i = 0; i < dt.Rows.Count; i++)
                             {
-                                OpinionPollList.Add(new Services.OpinionPollList
+                                OpinionPollList.Add(new global::OpinionPollList
                                 {
                                     OptionID = dt.Rows[i]["o_id"].ToString(),
                                     OptionName = dt.Rows[i]["p_option"].ToString(),
@@ -73,7 +73,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         List<OpinionPollList> OpinionPollList = new List<OpinionPollList>();
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
-                            OpinionPollList.Add(new Services.OpinionPollList
+                            OpinionPollList.Add(new global::OpinionPollList
                             {
                                 OptionID = dt.Rows[i]["o_id"].ToString(),
                                 OptionName = dt.Rows[i]["p_option"].ToString(),

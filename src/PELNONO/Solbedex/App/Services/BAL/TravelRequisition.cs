@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Web;
 using System.Collections.Generic;
-using static PELNONO.Solbedex.App.Services.BAL.TravelMainBAL;
 
 
 namespace PELNONO.Solbedex.App.Services.BAL

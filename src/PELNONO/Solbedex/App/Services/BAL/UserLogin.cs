@@ -9,7 +9,6 @@ namespace PELNONO.Solbedex.App.Services.BAL
     using System.Data.SqlClient;
     using System.Xml;
     using System.Web.UI.HtmlControls;
-    using PELNONO.Solbedex.App.Services.DataContracts;
     using System.Net;
     public class UserLogin
     {

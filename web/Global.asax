@@ -1,0 +1,1 @@
+<%@ Application Inherits="QuameTec.Global" Language="C#" %>
