@@ -10,7 +10,7 @@ namespace AppServices.Tests
         [Fact]
         public void WrongTokenGetsTheInvalidTokenAnswer()
         {
-            var answer = Call("ClientAuthenticate", new { TokenNo = "wrong", UserName = "E1001", Password = "x" });
+            var answer = Call("ClientAuthenticate", new { TokenNo = "wrong", LoginID = "E1001", Password = "x" });
             Assert.Equal("Invalid Token Number.", answer.GetProperty("Message").GetString());
             Assert.False(answer.GetProperty("Status").GetBoolean());
         }

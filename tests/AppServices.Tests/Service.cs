@@ -7,6 +7,9 @@ using System.Text;
 using System.Text.Json;
 using MySqlConnector;
 
+// The tests share one service and one database, so they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace AppServices.Tests
 {
     /// <summary>What the tests share: the service's address and token, JSON calls, the database.</summary>
