@@ -45,7 +45,7 @@ start() {
     nginx -p "$RUN/nginx/" -c "$ROOT/host/nginx.conf"
   fi
   for _ in $(seq 1 120); do
-    if curl -s -o /dev/null -X POST -H 'Content-Type: application/json' -d '{}' http://127.0.0.1:8080/AppServices.svc/GetHolidayYear; then
+    if [ "$(curl -s -o /dev/null -w '%{http_code}' -X POST -H 'Content-Type: application/json' -d '{}' http://127.0.0.1:8080/AppServices.svc/GetHolidayYear)" = 200 ]; then
       echo "run.sh: service is up at http://127.0.0.1:8080/AppServices.svc/"; return 0
     fi
     sleep 1
