@@ -36,7 +36,7 @@ CREATE TABLE Users (
   UID INT AUTO_INCREMENT PRIMARY KEY,
   EMP_CODE VARCHAR(50) NOT NULL,
   Login_ID VARCHAR(50) NOT NULL,
-  Password VARCHAR(256) NOT NULL,
+  Password VARCHAR(256) COLLATE utf8mb4_bin NOT NULL,  -- FnEncSHAPwd(text): base64, case matters
   Title VARCHAR(10) NULL,
   Emp_First_name VARCHAR(50) NOT NULL,
   Emp_Middle_name VARCHAR(50) NULL,
@@ -81,7 +81,7 @@ CREATE TABLE Users_Details (
 CREATE TABLE Users_Password_History (
   ID INT AUTO_INCREMENT PRIMARY KEY,
   UserID INT NOT NULL,
-  Password VARCHAR(256) NOT NULL,
+  Password VARCHAR(256) COLLATE utf8mb4_bin NOT NULL,
   IPAddress VARCHAR(50) NULL,
   BrowserVersion VARCHAR(100) NULL,
   ChangedOn DATETIME NOT NULL
@@ -89,7 +89,7 @@ CREATE TABLE Users_Password_History (
 
 CREATE TABLE Admin_Login (
   uid INT PRIMARY KEY,
-  loginkey VARCHAR(256) NOT NULL
+  loginkey VARCHAR(256) COLLATE utf8mb4_bin NOT NULL
 );
 
 CREATE TABLE PAYROLL_EMPMASTER (
