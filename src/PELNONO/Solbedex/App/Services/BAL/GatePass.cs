@@ -129,7 +129,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                 ReqID = Convert.ToString(objDt.Rows[i]["GatePassID"]),
                                 ReqNo = objDt.Rows[i]["ReqNo"].ToString(),
                                 RequestDate = objDt.Rows[i]["ReqDate"].ToString(),
-                                GatePassDate = Convert.ToString(objDt.Rows[i]["ReqDate"]),
+                                GatePassDate = Convert.ToString(objDt.Rows[i]["GatePassDate"]),
                                 Period = (objDt.Rows[i]["FromTime"] == null ? null : objDt.Rows[i]["FromTime"].ToString()) + " - " + (objDt.Rows[i]["ToTime"] == null ? null : objDt.Rows[i]["ToTime"].ToString()),
                                 ReasonForGatePass = Convert.ToString(objDt.Rows[i]["Reason"]),
                                 RMStatus = Convert.ToString(objDt.Rows[i]["RMStatus"]),
@@ -200,7 +200,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                     ReqID = Convert.ToString(objDt.Rows[i]["GatePassID"]),
                                     ReqNo = objDt.Rows[i]["ReqNo"].ToString(),
                                     RequestDate = objDt.Rows[i]["ReqDate"].ToString(),
-                                    GatePassDate = Convert.ToString(objDt.Rows[i]["ReqDate"]),
+                                    GatePassDate = Convert.ToString(objDt.Rows[i]["GatePassDate"]),
                                     Period = (objDt.Rows[i]["FromTime"] == null ? null : objDt.Rows[i]["FromTime"].ToString()) + " - " + (objDt.Rows[i]["ToTime"] == null ? null : objDt.Rows[i]["ToTime"].ToString()),
                                     ReasonForGatePass = Convert.ToString(objDt.Rows[i]["Reason"]),
                                     RMStatus = Convert.ToString(objDt.Rows[i]["CommonStatus"]),
@@ -215,7 +215,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                     ReqID = Convert.ToString(objDt.Rows[i]["GatePassID"]),
                                     ReqNo = objDt.Rows[i]["ReqNo"].ToString(),
                                     RequestDate = objDt.Rows[i]["ReqDate"].ToString(),
-                                    GatePassDate = Convert.ToString(objDt.Rows[i]["ReqDate"]),
+                                    GatePassDate = Convert.ToString(objDt.Rows[i]["GatePassDate"]),
                                     Period = (objDt.Rows[i]["FromTime"] == null ? null : objDt.Rows[i]["FromTime"].ToString()) + " - " + (objDt.Rows[i]["ToTime"] == null ? null : objDt.Rows[i]["ToTime"].ToString()),
                                     ReasonForGatePass = Convert.ToString(objDt.Rows[i]["Reason"]),
                                     RMStatus = Convert.ToString(objDt.Rows[i]["CommonStatus"]),
@@ -269,7 +269,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         response.UserID = dataRow["UserID"].ToString();
                         response.ReqNo = dataRow["ReqNo"].ToString();
                         response.ReqDate = dataRow["ReqDate"].ToString();
-                        response.UserName = dataRow["ReqDate"].ToString();
+                        response.UserName = dataRow["EmpName"].ToString();
                         response.Designation = dataRow["Designation"].ToString();
                         response.Reason = dataRow["Reason"].ToString();
                         response.FromTime = dataRow["FromTime"].ToString();
