@@ -62,9 +62,10 @@ namespace AppServices.Tests
             return File.ReadAllLines(file).Where(l => l.Trim() != "").Select(l => JsonDocument.Parse(l).RootElement.Clone()).ToList();
         }
 
-        static string FindRoot()
+        // The repository is found from this source file's place, wherever the build output is.
+        static string FindRoot([System.Runtime.CompilerServices.CallerFilePath] string here = "")
         {
-            var dir = AppContext.BaseDirectory;
+            var dir = Path.GetDirectoryName(here);
             while (dir != null && !File.Exists(Path.Combine(dir, "run.sh"))) dir = Path.GetDirectoryName(dir);
             return dir;
         }
