@@ -21,6 +21,7 @@ namespace AppServices.Tests
         {
             var basic = Call("SL_GetBasicDetails", new { TokenNo = Token, UserID = Ravi });
             Assert.Equal("Meena Iyer", basic.GetProperty("RMName").GetString());
+            Assert.True(basic.GetProperty("Status").GetBoolean());
             Assert.Equal("9000000004", basic.GetProperty("MobileNo").GetString());
 
             string day = WindowDay(weekOff: false);

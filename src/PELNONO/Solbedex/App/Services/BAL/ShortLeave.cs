@@ -47,6 +47,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             objRes.Status = false;
                             return objRes;
                         }
+                        objRes.Status = true;
                     }
                     else
                     {
