@@ -34,10 +34,10 @@ BEGIN
   FROM Users u WHERE u.UID = p_param;
 END//
 
--- UID by UserIDType: 0 the user's RM, 1 the user's HOD.
+-- UID by UserIDType: 0 the user's RM, 1 the user's HOD (0 when unset).
 CREATE PROCEDURE Users_GetUserID(p_param VARCHAR(50), p_type INT)
 BEGIN
-  SELECT CASE p_type WHEN 1 THEN HOD_ID ELSE RM_ID END FROM Users WHERE UID = p_param;
+  SELECT IFNULL(CASE p_type WHEN 1 THEN HOD_ID ELSE RM_ID END, 0) FROM Users WHERE UID = p_param;
 END//
 
 -- Employee code by UserEmpCodeType: 0, the parameter is an employee code (as stored).
