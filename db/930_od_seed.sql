@@ -1,0 +1,30 @@
+-- Seed rows of attendance regularisation (OD): the kinds of regularisation, the policy, the
+-- shifts and a roster of every seeded user (general shift) from 120 days back to 60 days ahead of
+-- the day the database is loaded.
+
+DELETE FROM AR_Regularisation;
+DELETE FROM AR_RegularisationType;
+DELETE FROM AR_Regularisation_Policy;
+DELETE FROM AR_Roster;
+DELETE FROM AR_Shift;
+
+INSERT INTO AR_RegularisationType (RegularisationType, Name, AllowFutureDate, isActive, SortOrder) VALUES
+  (1, 'Missed Out Punch', 0, 1, 2),
+  (2, 'Missed In Punch', 0, 1, 1),
+  (3, 'Missed In and Out Punch', 0, 1, 3),
+  (4, 'Official Work', 0, 1, 4),
+  (5, 'Out Duty / On Tour', 1, 1, 5),
+  (6, 'Late Coming', 0, 1, 6),
+  (7, 'Early Going', 0, 1, 7),
+  (8, 'Work From Home', 0, 1, 8);
+
+-- Every plant: an OD up to 45 days back; on-tour hours from yesterday on.
+INSERT INTO AR_Regularisation_Policy (Plant_id, BackDateDays, TourBackDays) VALUES (NULL, 45, 1);
+
+INSERT INTO AR_Shift (ShiftCode, ShiftName, InTime, OutTime, IsNightShift) VALUES
+  ('G', 'General', '09:00', '18:00', 0),
+  ('N', 'Night', '22:00', '06:00', 1);
+
+INSERT INTO AR_Roster (UserID, RosterDate, ShiftCode)
+SELECT u.UID, CURDATE() - INTERVAL 120 DAY + INTERVAL s.seq DAY, 'G'
+FROM Users u CROSS JOIN seq_0_to_180 s;
