@@ -26,5 +26,15 @@ namespace AppServices.Tests
             Assert.Contains("POST", response.Headers.GetValues("Access-Control-Allow-Methods").Single());
             Assert.Equal("Content-Type, Accept", response.Headers.GetValues("Access-Control-Allow-Headers").Single());
         }
+    
+
+        [Fact]
+        public void ABodyThatIsNotTheOperationsJsonLeavesTheServiceRunning()
+        {
+            Http.PostAsync(BaseUrl + "GetHolidayYear", new StringContent("x", System.Text.Encoding.UTF8, "text/plain")).Wait();
+            Http.PostAsync(BaseUrl + "GetHolidayYear", new StringContent("{\"TokenNo\":\"a\",\"TokenNo\":\"b\"}", System.Text.Encoding.UTF8, "application/json")).Wait();
+            var answer = Call("ClientAuthenticate", new { TokenNo = "wrong" });
+            Assert.Equal("Invalid Token Number.", answer.GetProperty("Message").GetString());
+        }
     }
 }
