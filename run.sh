@@ -10,6 +10,7 @@ set -euo pipefail
 ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)"
 RUN="$ROOT/.run"
 export MONO_IOMAP=all
+cd "$ROOT"  # the host resolves relative paths of Web.config (pagesfile) from here
 
 alive() { [ -f "$1" ] && kill -0 "$(cat "$1")" 2>/dev/null; }
 stop_pid() { if alive "$1"; then kill "$(cat "$1")" || true; sleep 1; fi; rm -f "$1"; }
