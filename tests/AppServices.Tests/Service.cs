@@ -19,7 +19,8 @@ namespace AppServices.Tests
         public static readonly string BaseUrl = Environment.GetEnvironmentVariable("SERVICE_URL") ?? "http://127.0.0.1:8080/AppServices.svc/";
         public static readonly HttpClient Http = new HttpClient { Timeout = TimeSpan.FromSeconds(120) };
         static readonly string DbConnection = "Server=127.0.0.1;Port=33060;Database=dbo;User ID=root;AllowUserVariables=true";
-        static readonly string Root = FindRoot();
+        /// <summary>The repository's top folder.</summary>
+        public static readonly string Root = FindRoot();
 
         /// <summary>POSTs the request as JSON to the operation, as the app does, and returns the answer.</summary>
         public static JsonElement Call(string operation, object request)

@@ -688,6 +688,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         {
                             res.IsApprovalbuttonVisable = true;
                         }
+                        res.Status = true;
                     }
                 }
                 else
