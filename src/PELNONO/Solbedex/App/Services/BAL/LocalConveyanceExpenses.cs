@@ -183,15 +183,15 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     }
 
                     List<LCLocalConvMiscRes> lstMisc = new List<LCLocalConvMiscRes>();
-                    for (int j = 0; j < objData.Tables[0].Rows.Count; j++)
+                    for (int j = 0; j < objData.Tables[1].Rows.Count; j++)
                     {
                         lstMisc.Add(new LCLocalConvMiscRes
                         {
-                            ID = Convert.ToString(objData.Tables[0].Rows[j]["ID"]),
-                            Particular = objData.Tables[0].Rows[j]["Particular"].ToString(),
-                            Amount = Convert.ToString(objData.Tables[0].Rows[j]["Amount"]),
-                            SupportDocument = objData.Tables[0].Rows[j]["sdoc"].ToString(),
-                            FilePath = Convert.ToString(objData.Tables[0].Rows[j]["Fileupload"]),
+                            ID = Convert.ToString(objData.Tables[1].Rows[j]["ID"]),
+                            Particular = objData.Tables[1].Rows[j]["Particular"].ToString(),
+                            Amount = Convert.ToString(objData.Tables[1].Rows[j]["Amount"]),
+                            SupportDocument = objData.Tables[1].Rows[j]["sdoc"].ToString(),
+                            FilePath = Convert.ToString(objData.Tables[1].Rows[j]["Fileupload"]),
                         });
                     }
 
