@@ -19,4 +19,25 @@ CREATE FUNCTION GetLeaveApprover1(p_uid INT) RETURNS INT READS SQL DATA
 CREATE FUNCTION GetLeaveApprover2(p_uid INT) RETURNS INT READS SQL DATA
   RETURN (SELECT HOD_ID FROM Users WHERE UID = p_uid)//
 
+-- A date as text -> DATE: MM/dd/yyyy (what CommonFunction.DateConvert gives) for ParseDateMDY,
+-- dd/MM/yyyy (what the app sends) for ParseDateDMY; a time after a space and JSON's "\/" are
+-- allowed, and yyyy-MM-dd is read by both. NULL when blank or not a date.
+CREATE FUNCTION ParseDateAs(p_text VARCHAR(50), p_format VARCHAR(20)) RETURNS DATE DETERMINISTIC
+BEGIN
+  DECLARE t VARCHAR(50) DEFAULT REPLACE(TRIM(IFNULL(p_text, '')), CONCAT(CHAR(92), '/'), '/');
+  DECLARE v DATE DEFAULT NULL;
+  IF t REGEXP '^[0-9]{1,2}/[0-9]{1,2}/[0-9]{4}' THEN
+    SET v = STR_TO_DATE(SUBSTRING_INDEX(t, ' ', 1), p_format);
+  ELSEIF t REGEXP '^[0-9]{4}-[0-9]{1,2}-[0-9]{1,2}' THEN
+    SET v = STR_TO_DATE(LEFT(t, 10), '%Y-%m-%d');
+  END IF;
+  RETURN IF(YEAR(v) = 0 OR MONTH(v) = 0 OR DAY(v) = 0, NULL, v);
+END//
+
+CREATE FUNCTION ParseDateMDY(p_text VARCHAR(50)) RETURNS DATE DETERMINISTIC
+  RETURN ParseDateAs(p_text, '%m/%d/%Y')//
+
+CREATE FUNCTION ParseDateDMY(p_text VARCHAR(50)) RETURNS DATE DETERMINISTIC
+  RETURN ParseDateAs(p_text, '%d/%m/%Y')//
+
 DELIMITER ;

@@ -142,18 +142,7 @@ DELIMITER //
 
 -- A date as the app sends it: dd/MM/yyyy (also yyyy-MM-dd, or MM/yyyy for a month).
 CREATE FUNCTION Attendance_ParseDate(p_text VARCHAR(50)) RETURNS DATE DETERMINISTIC
-BEGIN
-  DECLARE v DATE DEFAULT NULL;
-  DECLARE t VARCHAR(50) DEFAULT TRIM(IFNULL(p_text, ''));
-  IF t REGEXP '^[0-9]{1,2}/[0-9]{1,2}/[0-9]{4}' THEN
-    SET v = STR_TO_DATE(SUBSTRING_INDEX(t, ' ', 1), '%d/%m/%Y');
-  ELSEIF t REGEXP '^[0-9]{4}-[0-9]{1,2}-[0-9]{1,2}' THEN
-    SET v = STR_TO_DATE(LEFT(t, 10), '%Y-%m-%d');
-  ELSEIF t REGEXP '^[0-9]{1,2}/[0-9]{4}$' THEN
-    SET v = STR_TO_DATE(CONCAT('01/', t), '%d/%m/%Y');
-  END IF;
-  RETURN v;
-END//
+  RETURN IF(TRIM(p_text) REGEXP '^[0-9]{1,2}/[0-9]{4}$', ParseDateDMY(CONCAT('01/', TRIM(p_text))), ParseDateDMY(p_text))//
 
 -- The shift of a user on a date: the roster's, else the standing one, else the default shift.
 CREATE FUNCTION Attendance_ShiftID(p_uid INT, p_d DATE) RETURNS INT READS SQL DATA

@@ -12,7 +12,6 @@ DROP TABLE IF EXISTS AR_Regularisation_Policy;
 DROP TABLE IF EXISTS AR_Roster;
 DROP TABLE IF EXISTS AR_Shift;
 DROP FUNCTION IF EXISTS AR_TimeToMin;
-DROP FUNCTION IF EXISTS AR_ParseDate;
 DROP PROCEDURE IF EXISTS AR_Regularisation_Exists;
 DROP PROCEDURE IF EXISTS Attendance_Roster_IsNightShift;
 DROP PROCEDURE IF EXISTS AR_Regularisation_Insert;
@@ -110,10 +109,6 @@ DELIMITER //
 CREATE FUNCTION AR_TimeToMin(p_t VARCHAR(20)) RETURNS INT DETERMINISTIC
   RETURN TIME_TO_SEC(STR_TO_DATE(NULLIF(TRIM(p_t), ''), '%H:%i')) DIV 60//
 
--- 'MM/dd/yyyy' text -> DATE (NULL when blank or not a date).
-CREATE FUNCTION AR_ParseDate(p_d VARCHAR(40)) RETURNS DATE DETERMINISTIC
-  RETURN STR_TO_DATE(NULLIF(TRIM(p_d), ''), '%m/%d/%Y')//
-
 DELIMITER ;
 
 -- Every request with the texts the lists, the view and the mails show.
@@ -172,7 +167,7 @@ DELIMITER //
 CREATE PROCEDURE AR_Regularisation_Exists(p_fromdate VARCHAR(30), p_todate VARCHAR(30), p_time VARCHAR(20),
   p_ttime VARCHAR(20), p_uid VARCHAR(20), p_RegularisationType VARCHAR(10), p_IsOnbehalf VARCHAR(5))
 BEGIN
-  DECLARE v_date DATE DEFAULT AR_ParseDate(p_fromdate);
+  DECLARE v_date DATE DEFAULT ParseDateMDY(p_fromdate);
   DECLARE v_s INT DEFAULT AR_TimeToMin(p_time);
   DECLARE v_e INT DEFAULT IFNULL(AR_TimeToMin(p_ttime), AR_TimeToMin(p_time));
   DECLARE v_doj DATE;
@@ -226,7 +221,7 @@ END//
 CREATE PROCEDURE Attendance_Roster_IsNightShift(p_UserID VARCHAR(20), p_RosterDate VARCHAR(30))
 BEGIN
   SELECT IFNULL((SELECT s.IsNightShift FROM AR_Roster r JOIN AR_Shift s ON s.ShiftCode = r.ShiftCode
-                 WHERE r.UserID = p_UserID AND r.RosterDate = AR_ParseDate(p_RosterDate)), 0) AS IsNightShift;
+                 WHERE r.UserID = p_UserID AND r.RosterDate = ParseDateMDY(p_RosterDate)), 0) AS IsNightShift;
 END//
 
 -- A new pending OD: the RM (and with two levels the HOD) of the user become its approvers.
@@ -236,8 +231,8 @@ CREATE PROCEDURE AR_Regularisation_Insert(p_UserID VARCHAR(20), p_Is_Onbehalf TI
   p_ToTime VARCHAR(20), p_ContactNo VARCHAR(50), p_Place VARCHAR(200), p_Reason VARCHAR(1000),
   p_ApprovalLevel VARCHAR(5), OUT p_ReqNo VARCHAR(50))
 BEGIN
-  DECLARE v_from DATE DEFAULT AR_ParseDate(p_FromDate);
-  DECLARE v_to DATE DEFAULT IFNULL(AR_ParseDate(p_ToDate), AR_ParseDate(p_FromDate));
+  DECLARE v_from DATE DEFAULT ParseDateMDY(p_FromDate);
+  DECLARE v_to DATE DEFAULT IFNULL(ParseDateMDY(p_ToDate), ParseDateMDY(p_FromDate));
   DECLARE v_level INT DEFAULT IFNULL(NULLIF(TRIM(p_ApprovalLevel), ''),
                                      (SELECT ApprovalLevel FROM Module_ApprovalLevel WHERE ModuleCode = 2));
   DECLARE v_rm INT DEFAULT GetLeaveApprover1(p_UserID);
@@ -265,8 +260,8 @@ END//
 CREATE PROCEDURE AR_RegularisationDetails_Select(p_DateType VARCHAR(10), p_FromDate VARCHAR(30), p_ToDate VARCHAR(30),
   p_UserID VARCHAR(20), p_ReqNo VARCHAR(50), p_Type VARCHAR(20), p_RegID VARCHAR(10))
 BEGIN
-  DECLARE v_from DATE DEFAULT AR_ParseDate(p_FromDate);
-  DECLARE v_to DATE DEFAULT AR_ParseDate(p_ToDate);
+  DECLARE v_from DATE DEFAULT ParseDateMDY(p_FromDate);
+  DECLARE v_to DATE DEFAULT ParseDateMDY(p_ToDate);
   DECLARE v_bydate TINYINT DEFAULT IFNULL(TRIM(p_DateType) = '1', 0);
   DECLARE v_uid INT DEFAULT p_UserID;
   SELECT v.RegularisationID, v.ReqNo, v.EMP_CODE, v.EmpName, v.RegularisationType, v.FromDate, v.ToDate,

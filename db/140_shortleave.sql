@@ -26,7 +26,6 @@ DROP PROCEDURE IF EXISTS ShortLeave_Update;
 DROP PROCEDURE IF EXISTS ShLeave_UserDetails_EditCancelStatus;
 DROP PROCEDURE IF EXISTS ShortLeave_CheckDate;
 DROP PROCEDURE IF EXISTS ShortLeave_FillToTimes;
-DROP FUNCTION IF EXISTS ShortLeave_ParseDate;
 DROP FUNCTION IF EXISTS ShortLeave_ParseTime;
 DROP FUNCTION IF EXISTS ShortLeave_PolicyID;
 DROP FUNCTION IF EXISTS ShortLeave_ShiftStart;
@@ -87,19 +86,6 @@ CREATE TABLE ShortLeave_Details (
 );
 
 DELIMITER //
-
--- A date as the callers send it after CommonFunction.DateConvert: MM/dd/yyyy (also yyyy-MM-dd).
--- NULL for anything else, blank included.
-CREATE FUNCTION ShortLeave_ParseDate(p_text VARCHAR(50)) RETURNS DATE DETERMINISTIC
-BEGIN
-  DECLARE t VARCHAR(50) DEFAULT TRIM(IFNULL(p_text, ''));
-  IF t REGEXP '^[0-9]{1,2}/[0-9]{1,2}/[0-9]{4}$' THEN
-    RETURN STR_TO_DATE(t, '%m/%d/%Y');
-  ELSEIF t REGEXP '^[0-9]{4}-[0-9]{1,2}-[0-9]{1,2}$' THEN
-    RETURN STR_TO_DATE(t, '%Y-%m-%d');
-  END IF;
-  RETURN NULL;
-END//
 
 -- A time of day as H:mm / HH:mm (seconds allowed); NULL for anything else.
 CREATE FUNCTION ShortLeave_ParseTime(p_text VARCHAR(20)) RETURNS TIME DETERMINISTIC
@@ -221,7 +207,7 @@ END//
 CREATE PROCEDURE ShortLeave_Policies_Select(p_ShLvDate VARCHAR(50), p_UserID VARCHAR(20), OUT p_Flag VARCHAR(100))
 BEGIN
   DECLARE v_uid INT;
-  DECLARE v_d DATE DEFAULT ShortLeave_ParseDate(p_ShLvDate);
+  DECLARE v_d DATE DEFAULT ParseDateMDY(p_ShLvDate);
   DECLARE v_min, v_slot INT;
   DECLARE v_start, v_end DATETIME;
   DECLARE v_flag VARCHAR(100);
@@ -258,7 +244,7 @@ END//
 CREATE PROCEDURE ShortLeave_Policies_SelectOutTime(p_SelDate VARCHAR(50), p_UserID VARCHAR(20), p_InTime VARCHAR(20))
 BEGIN
   DECLARE v_uid INT;
-  DECLARE v_d DATE DEFAULT ShortLeave_ParseDate(p_SelDate);
+  DECLARE v_d DATE DEFAULT ParseDateMDY(p_SelDate);
   DECLARE v_flag VARCHAR(100) DEFAULT NULL;
   SELECT UID INTO v_uid FROM Users WHERE CAST(UID AS CHAR) = TRIM(p_UserID);
   CALL ShortLeave_CheckDate(v_uid, v_d, v_flag);
@@ -288,7 +274,7 @@ END//
 CREATE PROCEDURE ShortLeave_Exists(p_ShLvDate VARCHAR(50), p_UserID VARCHAR(20), p_FromTime VARCHAR(20), OUT p_Flag VARCHAR(100))
 BEGIN
   DECLARE v_uid INT;
-  DECLARE v_d DATE DEFAULT ShortLeave_ParseDate(p_ShLvDate);
+  DECLARE v_d DATE DEFAULT ParseDateMDY(p_ShLvDate);
   DECLARE v_t TIME DEFAULT ShortLeave_ParseTime(p_FromTime);
   DECLARE v_from, v_start, v_end DATETIME;
   DECLARE v_min INT;
@@ -321,7 +307,7 @@ CREATE PROCEDURE ShortLeave_Insert(p_UserID VARCHAR(20), p_Is_Onbehalf TINYINT, 
     p_Purpose VARCHAR(500), p_ApprovalLevel VARCHAR(5), OUT p_ReqNo VARCHAR(50), OUT p_ShortLvID INT)
 BEGIN
   DECLARE v_uid INT;
-  DECLARE v_d DATE DEFAULT ShortLeave_ParseDate(p_LeaveDate);
+  DECLARE v_d DATE DEFAULT ParseDateMDY(p_LeaveDate);
   DECLARE v_level INT DEFAULT IF(TRIM(IFNULL(p_ApprovalLevel, '')) = '1', 1, 2);
   DECLARE v_from, v_to DATETIME;
   SELECT UID INTO v_uid FROM Users WHERE CAST(UID AS CHAR) = TRIM(p_UserID);
@@ -355,8 +341,8 @@ CREATE PROCEDURE ShortLeave_Select(p_DateType VARCHAR(10), p_FromDate VARCHAR(50
 BEGIN
   DECLARE v_uid INT;
   DECLARE v_admin TINYINT DEFAULT 0;
-  DECLARE v_fd DATE DEFAULT ShortLeave_ParseDate(p_FromDate);
-  DECLARE v_td DATE DEFAULT ShortLeave_ParseDate(p_ToDate);
+  DECLARE v_fd DATE DEFAULT ParseDateMDY(p_FromDate);
+  DECLARE v_td DATE DEFAULT ParseDateMDY(p_ToDate);
   SELECT UID, ISRole INTO v_uid, v_admin FROM Users WHERE CAST(UID AS CHAR) = TRIM(p_UserID);
   SELECT s.SLeaveID, s.ReqNo,
          TIME_FORMAT(s.FromTime, '%H:%i') AS FromTime, TIME_FORMAT(s.ToTime, '%H:%i') AS ToTime,

@@ -20,7 +20,6 @@ DROP PROCEDURE IF EXISTS CompOff_Insert;
 DROP PROCEDURE IF EXISTS CompOff_Select;
 DROP PROCEDURE IF EXISTS CompoffDetails_Select;
 DROP PROCEDURE IF EXISTS CompOff_Update;
-DROP FUNCTION IF EXISTS CompOff_ParseDate;
 DROP FUNCTION IF EXISTS CompOff_PolicyID;
 DROP FUNCTION IF EXISTS CompOff_DayType;
 DROP FUNCTION IF EXISTS CompOff_StatusText;
@@ -79,13 +78,6 @@ CREATE TABLE LEAVE_COMPOFF_DATA (
 
 DELIMITER //
 
--- A date the C# sent as MM/dd/yyyy (CommonFunction.DateConvert); NULL when blank or not a date.
-CREATE FUNCTION CompOff_ParseDate(p_text VARCHAR(50)) RETURNS DATE DETERMINISTIC
-BEGIN
-  DECLARE v DATE DEFAULT STR_TO_DATE(NULLIF(TRIM(p_text), ''), '%m/%d/%Y');
-  RETURN IF(v IS NULL OR YEAR(v) = 0 OR MONTH(v) = 0 OR DAY(v) = 0, NULL, v);
-END//
-
 -- The policy row that applies to a user: the user's plant's, else the all-plants row.
 CREATE FUNCTION CompOff_PolicyID(p_uid INT) RETURNS INT READS SQL DATA
   RETURN (SELECT p.PolicyID FROM CompOff_Policy p JOIN Users u ON u.UID = p_uid
@@ -122,7 +114,7 @@ CREATE FUNCTION CompOff_StatusText(p_status INT) RETURNS VARCHAR(20) DETERMINIST
 CREATE PROCEDURE CompOff_Policies_Select(p_UserID VARCHAR(50), p_CompOffDate VARCHAR(50), OUT p_Flag VARCHAR(100))
 BEGIN
   DECLARE v_uid INT DEFAULT NULL;
-  DECLARE v_date DATE DEFAULT CompOff_ParseDate(p_CompOffDate);
+  DECLARE v_date DATE DEFAULT ParseDateMDY(p_CompOffDate);
   DECLARE v_pid INT DEFAULT NULL;
   DECLARE v_within, v_full, v_halfMin INT;
   DECLARE v_in, v_out DATETIME DEFAULT NULL;
@@ -180,7 +172,7 @@ CREATE PROCEDURE CompOff_Insert(p_UserID VARCHAR(50), p_CompOffDate VARCHAR(50),
   p_Purpose VARCHAR(500), p_ApprovalLevel VARCHAR(10), OUT p_ReqNo VARCHAR(50), OUT p_CompOffID INT,
   p_OnBehalfID VARCHAR(50))
 BEGIN
-  DECLARE v_date DATE DEFAULT CompOff_ParseDate(p_CompOffDate);
+  DECLARE v_date DATE DEFAULT ParseDateMDY(p_CompOffDate);
   DECLARE v_half INT DEFAULT IF(p_Is_HalfDay IN ('Half Day', '1', 'True'), 1, 0);
   DECLARE v_level INT DEFAULT IFNULL(NULLIF(p_ApprovalLevel, ''),
                                      (SELECT ApprovalLevel FROM Module_ApprovalLevel WHERE ModuleCode = 4));
@@ -213,8 +205,8 @@ END//
 CREATE PROCEDURE CompOff_Select(p_DateType VARCHAR(10), p_FromDate VARCHAR(50), p_ToDate VARCHAR(50),
   p_UserID VARCHAR(50), p_ReqNo VARCHAR(50), p_Type VARCHAR(20), p_EmpCode VARCHAR(50))
 BEGIN
-  DECLARE v_from DATE DEFAULT CompOff_ParseDate(p_FromDate);
-  DECLARE v_to DATE DEFAULT CompOff_ParseDate(p_ToDate);
+  DECLARE v_from DATE DEFAULT ParseDateMDY(p_FromDate);
+  DECLARE v_to DATE DEFAULT ParseDateMDY(p_ToDate);
   DECLARE v_req VARCHAR(50) DEFAULT IFNULL(NULLIF(p_ReqNo, ''), '%');
   DECLARE v_emp VARCHAR(50) DEFAULT IFNULL(p_EmpCode, '');
 

@@ -32,7 +32,6 @@ DROP PROCEDURE IF EXISTS stationary_RequisitionDetails_Insert;
 DROP PROCEDURE IF EXISTS stationary_Requisition_Insert;
 DROP PROCEDURE IF EXISTS stationary_RequisitionDetails_Select;
 DROP PROCEDURE IF EXISTS stationary_RequisitionDetailByID;
-DROP FUNCTION IF EXISTS PS_ParseDate;
 DROP FUNCTION IF EXISTS PS_StatusText;
 DROP FUNCTION IF EXISTS Stationary_Available;
 DROP TABLE IF EXISTS PJP_Eligibility;
@@ -137,10 +136,6 @@ CREATE TABLE Stationary_RequisitionDetails (
 
 DELIMITER //
 
--- A date the C# sends through CommonFunction.DateConvert (MM/dd/yyyy); NULL when blank or not a date.
-CREATE FUNCTION PS_ParseDate(p_text VARCHAR(50)) RETURNS DATE DETERMINISTIC
-  RETURN STR_TO_DATE(NULLIF(TRIM(p_text), ''), '%m/%d/%Y')//
-
 CREATE FUNCTION PS_StatusText(p_status INT, p_cancelled INT) RETURNS VARCHAR(20) DETERMINISTIC
   RETURN CASE WHEN p_cancelled = 1 THEN 'Cancelled'
               WHEN p_status = 1 THEN 'Approved' WHEN p_status = 2 THEN 'Disapproved' ELSE 'Pending' END//
@@ -180,7 +175,7 @@ CREATE PROCEDURE PJP_Details_Insert(p_Pjp_ID VARCHAR(20), p_Pjp_Date VARCHAR(50)
   p_Travel_Mode VARCHAR(50), p_Amount VARCHAR(30))
 BEGIN
   DECLARE v_user INT DEFAULT (SELECT UserID FROM PJP_REQUISITION WHERE Pjp_ID = p_Pjp_ID AND is_Submit = 0);
-  DECLARE v_date DATE DEFAULT PS_ParseDate(p_Pjp_Date);
+  DECLARE v_date DATE DEFAULT ParseDateMDY(p_Pjp_Date);
   DECLARE v_amount VARCHAR(30) DEFAULT IFNULL(NULLIF(TRIM(p_Amount), ''), '0');
 
   SET @ReturnValue = 0;
@@ -249,8 +244,8 @@ END//
 CREATE PROCEDURE PJP_Details_Select(p_DateType VARCHAR(10), p_FromDate VARCHAR(50), p_ToDate VARCHAR(50),
   p_UserID VARCHAR(50), p_ReqNo VARCHAR(50), p_Type VARCHAR(20))
 BEGIN
-  DECLARE v_from DATE DEFAULT PS_ParseDate(p_FromDate);
-  DECLARE v_to DATE DEFAULT PS_ParseDate(p_ToDate);
+  DECLARE v_from DATE DEFAULT ParseDateMDY(p_FromDate);
+  DECLARE v_to DATE DEFAULT ParseDateMDY(p_ToDate);
   DECLARE v_req VARCHAR(50) DEFAULT IFNULL(NULLIF(TRIM(p_ReqNo), ''), '%');
 
   SELECT p.Pjp_ID AS PJP_ID, p.ReqNo, u.EMP_CODE, getusername(p.UserID) AS Name,
@@ -427,8 +422,8 @@ END//
 CREATE PROCEDURE stationary_RequisitionDetails_Select(p_FromDate VARCHAR(50), p_ToDate VARCHAR(50),
   p_UserID VARCHAR(50), p_ReqNo VARCHAR(50), p_Type VARCHAR(20))
 BEGIN
-  DECLARE v_from DATE DEFAULT PS_ParseDate(p_FromDate);
-  DECLARE v_to DATE DEFAULT PS_ParseDate(p_ToDate);
+  DECLARE v_from DATE DEFAULT ParseDateMDY(p_FromDate);
+  DECLARE v_to DATE DEFAULT ParseDateMDY(p_ToDate);
   DECLARE v_req VARCHAR(50) DEFAULT IFNULL(NULLIF(TRIM(p_ReqNo), ''), '%');
 
   SELECT r.StationaryID, r.reqno, getusername(r.UserID) AS name, u.EMP_CODE AS Emp_Code,

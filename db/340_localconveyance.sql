@@ -25,7 +25,6 @@ DROP PROCEDURE IF EXISTS LocalConveyanceMisc_Insert;
 DROP PROCEDURE IF EXISTS LOCAL_CONVEYANCE_DETAILS_SELECT;
 DROP PROCEDURE IF EXISTS LocalConveyance_SelectLocalClaimDetails;
 DROP PROCEDURE IF EXISTS LOCAL_CONVEYANCE_APPROV_DISAPP;
-DROP FUNCTION IF EXISTS LC_ParseDate;
 DROP FUNCTION IF EXISTS LC_Amount;
 DROP FUNCTION IF EXISTS LC_StatusText;
 DROP FUNCTION IF EXISTS LC_PolicyID;
@@ -157,10 +156,6 @@ CREATE TABLE LOCAL_CONVEYANCE_MISC (
 
 DELIMITER //
 
--- MM/dd/yyyy text (after CommonFunction.DateConvert) -> DATE; NULL when blank.
-CREATE FUNCTION LC_ParseDate(p_text VARCHAR(50)) RETURNS DATE DETERMINISTIC
-  RETURN STR_TO_DATE(NULLIF(TRIM(p_text), ''), '%m/%d/%Y')//
-
 -- Amount text -> DECIMAL; NULL when blank.
 CREATE FUNCTION LC_Amount(p_text VARCHAR(50)) RETURNS DECIMAL(18,2) DETERMINISTIC
   RETURN CAST(NULLIF(TRIM(p_text), '') AS DECIMAL(18,2))//
@@ -218,7 +213,7 @@ BEGIN
   FROM LOCAL_CONVEYANCE_DETAILS d
   JOIN LOCAL_CONVEYANCE h ON h.id = d.LC_ID
   WHERE CAST(h.UserID AS CHAR) = TRIM(p_uid)
-    AND d.date = LC_ParseDate(p_DATE)
+    AND d.date = ParseDateMDY(p_DATE)
     AND h.cancel_status = 0
     AND IFNULL(h.APPROVER1_STATUS, 0) <> 2
     AND IFNULL(h.APPROVER2_STATUS, 0) <> 2;
@@ -283,7 +278,7 @@ BEGIN
   IF EXISTS (SELECT 1 FROM LOCAL_CONVEYANCE WHERE id = p_Conveyance_id) THEN
     INSERT INTO LOCAL_CONVEYANCE_DETAILS (LC_ID, date, mode, from_place, to_place, amount, km, rate_km, purpose,
       Vehicle_No, file_path, sdoc, Arranged_by, CITYNAME)
-    VALUES (p_Conveyance_id, LC_ParseDate(p_date), p_mode, p_from_place, p_to_place, IFNULL(LC_Amount(p_amount), 0),
+    VALUES (p_Conveyance_id, ParseDateMDY(p_date), p_mode, p_from_place, p_to_place, IFNULL(LC_Amount(p_amount), 0),
       LC_Amount(p_km), LC_Amount(p_rate_km), p_purpose, p_Vehicle, NULLIF(TRIM(p_filepath), ''), p_sdoc, p_arrenged,
       p_CITYNAME);
     SET @ReturnValue = LAST_INSERT_ID();
@@ -313,8 +308,8 @@ END//
 CREATE PROCEDURE LOCAL_CONVEYANCE_DETAILS_SELECT(p_UserID VARCHAR(20), p_DateType VARCHAR(5), p_FromDate VARCHAR(50),
   p_ToDate VARCHAR(50), p_ReqNo VARCHAR(50), p_Type VARCHAR(20))
 BEGIN
-  DECLARE v_from DATE DEFAULT IFNULL(LC_ParseDate(p_FromDate), '1900-01-01');
-  DECLARE v_to DATE DEFAULT IFNULL(LC_ParseDate(p_ToDate), '2100-01-01');
+  DECLARE v_from DATE DEFAULT IFNULL(ParseDateMDY(p_FromDate), '1900-01-01');
+  DECLARE v_to DATE DEFAULT IFNULL(ParseDateMDY(p_ToDate), '2100-01-01');
   DECLARE v_type VARCHAR(20) DEFAULT UPPER(IFNULL(TRIM(p_Type), 'USERVIEW'));
   SELECT h.id, h.reqno AS Reqno, DATE_FORMAT(h.SubmitDate, '%d/%m/%Y') AS SUBDATE, getusername(h.UserID) AS Name,
          h.LocalConveyance_Total, h.Misc_Total, h.Total_amount,
