@@ -1,5 +1,4 @@
--- Attendance regularisation (OD): regularisation types, the policy, shifts and the roster the
--- night-shift and on-tour checks read, the requests with their RM (level 1) and HOD (level 2)
+-- Attendance regularisation (OD): regularisation types, the policy, the requests with their RM (level 1) and HOD (level 2)
 -- decisions, user cancellation and the cancellation request of an approved OD.
 -- Callers: AttendanceRegularization.cs, ConAttendanceRegularization.cs, Mail_ARegularisation.cs,
 -- ConLeaveModules.cs (LeaveModule.Cancel_AttReg). Contract: contract-attendance-leave.md 4.2.
@@ -9,8 +8,6 @@ DROP VIEW IF EXISTS AR_Regularisation_View;
 DROP TABLE IF EXISTS AR_Regularisation;
 DROP TABLE IF EXISTS AR_RegularisationType;
 DROP TABLE IF EXISTS AR_Regularisation_Policy;
-DROP TABLE IF EXISTS AR_Roster;
-DROP TABLE IF EXISTS AR_Shift;
 DROP FUNCTION IF EXISTS AR_TimeToMin;
 DROP PROCEDURE IF EXISTS AR_Regularisation_Exists;
 DROP PROCEDURE IF EXISTS Attendance_Roster_IsNightShift;
@@ -42,22 +39,6 @@ CREATE TABLE AR_Regularisation_Policy (
   Plant_id INT NULL,
   BackDateDays INT NOT NULL,
   TourBackDays INT NOT NULL
-);
-
--- Shifts and the day-by-day roster of each user.
-CREATE TABLE AR_Shift (
-  ShiftCode VARCHAR(10) PRIMARY KEY,
-  ShiftName VARCHAR(50) NOT NULL,
-  InTime TIME NOT NULL,
-  OutTime TIME NOT NULL,
-  IsNightShift TINYINT(1) NOT NULL DEFAULT 0
-);
-
-CREATE TABLE AR_Roster (
-  UserID INT NOT NULL,
-  RosterDate DATE NOT NULL,
-  ShiftCode VARCHAR(10) NOT NULL,
-  PRIMARY KEY (UserID, RosterDate)
 );
 
 -- One OD request. Approver1 = the RM, Approver2 = the HOD (only when ApprovalLevel = 2), both
@@ -217,11 +198,11 @@ BEGIN
   SELECT v_msg AS Message;
 END//
 
--- Whether the user is rostered on a night shift on the date (MM/dd/yyyy); 0 without a roster row.
+-- Whether the user's shift on the date (MM/dd/yyyy; the attendance module's roster) is a night shift.
 CREATE PROCEDURE Attendance_Roster_IsNightShift(p_UserID VARCHAR(20), p_RosterDate VARCHAR(30))
 BEGIN
-  SELECT IFNULL((SELECT s.IsNightShift FROM AR_Roster r JOIN AR_Shift s ON s.ShiftCode = r.ShiftCode
-                 WHERE r.UserID = p_UserID AND r.RosterDate = ParseDateMDY(p_RosterDate)), 0) AS IsNightShift;
+  SELECT IFNULL((SELECT s.IsNight FROM Shift_Master s
+                 WHERE s.ShiftID = Attendance_ShiftID(p_UserID, ParseDateMDY(p_RosterDate))), 0) AS IsNightShift;
 END//
 
 -- A new pending OD: the RM (and with two levels the HOD) of the user become its approvers.
@@ -324,7 +305,7 @@ END//
 
 -- On-tour hours between @FrDate and @ToDate ('MM/dd/yyyy H:M'), as 'HH:MM'. '-1' when the
 -- start is further back than the policy's TourBackDays (1 = yesterday); '0' when the user has no
--- roster on the start date, a time is not valid, or the end is not after the start.
+-- shift on the start date, a time is not valid, or the end is not after the start.
 CREATE PROCEDURE AR_Regularisation_CalOnTourHours(p_UserID VARCHAR(20), p_FrDate VARCHAR(40), p_ToDate VARCHAR(40),
   p_IsOnbehalf VARCHAR(5), OUT p_TourHrs VARCHAR(20))
 BEGIN
@@ -339,7 +320,7 @@ BEGIN
     SET p_TourHrs = '0';
   ELSEIF DATE(v_fr) < CURDATE() - INTERVAL IFNULL(v_back, 1) DAY THEN
     SET p_TourHrs = '-1';
-  ELSEIF v_to <= v_fr OR NOT EXISTS (SELECT 1 FROM AR_Roster WHERE UserID = p_UserID AND RosterDate = DATE(v_fr)) THEN
+  ELSEIF v_to <= v_fr OR Attendance_ShiftID(p_UserID, DATE(v_fr)) IS NULL THEN
     SET p_TourHrs = '0';
   ELSE
     SET v_min = TIMESTAMPDIFF(MINUTE, v_fr, v_to);

@@ -1,12 +1,9 @@
--- Seed rows of attendance regularisation (OD): the kinds of regularisation, the policy, the
--- shifts and a roster of every seeded user (general shift) from 120 days back to 60 days ahead of
--- the day the database is loaded.
+-- Seed rows of attendance regularisation (OD): the kinds of regularisation and the policy (shifts
+-- and rosters are the attendance module's).
 
 DELETE FROM AR_Regularisation;
 DELETE FROM AR_RegularisationType;
 DELETE FROM AR_Regularisation_Policy;
-DELETE FROM AR_Roster;
-DELETE FROM AR_Shift;
 
 INSERT INTO AR_RegularisationType (RegularisationType, Name, AllowFutureDate, isActive, SortOrder) VALUES
   (1, 'Missed Out Punch', 0, 1, 2),
@@ -20,11 +17,3 @@ INSERT INTO AR_RegularisationType (RegularisationType, Name, AllowFutureDate, is
 
 -- Every plant: an OD up to 45 days back; on-tour hours from yesterday on.
 INSERT INTO AR_Regularisation_Policy (Plant_id, BackDateDays, TourBackDays) VALUES (NULL, 45, 1);
-
-INSERT INTO AR_Shift (ShiftCode, ShiftName, InTime, OutTime, IsNightShift) VALUES
-  ('G', 'General', '09:00', '18:00', 0),
-  ('N', 'Night', '22:00', '06:00', 1);
-
-INSERT INTO AR_Roster (UserID, RosterDate, ShiftCode)
-SELECT u.UID, CURDATE() - INTERVAL 120 DAY + INTERVAL s.seq DAY, 'G'
-FROM Users u CROSS JOIN seq_0_to_180 s;

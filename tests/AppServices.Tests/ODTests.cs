@@ -309,7 +309,7 @@ namespace AppServices.Tests
         {
             var day = Fresh(19);
             var next = DateTime.Today.AddDays(-18).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
-            Execute("UPDATE AR_Roster SET ShiftCode = 'N' WHERE UserID = 4 AND RosterDate = STR_TO_DATE(@d, '%d/%m/%Y')", ("@d", day));
+            Execute("INSERT INTO Attendance_Roster (UserID, RosterDate, ShiftID) VALUES (4, STR_TO_DATE(@d, '%d/%m/%Y'), (SELECT ShiftID FROM Shift_Master WHERE IsNight = 1 LIMIT 1))", ("@d", day));
             try
             {
                 Assert.Equal("Please Select Night Shift Time, Roster Set Night shift", Message(Submit(day, "3", "09", "00", "18", "00")));
@@ -321,7 +321,7 @@ namespace AppServices.Tests
             }
             finally
             {
-                Execute("UPDATE AR_Roster SET ShiftCode = 'G' WHERE UserID = 4 AND RosterDate = STR_TO_DATE(@d, '%d/%m/%Y')", ("@d", day));
+                Execute("DELETE FROM Attendance_Roster WHERE UserID = 4 AND RosterDate = STR_TO_DATE(@d, '%d/%m/%Y')", ("@d", day));
             }
         }
     }
