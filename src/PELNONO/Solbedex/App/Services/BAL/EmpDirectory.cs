@@ -69,49 +69,37 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     List<DirDesignationList> lstDesignation = new List<DirDesignationList>();
                     List<DirBloodgrpList> lstBloodgrp = new List<DirBloodgrpList>();
 
-                    if (ds != null && ds.Tables.Count > 0)
+                    foreach (DataRow dr in ds.Tables[0].Rows)
                     {
-                        foreach (DataRow dr in ds.Tables[0].Rows)
+                        lstLocation.Add(new DirLocationList
                         {
-                            lstLocation.Add(new DirLocationList
-                            {
-                                LocID = dr["LocID"].ToString(),
-                                LocName = dr["LocName"].ToString()
-                            });
-                        }
+                            LocID = dr["LocID"].ToString(),
+                            LocName = dr["LocName"].ToString()
+                        });
                     }
-                    if (ds != null && ds.Tables.Count > 1)
+                    foreach (DataRow dr in ds.Tables[1].Rows)
                     {
-                        foreach (DataRow dr in ds.Tables[1].Rows)
+                        lstDepartment.Add(new DirDepartmentList
                         {
-                            lstDepartment.Add(new DirDepartmentList
-                            {
-                                DepID = dr["DepID"].ToString(),
-                                DepName = dr["DepName"].ToString()
-                            });
-                        }
+                            DepID = dr["DepID"].ToString(),
+                            DepName = dr["DepName"].ToString()
+                        });
                     }
-                    if (ds != null && ds.Tables.Count > 2)
+                    foreach (DataRow dr in ds.Tables[2].Rows)
                     {
-                        foreach (DataRow dr in ds.Tables[2].Rows)
+                        lstDesignation.Add(new DirDesignationList
                         {
-                            lstDesignation.Add(new DirDesignationList
-                            {
-                                DesgID = dr["DesgID"].ToString(),
-                                DesgName = dr["DesgName"].ToString()
-                            });
-                        }
+                            DesgID = dr["DesgID"].ToString(),
+                            DesgName = dr["DesgName"].ToString()
+                        });
                     }
-                    if (ds != null && ds.Tables.Count > 3)
+                    foreach (DataRow dr in ds.Tables[3].Rows)
                     {
-                        foreach (DataRow dr in ds.Tables[3].Rows)
+                        lstBloodgrp.Add(new DirBloodgrpList
                         {
-                            lstBloodgrp.Add(new DirBloodgrpList
-                            {
-                                BloodgrpID = dr["BloodgrpID"].ToString(),
-                                BloodgrpName = dr["BloodgrpName"].ToString()
-                            });
-                        }
+                            BloodgrpID = dr["BloodgrpID"].ToString(),
+                            BloodgrpName = dr["BloodgrpName"].ToString()
+                        });
                     }
 
                     if (lstLocation.Count + lstDepartment.Count + lstDesignation.Count + lstBloodgrp.Count > 0)
@@ -155,7 +143,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
 
                     DataTable dt = DataAccess.GetDataTable("[dbo].[EmpDirectory_Select]", CommandType.StoredProcedure, GetDirectoryParams(Req));
 
-                    if (dt != null && dt.Rows.Count > 0)
+                    if (dt.Rows.Count > 0)
                     {
                         List<EmpDirList> lstEmp = new List<EmpDirList>();
 
@@ -216,7 +204,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 {
                     DataTable dt = DataAccess.GetDataTable("[dbo].[SAPEmpDirectory_Select]", CommandType.StoredProcedure, GetDirectoryParams(Req));
 
-                    if (dt != null && dt.Rows.Count > 0)
+                    if (dt.Rows.Count > 0)
                     {
                         List<SAPEmpDirList> lstEmp = new List<SAPEmpDirList>();
 
