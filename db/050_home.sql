@@ -104,11 +104,8 @@ BEGIN
   -- Two-level modules: pending at level 1 with v_uid as Approver1, or approved at level 1 and
   -- pending at level 2 with v_uid as Approver2; cancelled requests are not pending.
   IF v_uid IS NOT NULL AND Home_TableExists('Leave_User_Details') THEN
-    -- Leave: pending at the RM (LEAVE_STATUS 0), or RM-approved (1) and pending at the HOD.
-    UPDATE tmp_Dashboard SET PendingCnt = (SELECT COUNT(*) FROM Leave_User_Details r
-        WHERE (r.LEAVE_STATUS = 0 AND r.APPROVER1 = v_uid)
-           OR (r.LEAVE_STATUS = 1 AND r.ApprovalLevel = 2 AND r.APPROVER2_STATUS = 0 AND r.APPROVER2 = v_uid))
-    WHERE ModID = 1;
+    -- Leave: the leave module's own count of the leaves waiting for this approver.
+    UPDATE tmp_Dashboard SET PendingCnt = Leave_PendingForApprover(v_uid) WHERE ModID = 1;
   END IF;
   IF v_uid IS NOT NULL AND Home_TableExists('ShortLeave_Details') THEN
     UPDATE tmp_Dashboard SET PendingCnt = (SELECT COUNT(*) FROM ShortLeave_Details r WHERE r.isCancel = 0
