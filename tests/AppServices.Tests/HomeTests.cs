@@ -97,11 +97,15 @@ namespace AppServices.Tests
         {
             FreshNotifications(1, "Home test: a", "Home test: b");
             var answer = Call("UserLogin_ClearPushNotification", new { TokenNo = Token, UserID = "1" });
-            // The code runs the DELETE as a query, which returns no rows: it always answers "Data Not Found".
-            Assert.Equal("Data Not Found", answer.GetProperty("Message").GetString());
+            Assert.True(answer.GetProperty("Status").GetBoolean());
+            Assert.Equal("Success", answer.GetProperty("Message").GetString());
             Assert.Empty(Query("SELECT MsgID FROM MobApp_PushNotification WHERE UserID = 1"));
             var list = Call("UserLogin_GetPushNotificationList", new { TokenNo = Token, UserID = "1" });
             Assert.Equal("0", list.GetProperty("TotalCount").GetString());
+
+            var again = Call("UserLogin_ClearPushNotification", new { TokenNo = Token, UserID = "1" });
+            Assert.False(again.GetProperty("Status").GetBoolean());
+            Assert.Equal("Data Not Found", again.GetProperty("Message").GetString());
         }
 
         // ---- salary documents ----

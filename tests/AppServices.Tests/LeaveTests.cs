@@ -47,12 +47,12 @@ namespace AppServices.Tests
             throw new Exception("no free week in the window");
         }
 
-        static JsonElement CalcDays(string type, string sys, DateTime from, DateTime to, bool firstHalf = false, bool secondHalf = false, string user = "4") =>
+        static JsonElement CalcDays(string type, string sys, DateTime from, DateTime to, bool firstHalf = false, bool secondHalf = false, string user = "4", string grace = "0") =>
             Call("Leave_CalculateDays", new
             {
                 TokenNo = Token, UserID = user, LeaveTypeID = type, LeaveTypeText = sys, FYear = from.Year.ToString(),
                 FirstHalfLeave = firstHalf, SecondHalfLeave = secondHalf, FromDate = D(from), ToDate = D(to),
-                MaximumFrequency = "0", SystemLeaveName = sys, CertificateReqDayLmt = "-1", FutureGracePeriod = "0"
+                MaximumFrequency = "0", SystemLeaveName = sys, CertificateReqDayLmt = "-1", FutureGracePeriod = grace
             });
 
         /// <summary>Applies as the app does: days from Leave_CalculateDays (unless given), then
@@ -146,6 +146,22 @@ namespace AppServices.Tests
                          Msg(CalcDays("1", "CL", mon, mon, firstHalf: true, secondHalf: true)));
             Assert.Equal("You can not apply for a leave before joining date.", Msg(CalcDays("1", "CL", new DateTime(2019, 12, 2), new DateTime(2019, 12, 2))));
             Assert.Equal("Invalid User ID", Msg(CalcDays("1", "CL", mon, mon, user: "")));
+        }
+
+        [Fact]
+        public void EarnedLeaveOfAWeekIsRefusedOnlyInsideItsNoticePeriod()
+        {
+            // Earned leave (PL) asks 7 days' notice; a week of it may not start or end on a day off.
+            Func<int, DateTime> week = offset => Enumerable.Range(offset, 60).Select(n => DateTime.Today.AddDays(n)).First(d =>
+                d.Year == d.AddDays(6).Year && !Query("SELECT 1 FROM Users WHERE UID = 4 AND (Leave_IsOffDay(4, @a) = 1 OR Leave_IsOffDay(4, @b) = 1)",
+                    ("@a", d), ("@b", d.AddDays(6))).Any());
+            var far = week(9);
+            var ahead = CalcDays("3", "PL", far, far.AddDays(6), grace: "7");
+            Assert.True(Ok(ahead), Msg(ahead));
+            Assert.Equal(7, ahead.GetProperty("NoOfDays").GetDouble());
+
+            var near = week(1);
+            Assert.Equal("You can apply leave in 7 days advance only.", Msg(CalcDays("3", "PL", near, near.AddDays(6), grace: "7")));
         }
 
         [Fact]

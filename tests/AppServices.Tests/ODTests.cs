@@ -130,7 +130,9 @@ namespace AppServices.Tests
 
             Assert.Equal(new[] { "ess.noreply@ess.example -> ravi.kumar@ess.example", "ravi.kumar@ess.example -> meena.iyer@ess.example" }, Mails(mails, no));
             Assert.Contains("device-meena: Ravi Kumar requested for OD.", PushesSince(pushes));
-            Assert.NotEmpty(Query("SELECT 1 FROM MobApp_PushNotification WHERE UserID = 4 AND ModuleID = 3 AND Message = 'Ravi Kumar requested for OD.'"));
+            var notes = Call("UserLogin_GetPushNotificationList", new { TokenNo = Token, UserID = "3" }).GetProperty("PushNotificationList").EnumerateArray();
+            Assert.Contains(notes, n => n.GetProperty("Message").GetString() == "Ravi Kumar requested for OD." && n.GetProperty("ModuleID").GetString() == "3");
+            Assert.Empty(Query("SELECT 1 FROM MobApp_PushNotification WHERE UserID = 4 AND Message = 'Ravi Kumar requested for OD.'"));
 
             var mine = List("OD_MyRequest", Ravi, "%", day);
             Assert.True(mine.GetProperty("IsHODStatusVisable").GetBoolean());

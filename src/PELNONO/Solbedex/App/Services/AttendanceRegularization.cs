@@ -274,7 +274,7 @@ namespace PELNONO.Solbedex.App.Services
                                     string msgresult = dtGetUsersDetails.Rows[0]["UserName"].ToString() + " requested for OD.";
                                     FCMPushNotification.SendPushNotification(dtGetUsersDetails.Rows[0]["RMDeviceID"].ToString(), msgresult);
                                     SqlParameter[] paraNotify = new SqlParameter[3];
-                                    paraNotify[0] = new SqlParameter("@UserID", Req.UserID);
+                                    paraNotify[0] = new SqlParameter("@UserID", dtGetUsersDetails.Rows[0]["RMID"].ToString());
                                     paraNotify[1] = new SqlParameter("@Message", msgresult);
                                     paraNotify[2] = new SqlParameter("@ModuleID", "3");
                                     DataAccess.ExecuteDMLQuery("[dbo].[MobAPP_SavePushNotificatio]", CommandType.StoredProcedure, paraNotify);

@@ -624,8 +624,8 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                 if (clientReq.FutureGracePeriod != "" && clientReq.FutureGracePeriod != "0")
                                 {
                                     int grPrd = Convert.ToInt32(clientReq.FutureGracePeriod);
-                                    if ((DateTime.Today.AddDays(grPrd - 1) > DateTime.ParseExact(clientReq.FromDate.Replace(@"\/", @"/"), "dd/MM/yyyy", provider)
-                                        && clientReq.SystemLeaveName != "PL") || (clientReq.SystemLeaveName == "PL" && calLeaveDays >= 7))
+                                    if (DateTime.Today.AddDays(grPrd - 1) > DateTime.ParseExact(clientReq.FromDate.Replace(@"\/", @"/"), "dd/MM/yyyy", provider)
+                                        && (clientReq.SystemLeaveName != "PL" || (clientReq.SystemLeaveName == "PL" && calLeaveDays >= 7)))
                                     {
                                         resp.Message = "You can apply leave in " + grPrd.ToString() + " days advance only.";
                                         resp.Status = false;

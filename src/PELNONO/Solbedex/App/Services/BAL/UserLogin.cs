@@ -805,8 +805,8 @@ namespace PELNONO.Solbedex.App.Services.BAL
             {
                 SqlParameter[] pms = new SqlParameter[1];
                 pms[0] = new SqlParameter("@USERID", Req.UserID);
-                DataTable dt = DataAccess.GetDataTable("DELETE FROM [dbo].[MobApp_PushNotification] WHERE UserID=@UserID", CommandType.Text, pms);
-                if (dt.Rows.Count > 0)
+                int deleted = DataAccess.ExecuteDMLQuery("DELETE FROM [dbo].[MobApp_PushNotification] WHERE UserID=@UserID", CommandType.Text, pms);
+                if (deleted > 0)
                 {
                     Res.Status = true;
                     Res.Message = "Success";
