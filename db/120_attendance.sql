@@ -225,8 +225,8 @@ CREATE FUNCTION Attendance_DistanceM(lat1 DOUBLE, lon1 DOUBLE, lat2 DOUBLE, lon2
          + COS(RADIANS(lat1)) * COS(RADIANS(lat2)) * POW(SIN(RADIANS(lon2 - lon1) / 2), 2)))//
 
 -- Fills the temporary table tmp_AttMonth with one row a day of the month of p_d for user p_uid:
--- punches from the register, week off, holiday, approved leave, and the computed status.
--- LvRegName (the tooltip) is the leave's name, else the holiday's.
+-- punches from the register, week off, holiday, approved leave and OD, and the computed status.
+-- LvRegName (the tooltip) is the leave's name, else the OD type's, else the holiday's.
 CREATE PROCEDURE Attendance_BuildMonth(p_uid INT, p_d DATE)
 BEGIN
   DECLARE v_first DATE DEFAULT p_d - INTERVAL (DAY(p_d) - 1) DAY;
@@ -242,6 +242,8 @@ BEGIN
     WeekOff TINYINT NOT NULL DEFAULT 0,
     Holiday VARCHAR(100) NULL,
     LeaveName VARCHAR(100) NULL,
+    RegName VARCHAR(100) NULL,
+    RegPresent TINYINT NOT NULL DEFAULT 0,
     Status VARCHAR(10) NOT NULL DEFAULT ''
   );
   SELECT DOJ INTO v_doj FROM Users WHERE UID = p_uid;
@@ -253,6 +255,21 @@ BEGIN
   END WHILE;
   UPDATE tmp_AttMonth m JOIN TBLTIMEREGISTER r ON r.UserID = p_uid AND r.DATEOFFICE = m.d
   SET m.IN1 = r.IN1, m.OUT2 = r.OUT2, m.ShiftID = IFNULL(r.ShiftID, m.ShiftID);
+  -- Finally approved, not cancelled ODs (db/130_od.sql) fill the punches the register lacks: type 2
+  -- (missed in punch) and 3 give the in time, 1 (missed out punch) and 3 the out time; the kinds
+  -- without a missed punch (4 to 8) make an absent, half or missed day present.
+  UPDATE tmp_AttMonth m
+  JOIN AR_Regularisation r ON r.UserID = p_uid AND m.d BETWEEN r.FromDate AND r.ToDate AND r.RegularisationType IN (2, 3)
+  JOIN AR_Regularisation_View v ON v.RegularisationID = r.RegularisationID AND v.IsFinalApproved = 1
+  SET m.IN1 = IFNULL(m.IN1, m.d + INTERVAL AR_TimeToMin(r.FromTime) MINUTE);
+  UPDATE tmp_AttMonth m
+  JOIN AR_Regularisation r ON r.UserID = p_uid AND m.d BETWEEN r.FromDate AND r.ToDate AND r.RegularisationType IN (1, 3)
+  JOIN AR_Regularisation_View v ON v.RegularisationID = r.RegularisationID AND v.IsFinalApproved = 1
+  SET m.OUT2 = IFNULL(m.OUT2, m.d + INTERVAL AR_TimeToMin(r.ToTime) MINUTE);
+  UPDATE tmp_AttMonth m
+  JOIN AR_Regularisation r ON r.UserID = p_uid AND m.d BETWEEN r.FromDate AND r.ToDate
+  JOIN AR_Regularisation_View v ON v.RegularisationID = r.RegularisationID AND v.IsFinalApproved = 1
+  SET m.RegName = v.RegularisationType, m.RegPresent = IF(r.RegularisationType IN (1, 2, 3), 0, 1);
   -- Finally approved leaves of the leave module (db/210_leave.sql) on the days they charge (a week
   -- off or holiday inside the range that the type does not count keeps its own status); the
   -- half-day marks: SECOND_HALF_STATUS 2 = from the second half of FROM_DATE, FIRST_HALF_STATUS 1
@@ -270,6 +287,7 @@ BEGIN
   UPDATE tmp_AttMonth m LEFT JOIN Shift_Master s ON s.ShiftID = m.ShiftID
   SET m.Status = Attendance_DayStatus(m.d, m.IN1, m.OUT2, m.WeekOff, m.Holiday, m.LeaveName,
                                       IFNULL(s.FullDayMinutes, 480), IFNULL(s.HalfDayMinutes, 240), v_doj, CURDATE());
+  UPDATE tmp_AttMonth SET Status = 'P' WHERE RegPresent = 1 AND Status IN ('A', 'HD', 'MIS');
 END//
 
 -- One row a day of the month that contains @DATEOFFICE, for user @UID.
@@ -291,7 +309,7 @@ BEGIN
            m.OUT2 AS OUT_TIME,
            m.Status AS Day_Status,
            IFNULL(a.Colour, '') AS COLOUR,
-           COALESCE(m.LeaveName, m.Holiday, '') AS LvRegName
+           COALESCE(m.LeaveName, m.RegName, m.Holiday, '') AS LvRegName
     FROM tmp_AttMonth m
     JOIN Users u ON u.UID = v_uid
     LEFT JOIN Attendance_Status_Master a ON a.Short_Desc = m.Status

@@ -344,7 +344,7 @@ BEGIN
   IF v_owner IS NULL THEN
     SET p_OutMessage = 'Request not found.';
   ELSEIF v_cancel = 1 THEN
-    SET p_OutMessage = 'The request is no longer open: it was cancelled before.';
+    SET p_OutMessage = 'The request is no longer open: it was withdrawn before.';
   ELSEIF v_owner = p_CancelBy AND v_s1 = 0 THEN
     UPDATE AR_Regularisation SET isCancel = 1, CancelBy = p_CancelBy, CancelDate = NOW(), CancelRemarks = p_Remarks
      WHERE RegularisationID = p_AttRegID;

@@ -191,6 +191,39 @@ namespace AppServices.Tests
         }
 
         [Fact]
+        public void AnApprovedMissedOutPunchGivesTheDayItsOutTimeInTheAttendanceMonth()
+        {
+            var working = Enumerable.Range(20, 6).Where(n => Query("SELECT Leave_IsOffDay(4, CURDATE() - INTERVAL @n DAY) AS off", ("@n", n)).Single()["off"].ToString() == "0").ToList();
+            int back = working[0];
+            var day = Fresh(back);
+            var date = DateTime.Today.AddDays(-back);
+            Execute("DELETE FROM TBLTIMEREGISTER WHERE UserID = 4 AND DATEOFFICE = @d;" +
+                    "INSERT INTO TBLTIMEREGISTER (PAYCODE, UserID, DATEOFFICE, IN1, STATUS) VALUES ('E1001', 4, @d, @d + INTERVAL 550 MINUTE, 'MIS')", ("@d", date));
+            Func<JsonElement> calendarDay = () => Call("GetAttendanceCalendar", new { TokenNo = Token, UserId = Ravi, Date = day })
+                .GetProperty("objCalendarRes").EnumerateArray().ElementAt(date.Day - 1);
+            Func<(string, string, string)> times = () => { var c = calendarDay(); return (c.GetProperty("sInTime").GetString(), c.GetProperty("sOutTime").GetString(), c.GetProperty("DayStatus").GetString()); };
+            Assert.Equal(("09:10", "", "MIS"), times());
+
+            var req = Submitted(day, "1", "18", "25");
+            Assert.Equal("Approved successfully.", Message(Act("OD_ApproveRequest", Meena, req, "Level1", "ok")));
+            Assert.Equal(("09:10", "", "MIS"), times());     // not final until the HOD approves
+            Assert.Equal("Approved successfully.", Message(Act("ConOD_ApproveRequest", Arjun, req, "Level2", "")));
+            Assert.Equal(("09:10", "18:25", "P"), times());
+
+            var mine = Call("GetMyAttendance", new { TokenNo = Token, UserId = Ravi, Date = day });
+            var row = mine.GetProperty("objMyAttendanceRes").EnumerateArray().ElementAt(date.Day - 1);
+            Assert.Equal(("P", "Missed Out Punch", "06:25 PM"), (row.GetProperty("Status").GetString(), row.GetProperty("ToolTip").GetString(), row.GetProperty("OutTime").GetString()));
+
+            // Official work carries no missed punch: an absent day it covers shows present.
+            var away = DateTime.Today.AddDays(-working[1]);
+            Execute("DELETE FROM TBLTIMEREGISTER WHERE UserID = 4 AND DATEOFFICE = @d", ("@d", away));
+            var work = Submitted(Fresh(working[1]), "4", "10", "00", "17", "00");
+            MakeApproved(work.No);
+            var absent = Call("GetMyAttendance", new { TokenNo = Token, UserId = Ravi, Date = Day(working[1]) }).GetProperty("objMyAttendanceRes").EnumerateArray().ElementAt(away.Day - 1);
+            Assert.Equal(("P", "Official Work"), (absent.GetProperty("Status").GetString(), absent.GetProperty("ToolTip").GetString()));
+        }
+
+        [Fact]
         public void RmDisapprovalNeedsRemarksAndEndsTheRequest()
         {
             var day = Fresh(13);
@@ -271,6 +304,7 @@ namespace AppServices.Tests
             Assert.Equal("Success", Message(Cancel("OD_CancellationApprove", Meena, req.Id, "Granted")));
             var row = Row(req.No);
             Assert.Equal((1, 3), (Convert.ToInt32(row["isCancel"]), Convert.ToInt32(row["CanReqStatus"])));
+            Assert.Equal("Not Approve", Message(Cancel("OD_CancellationApprove", Meena, req.Id, "Granted again")));
             Assert.Equal("Cancelled", Only(List("OD_MyRequest", Ravi, req.No)).GetProperty("CommonStatus").GetString());
             Assert.False(List("OD_CancellationPendingList", Meena, req.No).GetProperty("Status").GetBoolean());
         }
