@@ -119,6 +119,7 @@ namespace AppServices.Tests
                 var slip = Call("GetSalarySlip", new { TokenNo = Token, UserID = "4", EmpCode = "E1001", Month = "JAN", Year = "2024" });
                 Assert.True(slip.GetProperty("Status").GetBoolean());
                 Assert.Equal(Setting("URL") + "/mypage/zxyabcslip/JAN2024_E1001.pdf", slip.GetProperty("PDFPath").GetString());
+                Assert.Equal(File.ReadAllBytes(file), Http.GetByteArrayAsync(slip.GetProperty("PDFPath").GetString()).Result);
             }
             finally { File.Delete(file); }
 
@@ -326,7 +327,7 @@ namespace AppServices.Tests
             XDocument.Load(Path.Combine(Root, "web", "Web.config")).Descendants("add")
                 .First(a => string.Equals((string)a.Attribute("key"), key, StringComparison.OrdinalIgnoreCase)).Attribute("value").Value;
 
-        /// <summary>Creates a small PDF at SlipPath + relative path (SlipPath relative to the host's folder, the root).</summary>
+        /// <summary>Creates a small PDF at SlipPath + relative path.</summary>
         static string SlipFile(string relative)
         {
             string file = Path.GetFullPath(Path.Combine(Root, Setting("SlipPath") + relative));

@@ -57,7 +57,7 @@ namespace AppServices.Tests
 
         /// <summary>Applies as the app does: days from Leave_CalculateDays (unless given), then
         /// leaveSubmitRequest.</summary>
-        static JsonElement Apply(string type, string text, string sys, DateTime from, DateTime to, bool secondHalf = false, string[] compOffs = null, string days = null)
+        static JsonElement Apply(string type, string text, string sys, DateTime from, DateTime to, bool secondHalf = false, string[] compOffs = null, string days = null, byte[] file = null)
         {
             var calc = CalcDays(type, sys, from, to, secondHalf: secondHalf);
             days ??= calc.GetProperty("NoOfDays").GetDouble().ToString(Inv);
@@ -67,7 +67,7 @@ namespace AppServices.Tests
                 NoOfDays = days, Reason = "Family function", Address = "Pune", ContactNo = "9000000004",
                 FirstHalfStatus = calc.GetProperty("firstHalfStatus").GetString() ?? "0",
                 SecondHalfStatus = calc.GetProperty("SecondHalfStatus").GetString() ?? "0",
-                DeliveryDate = "", SystemLeaveType = sys, BalanceYearType = from.Year.ToString(), FileInBase64 = "", FileExt = "",
+                DeliveryDate = "", SystemLeaveType = sys, BalanceYearType = from.Year.ToString(), FileInBase64 = file == null ? "" : Convert.ToBase64String(file), FileExt = file == null ? "" : ".pdf",
                 LeaveCompOffReq = (compOffs ?? new string[0]).Select(c => new { CompOffID = c }).ToArray(),
                 WKOffIDReq = new object[0]
             });
@@ -236,12 +236,16 @@ namespace AppServices.Tests
         }
 
         [Fact]
-        public void UserCancelsAFutureLeaveOnce()
+        public void UserCancelsAFutureLeaveOnceAndItsDocumentOpens()
         {
             Clean();
             var mon = Week(55);
-            var submit = Apply("1", "Casual Leave", "CL", mon.AddDays(3), mon.AddDays(3));
+            var document = System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n% leave test " + Guid.NewGuid() + "\n");
+            var submit = Apply("1", "Casual Leave", "CL", mon.AddDays(3), mon.AddDays(3), file: document);
             string reqNo = submit.GetProperty("RequestNo").GetString();
+            // The medical document opens at the address the view answers.
+            var attached = Call("ViewRequestDetails", new { TokenNo = Token, ReqNo = reqNo, Mode = "USER" }).GetProperty("FilePath").GetString();
+            Assert.Equal(document, Http.GetByteArrayAsync(attached).Result);
             var cancellable = Row(List("Leave_LeaveUserCancelDetails", "4"), reqNo);
             Assert.NotNull(cancellable);
             string leaveId = cancellable.Value.GetProperty("LeaveId").GetString();

@@ -272,6 +272,7 @@ namespace AppServices.Tests
                 Assert.Equal(("Profile picture updated Successfully.", true), (S(answer, "Message"), answer.GetProperty("Status").GetBoolean()));
                 Assert.Equal(Setting("Url") + "/mypage/emppic/E1001.png", S(answer, "ImagePath"));
                 Assert.Equal(bytes, File.ReadAllBytes(file));
+                Assert.Equal(bytes, Http.GetByteArrayAsync(S(answer, "ImagePath")).Result);
                 Assert.Equal("E1001.png", Query("SELECT Emp_pic FROM Users WHERE UID = 4").Single()["Emp_pic"]);
                 var team = Call("MyTeam_GetMemberDetails", new { TokenNo = Token, UserID = "3" }).GetProperty("MyTeamList").EnumerateArray();
                 Assert.Equal(Setting("UsersImage") + "E1001.png", S(team.Single(t => S(t, "EmpID") == "4"), "EmpImage"));
