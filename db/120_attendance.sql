@@ -257,17 +257,23 @@ BEGIN
   SET m.IN1 = r.IN1, m.OUT2 = r.OUT2, m.ShiftID = IFNULL(r.ShiftID, m.ShiftID);
   -- Finally approved, not cancelled ODs (db/130_od.sql) fill the punches the register lacks: type 2
   -- (missed in punch) and 3 give the in time, 1 (missed out punch) and 3 the out time; the kinds
-  -- without a missed punch (4 to 8) make an absent, half or missed day present.
+  -- without a missed punch (4 to 8) make an absent, half or missed day present. An OD covers the
+  -- days from its FromDate to its ToDate, save the last when its to time is before its from time
+  -- (a night span: its out time falls on the morning after the day it covers).
   UPDATE tmp_AttMonth m
-  JOIN AR_Regularisation r ON r.UserID = p_uid AND m.d BETWEEN r.FromDate AND r.ToDate AND r.RegularisationType IN (2, 3)
+  JOIN AR_Regularisation r ON r.UserID = p_uid AND r.RegularisationType IN (2, 3) AND m.d BETWEEN r.FromDate
+       AND GREATEST(r.FromDate, r.ToDate - INTERVAL (AR_TimeToMin(r.ToTime) < AR_TimeToMin(r.FromTime)) DAY)
   JOIN AR_Regularisation_View v ON v.RegularisationID = r.RegularisationID AND v.IsFinalApproved = 1
   SET m.IN1 = IFNULL(m.IN1, m.d + INTERVAL AR_TimeToMin(r.FromTime) MINUTE);
   UPDATE tmp_AttMonth m
-  JOIN AR_Regularisation r ON r.UserID = p_uid AND m.d BETWEEN r.FromDate AND r.ToDate AND r.RegularisationType IN (1, 3)
+  JOIN AR_Regularisation r ON r.UserID = p_uid AND r.RegularisationType IN (1, 3) AND m.d BETWEEN r.FromDate
+       AND GREATEST(r.FromDate, r.ToDate - INTERVAL (AR_TimeToMin(r.ToTime) < AR_TimeToMin(r.FromTime)) DAY)
   JOIN AR_Regularisation_View v ON v.RegularisationID = r.RegularisationID AND v.IsFinalApproved = 1
-  SET m.OUT2 = IFNULL(m.OUT2, m.d + INTERVAL AR_TimeToMin(r.ToTime) MINUTE);
+  SET m.OUT2 = IFNULL(m.OUT2, m.d + INTERVAL AR_TimeToMin(r.ToTime)
+                                  + IF(AR_TimeToMin(r.ToTime) < AR_TimeToMin(r.FromTime), 1440, 0) MINUTE);
   UPDATE tmp_AttMonth m
-  JOIN AR_Regularisation r ON r.UserID = p_uid AND m.d BETWEEN r.FromDate AND r.ToDate
+  JOIN AR_Regularisation r ON r.UserID = p_uid AND m.d BETWEEN r.FromDate
+       AND GREATEST(r.FromDate, r.ToDate - INTERVAL (AR_TimeToMin(r.ToTime) < AR_TimeToMin(r.FromTime)) DAY)
   JOIN AR_Regularisation_View v ON v.RegularisationID = r.RegularisationID AND v.IsFinalApproved = 1
   SET m.RegName = v.RegularisationType, m.RegPresent = IF(r.RegularisationType IN (1, 2, 3), 0, 1);
   -- Finally approved leaves of the leave module (db/210_leave.sql) on the days they charge (a week

@@ -143,12 +143,14 @@ DELIMITER //
 -- Validates a new OD. One scalar: the error text, or NULL when the request may be made.
 -- Checks: user, type, date and time; not before joining; not in the future unless the type
 -- allows it; not further back than the policy's BackDateDays; no live request (not cancelled,
--- not disapproved) of the same type on the date; no live request on the date whose time span
--- meets this one. @todate is always @fromdate (the request is for one day).
+-- not disapproved) of the same type on the date; no live request whose span, from its from date
+-- and time to its to date and time, meets this one's (@todate blank = @fromdate; a to time before
+-- the from time on the same date runs past midnight).
 CREATE PROCEDURE AR_Regularisation_Exists(p_fromdate VARCHAR(30), p_todate VARCHAR(30), p_time VARCHAR(20),
   p_ttime VARCHAR(20), p_uid VARCHAR(20), p_RegularisationType VARCHAR(10), p_IsOnbehalf VARCHAR(5))
 BEGIN
   DECLARE v_date DATE DEFAULT ParseDateMDY(p_fromdate);
+  DECLARE v_to DATE DEFAULT IFNULL(ParseDateMDY(p_todate), ParseDateMDY(p_fromdate));
   DECLARE v_s INT DEFAULT AR_TimeToMin(p_time);
   DECLARE v_e INT DEFAULT IFNULL(AR_TimeToMin(p_ttime), AR_TimeToMin(p_time));
   DECLARE v_doj DATE;
@@ -164,7 +166,8 @@ BEGIN
     FROM AR_RegularisationType WHERE RegularisationType = p_RegularisationType AND isActive = 1;
   SELECT BackDateDays INTO v_back FROM AR_Regularisation_Policy
     WHERE Plant_id = v_plant OR Plant_id IS NULL ORDER BY Plant_id IS NULL LIMIT 1;
-  IF v_e < v_s THEN SET v_e = v_e + 1440; END IF;   -- a span that runs past midnight
+  IF v_e < v_s AND v_to = v_date THEN SET v_e = v_e + 1440; END IF;   -- a span that runs past midnight
+  SET v_e = v_e + 1440 * DATEDIFF(v_to, v_date);   -- minutes after v_date's midnight
 
   IF NOT EXISTS (SELECT 1 FROM Users WHERE UID = p_uid) THEN
     SET v_msg = 'Invalid User.';
@@ -186,10 +189,11 @@ BEGIN
     SET v_msg = CONCAT('You have already applied for ', v_typename, ' on ', DATE_FORMAT(v_date, '%d/%m/%Y'), '.');
   ELSE
     SELECT r.ReqNo INTO v_other FROM AR_Regularisation r
-    WHERE r.UserID = p_uid AND r.FromDate = v_date
+    WHERE r.UserID = p_uid AND r.FromDate <= v_to + INTERVAL 1 DAY AND r.ToDate >= v_date - INTERVAL 1 DAY
       AND r.isCancel = 0 AND r.Approver1_Status <> 2 AND r.Approver2_Status <> 2
-      AND AR_TimeToMin(r.FromTime) <= v_e
-      AND v_s <= AR_TimeToMin(r.ToTime) + CASE WHEN AR_TimeToMin(r.ToTime) < AR_TimeToMin(r.FromTime) THEN 1440 ELSE 0 END
+      AND 1440 * DATEDIFF(r.FromDate, v_date) + AR_TimeToMin(r.FromTime) <= v_e
+      AND v_s <= 1440 * DATEDIFF(r.ToDate, v_date) + AR_TimeToMin(r.ToTime)
+                 + CASE WHEN r.ToDate = r.FromDate AND AR_TimeToMin(r.ToTime) < AR_TimeToMin(r.FromTime) THEN 1440 ELSE 0 END
     ORDER BY r.RegularisationID LIMIT 1;
     IF v_other IS NOT NULL THEN
       SET v_msg = CONCAT('Your request ', v_other, ' already covers this time on ', DATE_FORMAT(v_date, '%d/%m/%Y'), '.');

@@ -266,7 +266,6 @@ BEGIN
          IFNULL(c.Approver2_Remarks, '') AS Approver2_Remarks,
          c.isCancel, IF(c.isCancel = 1, 'Cancelled', '') AS CancelStatus,
          IFNULL(DATE_FORMAT(c.Cancel_Date, '%d/%m/%Y'), '') AS CancelDate,
-         IFNULL(DATE_FORMAT(c.Cancel_Date, '%d/%m/%Y'), '') AS Cancel_Date,
          c.ApprovalLevel
   FROM LEAVE_COMPOFF_DATA c WHERE c.CompOffID = p_ReqID;
 END//

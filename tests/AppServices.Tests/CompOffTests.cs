@@ -58,6 +58,8 @@ namespace AppServices.Tests
             Assert.Equal(("Level1", "Pending with RM", "Ravi Kumar"), (pending.GetProperty("Type").GetString(),
                 pending.GetProperty("CommonStatus").GetString(), pending.GetProperty("EmpName").GetString()));
             Assert.False(Listed("CompOff_PendingRequest", Arjun, reqNo));
+            var otherCode = Call("CompOff_MyRequest", new { TokenNo = Token, UserID = Ravi, DateType = "", FromDate = "", ToDate = "", ReqNo = reqNo, EmpCode = "E1002" });
+            Assert.False(otherCode.GetProperty("Status").GetBoolean());
 
             var view = Call("CompOff_ViewRequest", new { TokenNo = Token, ReqID = reqId.ToString(), Type = "UserView" });
             Assert.True(view.GetProperty("Status").GetBoolean(), view.GetProperty("Message").GetString());
@@ -144,6 +146,9 @@ namespace AppServices.Tests
             Assert.Contains(("Comp Off Cancellation Mail From User To RM - Mobile APP", "meena.iyer@ess.example"), sent);
             Assert.True(PushCount("device-ravi", "Your comp-off request cancelled.") > pushes);
             Assert.Equal(1, Convert.ToInt32(Query("SELECT isCancel FROM LEAVE_COMPOFF_DATA WHERE CompOffID = @id", ("@id", reqId)).Single()["isCancel"]));
+            var again = Act("CompOff_Cancel", Ravi, reqId, reqNo, "UserView", "Again");
+            Assert.False(again.GetProperty("Status").GetBoolean());
+            Assert.StartsWith("The comp off request is not open for this action.", again.GetProperty("Message").GetString());
             Assert.Equal("Cancelled", ListRow("CompOff_ArchiveRequest", Ravi, reqNo).GetProperty("CommonStatus").GetString());
             Assert.False(Listed("CompOff_PendingRequest", Meena, reqNo));
             var view = Call("CompOff_ViewRequest", new { TokenNo = Token, ReqID = reqId.ToString(), Type = "UserView" });

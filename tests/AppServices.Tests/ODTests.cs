@@ -10,7 +10,7 @@ namespace AppServices.Tests
 {
     /// <summary>
     /// Attendance regularisation (OD): Ravi (UID 4) applies, Meena (3, his RM) decides level 1,
-    /// Arjun (2, his HOD) level 2 through the Con operations. Each test owns one OD date, 11 to 25
+    /// Arjun (2, his HOD) level 2 through the Con operations. Each test owns one OD date, 11 to 28
     /// days before today, and clears Ravi's requests of that date first.
     /// </summary>
     public class ODTests
@@ -271,6 +271,9 @@ namespace AppServices.Tests
             Assert.Equal(1, Convert.ToInt32(Row(req.No)["isCancel"]));
             Assert.Equal(new[] { "ravi.kumar@ess.example -> ravi.kumar@ess.example", "ravi.kumar@ess.example -> meena.iyer@ess.example" }, Mails(mails, req.No));
             Assert.Contains("device-ravi: Your OD request cancelled.", PushesSince(pushes));
+            mails = MailMark();
+            Assert.Equal("The request is no longer open: it was withdrawn before.", Message(Cancel("OD_CancelledRequest", Ravi, req.Id, "again")));
+            Assert.Empty(Mails(mails, req.No));
 
             var view = View("OD_ViewRequestDetails", req.Id, "UserView");
             Assert.True(view.GetProperty("IsCancelDetailsVisable").GetBoolean());
@@ -341,6 +344,14 @@ namespace AppServices.Tests
         }
 
         [Fact]
+        public void AnOdOverSeveralDaysMeetsARequestOnALaterDay()
+        {
+            var first = Fresh(28);
+            var later = Submitted(Fresh(26), "2", "09", "00");
+            Assert.Equal("Your request " + later.No + " already covers this time on " + first + ".", Message(Submit(first, "4", "10", "00", "17", "00", toDate: Day(26))));
+        }
+
+        [Fact]
         public void ANightShiftRosterNeedsANightSpan()
         {
             var day = Fresh(19);
@@ -354,6 +365,7 @@ namespace AppServices.Tests
                 Assert.True(night.GetProperty("Status").GetBoolean(), night.ToString());
                 var row = Row(night.GetProperty("RequestNo").GetString());
                 Assert.Equal(("22:00", "06:00"), (row["FromTime"].ToString(), row["ToTime"].ToString()));
+                Assert.Equal(next, ((DateTime)row["ToDate"]).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture));
             }
             finally
             {

@@ -27,21 +27,21 @@ namespace PELNONO.Solbedex.App.Services
                     {
                         removeExists.MobileNo = dtbasic.Rows[0]["Mobile_no"].ToString();
                         removeExists.RMName = dtbasic.Rows[0]["RM"].ToString();
-                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.LEAVE) == "2" && dtbasic.Rows[0]["RM"].ToString() == "" && dtbasic.Rows[0]["HOD"].ToString() == "")
+                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.ATTREG) == "2" && dtbasic.Rows[0]["RM"].ToString() == "" && dtbasic.Rows[0]["HOD"].ToString() == "")
                         {
                             removeExists.RMName = "Your RM and HOD is not set.";
                             removeExists.Status = false;
                             removeExists.IsRMSet = false;
                             return removeExists;
                         }
-                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.LEAVE) == "1" && dtbasic.Rows[0]["RM"].ToString() == "")
+                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.ATTREG) == "1" && dtbasic.Rows[0]["RM"].ToString() == "")
                         {
                             removeExists.RMName = "Your RM is not set.";
                             removeExists.Status = false;
                             removeExists.IsRMSet = false;
                             return removeExists;
                         }
-                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.LEAVE) == "2" && dtbasic.Rows[0]["HOD"].ToString() == "")
+                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.ATTREG) == "2" && dtbasic.Rows[0]["HOD"].ToString() == "")
                         {
                             removeExists.RMName = "Your HOD is not set.";
                             removeExists.Status = false;
@@ -103,7 +103,7 @@ namespace PELNONO.Solbedex.App.Services
             string toTime = "";
             string isUserValid = "";
 
-            isdateValid = CommonFunction.DateConvert(FromDate);
+            isdateValid = CommonFunction.DateConvert(ToDate);
 
             if (RegularizationTypeID == "3" || RegularizationTypeID == "4" || RegularizationTypeID == "5" || RegularizationTypeID == "8")
             {
@@ -151,7 +151,7 @@ namespace PELNONO.Solbedex.App.Services
                                 if (Convert.ToInt32(Req.FromTimeHour.ToString()) > Convert.ToInt32(Req.ToTimeHour.ToString()) && (Convert.ToInt32(Req.FromTimeHour.ToString()) - Convert.ToInt32(Req.ToTimeHour.ToString())) > 6)
                                 {
                                     Req.ToDate = Convert.ToString(Convert.ToDateTime(CommonFunction.DateConvert(Req.FromDate.ToString().Replace(@"\/", "/"))).AddDays(1));
-                                    Req.ToDate = Req.ToDate.Split('/')[0] + "/" + Req.ToDate.Split('/')[1] + "/" + (Req.ToDate.Split('/')[2].ToString().Split(' ')[0]);
+                                    Req.ToDate = Req.ToDate.Split('/')[1] + "/" + Req.ToDate.Split('/')[0] + "/" + (Req.ToDate.Split('/')[2].ToString().Split(' ')[0]);
                                     //to calculate hour for night shift emp
                                     toForDate = Req.ToDate;
                                 }
@@ -163,9 +163,9 @@ namespace PELNONO.Solbedex.App.Services
 
                             if (Req.ToDate.ToString().Replace(@"\/", "/") == "")
                             {
-                                Req.ToDate = CommonFunction.DateConvert(Req.FromDate.ToString().Replace(@"\/", "/"));
-                                toForDate = Req.ToDate;
-                                todt = Req.ToDate.ToString().Replace(@"\/", "/") + " " + Req.ToTimeHour + ":" + Req.ToTimeMin;
+                                Req.ToDate = Req.FromDate.ToString().Replace(@"\/", "/");
+                                toForDate = CommonFunction.DateConvert(Req.ToDate);
+                                todt = toForDate + " " + Req.ToTimeHour + ":" + Req.ToTimeMin;
                             }
                             else
                             {
@@ -236,7 +236,7 @@ namespace PELNONO.Solbedex.App.Services
                         para[2] = new SqlParameter("@OnBehalfId", DBNull.Value);
                         para[3] = new SqlParameter("@RegularisationType", Req.RegularizationTypeID);
                         para[4] = new SqlParameter("@FromDate", CommonFunction.DateConvert(Req.FromDate.ToString().Replace(@"\/", "/")));
-                        para[5] = new SqlParameter("@ToDate", fromForDate);
+                        para[5] = new SqlParameter("@ToDate", CommonFunction.DateConvert(Req.ToDate.ToString().Replace(@"\/", "/")));
                         para[6] = new SqlParameter("@FromTime", Req.FromTimeHour + ":" + Req.FromTimeMin);
                         para[7] = new SqlParameter("@ToTime", toForDate);
                         para[8] = new SqlParameter("@ContactNo", Req.ContactNo);
@@ -842,6 +842,12 @@ namespace PELNONO.Solbedex.App.Services
                     if (!string.IsNullOrEmpty(clientReq.ReqID))
                     {
                         string responce2 = new Welleto.LeaveModule.LeaveModule().Cancel_AttReg(clientReq.UserID, clientReq.ReqID, clientReq.Remarks);
+                        if (!responce2.ToLower().Contains("cancelled"))
+                        {
+                            removeExists.Message = responce2;
+                            removeExists.Status = false;
+                            return removeExists;
+                        }
                         CancelSendMail(clientReq.ReqID, clientReq.UserID);
 
                         SqlParameter[] para = new SqlParameter[1];

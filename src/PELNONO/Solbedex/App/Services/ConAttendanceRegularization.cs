@@ -31,21 +31,21 @@ namespace PELNONO.Solbedex.App.Services
                     {
                         varResMobAPP.MobileNo = dtblRes.Rows[0]["Mobile_no"].ToString();
                         varResMobAPP.RMName = dtblRes.Rows[0]["RM"].ToString();
-                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.LeaveModule) == "2" && dtblRes.Rows[0]["RM"].ToString() == "" && dtblRes.Rows[0]["HOD"].ToString() == "")
+                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.AttendanceModule) == "2" && dtblRes.Rows[0]["RM"].ToString() == "" && dtblRes.Rows[0]["HOD"].ToString() == "")
                         {
                             varResMobAPP.RMName = "Your RM and HOD is not set.";
                             varResMobAPP.Status = false;
                             varResMobAPP.IsRMSet = false;
                             return varResMobAPP;
                         }
-                        else if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.LeaveModule) == "1" && (dtblRes.Rows[0]["RM"].ToString() == ""))
+                        else if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.AttendanceModule) == "1" && (dtblRes.Rows[0]["RM"].ToString() == ""))
                         {
                             varResMobAPP.RMName = "Your RM is not set.";
                             varResMobAPP.Status = false;
                             varResMobAPP.IsRMSet = false;
                             return varResMobAPP;
                         }
-                        else if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.LeaveModule) == "2" && (dtblRes.Rows[0]["HOD"].ToString() == ""))
+                        else if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.AttendanceModule) == "2" && (dtblRes.Rows[0]["HOD"].ToString() == ""))
                         {
                             varResMobAPP.RMName = "Your HOD is not set.";
                             varResMobAPP.Status = false;
@@ -108,7 +108,7 @@ namespace PELNONO.Solbedex.App.Services
         private string IsRegularisation_Exists(string RegularizationTypeID, string FromDate, string ToDate, string fromTimeHour, string fromTimeMin, string toTimeHour, string toTimeMin, string UserID)
         {
             string StrValToDate = "", timeType = "";
-            StrValToDate = CommonFunction.DateConvert(FromDate);
+            StrValToDate = CommonFunction.DateConvert(ToDate);
             if (RegularizationTypeID == "3" || RegularizationTypeID == "4" || RegularizationTypeID == "5" || RegularizationTypeID=="8")
                 timeType = toTimeHour + ":" + toTimeMin;
             else
@@ -151,7 +151,7 @@ namespace PELNONO.Solbedex.App.Services
                                 if (Convert.ToInt32(Req.FromTimeHour) > Convert.ToInt32(Req.ToTimeHour) && (Convert.ToInt32(Req.FromTimeHour) - Convert.ToInt32(Req.ToTimeHour)) > 6)
                                 {
                                     Req.ToDate = Convert.ToString(Convert.ToDateTime(CommonFunction.DateConvert(Req.FromDate.Replace("\\/", "/"))).AddDays(1));
-                                    Req.ToDate = Req.ToDate.Split('/')[0] + "/" + Req.ToDate.Split('/')[1] + "/" + Req.ToDate.Split('/')[2].ToString().Split(' ')[0];
+                                    Req.ToDate = Req.ToDate.Split('/')[1] + "/" + Req.ToDate.Split('/')[0] + "/" + Req.ToDate.Split('/')[2].ToString().Split(' ')[0];
                                     strValToDate = Req.ToDate;
                                 }
                             }
@@ -161,10 +161,10 @@ namespace PELNONO.Solbedex.App.Services
                             }
                             if (Req.ToDate.Replace("\\/", "/") == "")
                             {
-                                Req.ToDate = CommonFunction.DateConvert(Req.FromDate.Replace("\\/", "/"));
+                                Req.ToDate = Req.FromDate.Replace("\\/", "/");
 
-                                strValToDate = Req.ToDate;
-                                strToFD = Req.ToDate.Replace("\\/", "/") + " " + Req.ToTimeHour + ":" + Req.ToTimeMin;
+                                strValToDate = CommonFunction.DateConvert(Req.ToDate);
+                                strToFD = strValToDate + " " + Req.ToTimeHour + ":" + Req.ToTimeMin;
                             }
                             else
                             {
@@ -202,7 +202,7 @@ namespace PELNONO.Solbedex.App.Services
                         }
                         string strValToDate1 = "";
                         string timeType = "";
-                        strValToDate1 = CommonFunction.DateConvert(Req.FromDate.Replace("\\/", "/"));
+                        strValToDate1 = CommonFunction.DateConvert(Req.ToDate.Replace("\\/", "/"));
                         if (Req.RegularizationTypeID == "3" || Req.RegularizationTypeID == "4" || Req.RegularizationTypeID == "5" || Req.RegularizationTypeID=="8")
                             timeType = Req.ToTimeHour + ":" + Req.ToTimeMin;
                         else
@@ -829,6 +829,12 @@ namespace PELNONO.Solbedex.App.Services
                     if (!string.IsNullOrEmpty(clientReq.ReqID))
                     {
                         string result = new LeaveModule().Cancel_AttReg(clientReq.UserID, clientReq.ReqID, clientReq.Remarks);
+                        if (!result.ToLower().Contains("cancelled"))
+                        {
+                            varRegularizationActionRes.Message = result;
+                            varRegularizationActionRes.Status = false;
+                            return varRegularizationActionRes;
+                        }
                         
                         #region Cancel Mail
                         CancelSendMail(clientReq.ReqID, clientReq.UserID);

@@ -54,6 +54,7 @@ namespace PELNONO.Solbedex.App.Services
                 strEmailBody.Append("<tr>");
                 strEmailBody.Append("<td " + strRowTag + "><b>Req. No.</b> </td><td " + strRowTag + ">" + drRow["ReqNo"].ToString() + "</td>");
                 strEmailBody.Append("<td " + strRowTag + ">   <b>Regularization Type </b> </td><td " + strRowTag + ">" + drRow["RegularisationType"].ToString() + "</td>");
+                strEmailBody.Append("</tr>");
                 // Types 6, 7, 1 and 2 carry a single date and a single time, so they use one
                 // spanning row each. All other types show a From/To date and time grid.
                 if (drRow["RegularisationTypeID"].ToString()=="6"  || drRow["RegularisationTypeID"].ToString() == "7" || drRow["RegularisationTypeID"].ToString() == "1"

@@ -67,7 +67,7 @@ namespace PELNONO.Solbedex.App.Services
                 // full table width.
                 strEmailBody.Append("<td " + strRowTag + "><b>Purpose</b> </td><td " + strRowTag + " colspan='3'>" + WebUtility.HtmlEncode(drRow["Remarks"].ToString()) + "</td>");
                 strEmailBody.Append("</tr>");
-                strEmailBody.Append("</table>");
+                strEmailBody.Append("</table></div>");
             }
             return strEmailBody.ToString();
         }

@@ -217,7 +217,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     else
                         clsCompoffGetDataListRes.IsEmpNameVisable = false;
 
-                    if (!string.IsNullOrEmpty(Req.EmpCode))
+                    if (string.IsNullOrEmpty(Req.EmpCode))
                         Req.EmpCode = "";
 
                     string ReqNo = Req.ReqNo;
@@ -507,7 +507,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
             return clsViewCompOffRes;
         }
 
-        private void UpdateDetails(int ActionStatus, string ReqID, string Remarks, string Type, string UserID, string ReqNo)
+        private string UpdateDetails(int ActionStatus, string ReqID, string Remarks, string Type, string UserID, string ReqNo)
         {
             try
             {
@@ -522,9 +522,11 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 _parms[4] = new SqlParameter("@ActionStatus", ActionStatus);
                 DataAccess.ExecuteDMLQuery("[dbo].[CompOff_Update]", CommandType.StoredProcedure, _parms);
                 MailBody(ReqID, ActionStatus, UserID, Type, ReqNo);
+                return "";
             }
-            catch (Exception)
+            catch (Exception err)
             {
+                return err.Message.ToString();
             }
         }
 
@@ -539,7 +541,13 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (!string.IsNullOrEmpty(Req.Type))
                         {
-                            UpdateDetails(1, Req.ReqID, Req.Remarks, Req.Type, Req.UserID, Req.ReqNo);
+                            string updateError = UpdateDetails(1, Req.ReqID, Req.Remarks, Req.Type, Req.UserID, Req.ReqNo);
+                            if (updateError != "")
+                            {
+                                objCompOffActionRes.Message = updateError;
+                                objCompOffActionRes.Status = false;
+                                return objCompOffActionRes;
+                            }
 
                             SqlParameter[] _parm = new SqlParameter[1];
                             _parm[0] = new SqlParameter("@CompOffID", SqlDbType.Int);
@@ -611,7 +619,13 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         {
                             if (!string.IsNullOrEmpty(Req.Remarks))
                             {
-                                UpdateDetails(2, Req.ReqID, Req.Remarks, Req.Type, Req.UserID, Req.ReqNo);
+                                string updateError = UpdateDetails(2, Req.ReqID, Req.Remarks, Req.Type, Req.UserID, Req.ReqNo);
+                                if (updateError != "")
+                                {
+                                    objCompOffActionRes.Message = updateError;
+                                    objCompOffActionRes.Status = false;
+                                    return objCompOffActionRes;
+                                }
 
                                 SqlParameter[] _parm = new SqlParameter[1];
                                 _parm[0] = new SqlParameter("@CompOffID", SqlDbType.Int);
@@ -684,7 +698,13 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (!string.IsNullOrEmpty(Req.Type))
                         {
-                            UpdateDetails(1, Req.ReqID, Req.Remarks, Req.Type, Req.UserID, Req.ReqNo);
+                            string updateError = UpdateDetails(1, Req.ReqID, Req.Remarks, Req.Type, Req.UserID, Req.ReqNo);
+                            if (updateError != "")
+                            {
+                                objCompOffActionRes.Message = updateError;
+                                objCompOffActionRes.Status = false;
+                                return objCompOffActionRes;
+                            }
 
                             SqlParameter[] _parm = new SqlParameter[1];
                             _parm[0] = new SqlParameter("@CompOffID", SqlDbType.Int);
@@ -874,7 +894,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         _sb.Append("<tr " + MailFormatTrBgcolor + ">");
                         _sb.Append("<td " + MailTableCelltd + "><b>Cancel Status</b></td><td " + MailTableCelltd + ">" + row["CancelStatus"].ToString() + "</td>");
-                        _sb.Append("<td " + MailTableCelltd + "><b>Date</b></td><td " + MailTableCelltd + ">" + row["Cancel_Date"].ToString() + "</td>");
+                        _sb.Append("<td " + MailTableCelltd + "><b>Date</b></td><td " + MailTableCelltd + ">" + row["CancelDate"].ToString() + "</td>");
                         _sb.Append("</tr>");
                     }
                     if (dt.Rows[0]["Approver1_Status"].ToString() != "0")

@@ -535,8 +535,8 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 }
 
                 sb.Append("<tr " + MailTableRowStyle + ">");
-                sb.Append("<td " + LableStyle + "><b>Contact No.</b> </td><td " + LableStyle + ">" + dr["CONTACT_NO"].ToString() + "</td>");
-                sb.Append("<td " + LableStyle + "><b>Purpose</b> </td><td " + LableStyle + ">" + dr["REASON"].ToString() + "</td>");
+                sb.Append("<td " + LableStyle + "><b>Contact No.</b> </td><td " + LableStyle + ">" + System.Net.WebUtility.HtmlEncode(dr["CONTACT_NO"].ToString()) + "</td>");
+                sb.Append("<td " + LableStyle + "><b>Purpose</b> </td><td " + LableStyle + ">" + System.Net.WebUtility.HtmlEncode(dr["REASON"].ToString()) + "</td>");
                 sb.Append("</tr>");
 
                 #endregion  
