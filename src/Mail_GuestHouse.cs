@@ -33,9 +33,9 @@ public class Mail_GuestHouse
             string Design_th = MBody.GetMailFormatStyle(PELNONO.Solbedex.BaseLibrary.MailBodyDetails.EmailFormatStyle.Design_th);
             string Design_bggray = MBody.GetMailFormatStyle(PELNONO.Solbedex.BaseLibrary.MailBodyDetails.EmailFormatStyle.Design_bggray);
             string Design_th_light = MBody.GetMailFormatStyle(PELNONO.Solbedex.BaseLibrary.MailBodyDetails.EmailFormatStyle.Design_th_light);
-            // The header is built for the acting UserID. Email_GuestHouseOnBehalf builds it for
-            // the requester's uid instead.
-            ps.Append(MBody.GetMailBody(PELNONO.Solbedex.BaseLibrary.MailBodyDetails.MailBodyType.UserMailHeader, UserID));
+            // The header is built for the requester's uid, who receives the user mails, also when
+            // an approver acts.
+            ps.Append(MBody.GetMailBody(PELNONO.Solbedex.BaseLibrary.MailBodyDetails.MailBodyType.UserMailHeader, dr["uid"].ToString()));
             ps.Append("<div" + Design_Tabstyle + ">");
             ps.Append("<table " + Design_PurBorder + ">");
             ps.Append("<tr>");
@@ -253,8 +253,7 @@ public class Mail_GuestHouse
     }
     /// <summary>
     /// Same flow as Email_GuestHouse for a booking made on someone's behalf. The mail header is
-    /// built for the requester (uid) rather than the acting UserID, and there is no separate guest
-    /// row.
+    /// built for the requester (uid), as there, and there is no separate guest row.
     /// </summary>
     public static string Email_GuestHouseOnBehalf(string ReqID, string AppDis, string Type, string UserID = null)
     {

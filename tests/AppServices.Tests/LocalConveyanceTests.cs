@@ -42,7 +42,7 @@ namespace AppServices.Tests
             ClearClaims(-10);
             Assert.Equal((true, "Success"), Pair(Check("5", "1", "45", -10)));       // Pune by id: any-city policy, 50 km
             Assert.Equal((false, "KM Values is greater then Limit."), Pair(Check("5", "1", "55", -10)));
-            Assert.Equal((false, "KM Values is greater then Limit."), Pair(Check("Mumbai", "1", "45", -10)));  // metro: 30 km
+            Assert.Equal((false, "KM Values is greater then Limit."), Pair(Check("1", "1", "45", -10)));  // Mumbai by id: metro, 30 km
             Assert.Equal((true, "Success"), Pair(Check("5", "3", "400", -10)));       // on actuals
             Assert.Equal((false, "KM Values is greater then Limit."), Pair(Check("5", "4", "1", -10)));  // mode not in policy
             Assert.Equal((false, "Invalid KM."), Pair(Check("5", "1", "", -10)));
@@ -158,6 +158,29 @@ namespace AppServices.Tests
             // Without a user id nothing is submitted or listed.
             Assert.Equal((false, "Invalid User ID."), Pair(Call("LC_SubmitLocalConveyance", new { TokenNo = Token, UserID = "", GrandTotalAmount = "5" })));
             Assert.Equal((false, "Invalid User ID."), Pair(Call("LC_MyDetails", new { TokenNo = Token, UserID = "", FromDate = "", ToDate = "" })));
+        }
+
+        [Fact]
+        public void SubmitKeepsEachAttachmentRefusesOtherFileTypesAndUnknownUsers()
+        {
+            ClearClaims(-12);
+            string pdf = Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("%PDF-1.4 bill"));
+            object Line(string ext) => new { Date = Text(-12), Mode = "Auto Rickshaw", FromPlace = "Wakad", ToPlace = "Hinjewadi", Amount = "80", KM = "", KMRate = "",
+                Purpose = "Audit", Vehicle = "", FileExt = ext, FileInBase64 = pdf, SupportDoc = "Yes", ArrangeBy = "Self", CityName = "Pune" };
+            object Claim(string user, string ext) => new { TokenNo = Token, UserID = user, LocalConvAmount = "160", MisAmount = "0", GrandTotalAmount = "160",
+                PlantID = "1", LCSubmitLocalConvDetailsReq = new[] { Line(".pdf"), Line(ext) } };
+
+            // No miscellaneous list: two travel lines, each with its own document.
+            var answer = Call("LC_SubmitLocalConveyance", Claim(Ravi, ".pdf"));
+            Assert.True(answer.GetProperty("Status").GetBoolean(), answer.GetProperty("Message").GetString());
+            string reqNo = answer.GetProperty("Message").GetString().Split(':').Last().Trim();
+            var files = Query("SELECT d.file_path FROM LOCAL_CONVEYANCE_DETAILS d JOIN LOCAL_CONVEYANCE h ON h.id = d.LC_ID WHERE h.reqno = @r", ("@r", reqNo))
+                .Select(r => (string)r["file_path"]).ToList();
+            Assert.Equal(2, files.Distinct().Count());
+            Assert.All(files, f => Assert.True(File.Exists(Path.Combine(FilesRoot(), "LocalConveyance/LocalConyDetailsDocument", f))));
+
+            Assert.Equal((false, "Invalid File Extension."), Pair(Call("LC_SubmitLocalConveyance", Claim(Ravi, ".aspx"))));
+            Assert.Equal((false, "Local Conveyance Not Submitted."), Pair(Call("LC_SubmitLocalConveyance", Claim("999", ".pdf"))));
         }
 
         // ---------------------------------------------------------------- helpers

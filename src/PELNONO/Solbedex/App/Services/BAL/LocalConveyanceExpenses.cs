@@ -222,7 +222,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
         {
             Int32 CityType = 0;
             SqlParameter[] objSqlParameter = new SqlParameter[] { new SqlParameter("@City", (object)CityID ?? DBNull.Value) };
-            DataTable objData = DataAccess.GetDataSet(@"SELECT isnull(Typeid,0) as Type_id FROM Travel_City where City=@City", CommandType.Text, objSqlParameter).Tables[0];
+            DataTable objData = DataAccess.GetDataSet(@"SELECT isnull(Typeid,0) as Type_id FROM Travel_City where ID=@City", CommandType.Text, objSqlParameter).Tables[0];
             if (objData.Rows.Count > 0)
             {
                 CityType = Convert.ToInt32(objData.Rows[0]["Type_id"].ToString());
@@ -323,9 +323,11 @@ namespace PELNONO.Solbedex.App.Services.BAL
         #endregion
 
         #region Submit
+        // Supporting documents are images or documents; a blank extension means no file.
+        private static readonly string[] AllowedFileExts = { ".pdf", ".jpg", ".jpeg", ".png", ".gif", ".bmp", ".doc", ".docx", ".xls", ".xlsx" };
         private static bool IsInvalidFileExt(string fileExt)
         {
-            return !string.IsNullOrEmpty(fileExt) && fileExt.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0;
+            return !string.IsNullOrEmpty(fileExt) && (fileExt.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || !AllowedFileExts.Contains(fileExt.ToLowerInvariant()));
         }
         public LCSaveRes SubmitLocalConveyance(LCSubmitReq Req, string tokenNo)
         {
@@ -377,10 +379,9 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     string RegNoreturnval = Convert.ToString(objSqlParameter[6].Value.ToString());
                     if (LocalConvID > 0)
                     {
-                        Guid fileReqNo = Guid.NewGuid();
-                        foreach (LCSubmitLocalConvDetailsReq obj1 in Req.LCSubmitLocalConvDetailsReq)
+                        foreach (LCSubmitLocalConvDetailsReq obj1 in Req.LCSubmitLocalConvDetailsReq ?? new List<LCSubmitLocalConvDetailsReq>())
                         {
-                            string FileName = RegNoreturnval + "_" + fileReqNo.ToString();
+                            string FileName = RegNoreturnval + "_" + Guid.NewGuid().ToString();
                             SqlParameter[] objSqlParameters = new SqlParameter[15];
                             objSqlParameters[0] = new SqlParameter("@Conveyance_id", LocalConvID);
                             objSqlParameters[1] = new SqlParameter("@date", CommonFunction.DateConvert(obj1.Date));
@@ -425,9 +426,9 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                 SaveFile(obj1.FileInBase64, FileName + obj1.FileExt, filePath);
                             }
                         }
-                        foreach (LCSubmitMiscReq obj2 in Req.LCSubmitMiscReq)
+                        foreach (LCSubmitMiscReq obj2 in Req.LCSubmitMiscReq ?? new List<LCSubmitMiscReq>())
                         {
-                            string FileName = RegNoreturnval + "_" + fileReqNo.ToString();
+                            string FileName = RegNoreturnval + "_" + Guid.NewGuid().ToString();
                             SqlParameter[] objSqlParameters = new SqlParameter[6];
                             objSqlParameters[0] = new SqlParameter("@Conveyance_id", LocalConvID);
                             objSqlParameters[1] = new SqlParameter("@Particular", obj2.Particular);
@@ -451,6 +452,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                 SaveFile(obj2.FileInBase64, FileName + obj2.FileExt, filePath);
                             }
                         }
+                    }
+                    else
+                    {
+                        objRes.Message = "Local Conveyance Not Submitted.";
+                        objRes.Status = false;
+                        return objRes;
                     }
                     // Mail Function
                     Mail_LocalConveyance objMail = new Mail_LocalConveyance();
@@ -710,7 +717,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     SqlParameter[] objSqlParameter = new SqlParameter[1];
                     objSqlParameter[0] = new SqlParameter("@ReqID", Req.ReqID);
                     DataSet dsData = DataAccess.GetDataSet("[dbo].[LocalConveyance_SelectLocalClaimDetails]", CommandType.StoredProcedure, objSqlParameter);
-                    if (dsData.Tables.Count > 0)
+                    if (dsData.Tables.Count > 0 && dsData.Tables[0].Rows.Count > 0)
                     {
                         // Employee Detail 
                         SqlParameter[] objSqlParameterEmp = new SqlParameter[1];

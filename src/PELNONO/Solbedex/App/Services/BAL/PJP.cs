@@ -743,7 +743,6 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     sbTAApproval.Append("<td " + mailStyle_Col + "><b>Cancel Status</b></td><td " + mailStyle_Col + ">" + _objReq["CancelBy"].ToString() + "</td>");
                     sbTAApproval.Append("<td " + mailStyle_Col + "><b>Date</b></td><td " + mailStyle_Col + ">" + _objReq["Cancel_Dates"].ToString() + "</td>");
                     sbTAApproval.Append("</tr>");
-                    sbTAApproval.Append("</table>");
                 }
                 if (_objReq["Approver1_Status"].ToString() == "1")
                 {

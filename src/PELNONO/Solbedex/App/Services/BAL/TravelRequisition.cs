@@ -319,6 +319,11 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         objResList.Status = true;
                     }
                 }
+                else
+                {
+                    objResList.Message = "Invalid Check In/Check Out Date.";
+                    objResList.Status = false;
+                }
             }
             else
             {
@@ -395,9 +400,17 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     SqlParameter[] parameters = new SqlParameter[1];
                     parameters[0] = new SqlParameter("@ID", SqlDbType.Int);
                     parameters[0].Value = Req.ID;
-                    DataTable dt = DataAccess.GetDataTable("DELETE FROM [dbo].[TRAVEL_TR_DETAILS] WHERE ID=@ID", CommandType.Text, parameters);
-                    objResList.Status = true;
-                    objResList.Message = "Delete Successfully.";
+                    int deleted = DataAccess.ExecuteDMLQuery("DELETE FROM [dbo].[TRAVEL_TR_DETAILS] WHERE ID=@ID", CommandType.Text, parameters);
+                    if (deleted > 0)
+                    {
+                        objResList.Status = true;
+                        objResList.Message = "Delete Successfully.";
+                    }
+                    else
+                    {
+                        objResList.Message = "Data Not Found";
+                        objResList.Status = false;
+                    }
                 }
                 else
                 {
