@@ -57,7 +57,7 @@ namespace AppServices.Tests
 
         /// <summary>Applies as the app does: days from Leave_CalculateDays (unless given), then
         /// leaveSubmitRequest.</summary>
-        static JsonElement Apply(string type, string text, string sys, DateTime from, DateTime to, bool secondHalf = false, string[] compOffs = null, string days = null, byte[] file = null)
+        static JsonElement Apply(string type, string text, string sys, DateTime from, DateTime to, bool secondHalf = false, string[] compOffs = null, string days = null, byte[] file = null, string ext = ".pdf", int? year = null)
         {
             var calc = CalcDays(type, sys, from, to, secondHalf: secondHalf);
             days ??= calc.GetProperty("NoOfDays").GetDouble().ToString(Inv);
@@ -67,7 +67,7 @@ namespace AppServices.Tests
                 NoOfDays = days, Reason = "Family function", Address = "Pune", ContactNo = "9000000004",
                 FirstHalfStatus = calc.GetProperty("firstHalfStatus").GetString() ?? "0",
                 SecondHalfStatus = calc.GetProperty("SecondHalfStatus").GetString() ?? "0",
-                DeliveryDate = "", SystemLeaveType = sys, BalanceYearType = from.Year.ToString(), FileInBase64 = file == null ? "" : Convert.ToBase64String(file), FileExt = file == null ? "" : ".pdf",
+                DeliveryDate = "", SystemLeaveType = sys, BalanceYearType = (year ?? from.Year).ToString(), FileInBase64 = file == null ? "" : Convert.ToBase64String(file), FileExt = file == null ? "" : ext,
                 LeaveCompOffReq = (compOffs ?? new string[0]).Select(c => new { CompOffID = c }).ToArray(),
                 WKOffIDReq = new object[0]
             });
@@ -246,6 +246,8 @@ namespace AppServices.Tests
             // The medical document opens at the address the view answers.
             var attached = Call("ViewRequestDetails", new { TokenNo = Token, ReqNo = reqNo, Mode = "USER" }).GetProperty("FilePath").GetString();
             Assert.Equal(document, Http.GetByteArrayAsync(attached).Result);
+            // only documents and images are taken
+            Assert.Equal("Invalid File Extension", Msg(Apply("1", "Casual Leave", "CL", mon.AddDays(1), mon.AddDays(1), file: document, ext: ".aspx")));
             var cancellable = Row(List("Leave_LeaveUserCancelDetails", "4"), reqNo);
             Assert.NotNull(cancellable);
             string leaveId = cancellable.Value.GetProperty("LeaveId").GetString();
@@ -312,6 +314,8 @@ namespace AppServices.Tests
             Assert.Equal("You Can not take leave more than Balance leave.", Msg(Apply("2", "Sick Leave", "SL", mon.AddDays(2), mon.AddDays(10))));
             // earned leave right after casual leave
             Assert.Equal("PL can not be clubbed with Casual Leave", Msg(Apply("3", "Earned Leave", "PL", mon.AddDays(2), mon.AddDays(3))));
+            // dates outside the chosen balance year
+            Assert.Equal("Leave date year mismatched from calendar year.", Msg(Apply("2", "Sick Leave", "SL", mon.AddDays(2), mon.AddDays(2), year: mon.Year + 1)));
 
             // a short leave or an OD on one of the days
             Execute("INSERT INTO ShortLeave_Details (UserID, ReqNo, ReqDate, LeaveDate) VALUES (4, 'LVTEST-SL', NOW(), @d)", ("@d", mon.AddDays(3)));
@@ -322,6 +326,17 @@ namespace AppServices.Tests
             Assert.Single(Query("SELECT 1 FROM Leave_User_Details WHERE UID = 4 AND FROM_DATE BETWEEN @a AND @b AND LEAVE_STATUS IN (0, 1)",
                                 ("@a", DateTime.Today.AddDays(41)), ("@b", DateTime.Today.AddDays(90))));
             Clean();   // the added short leave and OD would show in those modules' lists
+        }
+
+        [Fact]
+        public void ListsAndYearBalanceRefuseAWrongToken()
+        {
+            foreach (var op in new[] { "Leave_LeaveGetBalanceOnYear", "Leave_PendingList", "Leave_HistoryList", "Leave_ArchiveList",
+                                       "Leave_LeaveUserCancelDetails", "ConLeave_PendingList", "ConLeave_ArchiveList" })
+            {
+                var answer = Call(op, new { TokenNo = "wrong-token", UserID = "3", FromDate = "", ToDate = "", Year = DateTime.Today.Year.ToString() });
+                Assert.Equal((false, "Invalid Token Number."), (Ok(answer), Msg(answer)));
+            }
         }
     }
 }

@@ -132,10 +132,12 @@ namespace AppServices.Tests
             Assert.Equal("Cancelled", view.GetProperty("CancelStatus").GetString());
             Assert.False(view.GetProperty("IsCancelButtonVisable").GetBoolean());
 
-            // A second cancel is refused by the database: no further cancellation mail.
+            // A second cancel is refused by the database and answered as a failure: no further cancellation mail or push.
             mails = LastMailId();
-            Act("SL_CancelledRequest", reqId, Ravi, "UserView", "again");
+            var again = Act("SL_CancelledRequest", reqId, Ravi, "UserView", "again");
+            Assert.Equal((false, "This short leave is already closed."), (again.GetProperty("Status").GetBoolean(), again.GetProperty("Message").GetString()));
             Assert.DoesNotContain(MailsSince(mails), m => m.Item1.StartsWith("Short Leave Cancellation"));
+            Assert.Equal(pushes + 1, PushCount("device-ravi", "Your short leave request cancelled."));
         }
 
         [Fact]

@@ -383,7 +383,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                     ret.Message = "Your " + clientReq.LeaveTypeText + " Balance is 0";
                                     return ret;
                                 }
-                                if (dt.Rows[0]["LEAVE_NAME_SYSTEM"].ToString() == "COMP OFF")
+                                if (dt.Rows.Count > 0 && dt.Rows[0]["LEAVE_NAME_SYSTEM"].ToString() == "COMP OFF")
                                 {
                                     ret.IsCompOffVisable = true;
                                     DataTable Compoffs = objLeaveModules.GetCompOffLeaveDetails(clientReq.UserID);
@@ -413,7 +413,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                         return ret;
                                     }
                                 }
-                                else if (dt.Rows[0]["LEAVE_NAME_SYSTEM"].ToString() == "Week Off")
+                                else if (dt.Rows.Count > 0 && dt.Rows[0]["LEAVE_NAME_SYSTEM"].ToString() == "Week Off")
                                 {
                                     ret.IsWeekOffVisable = true;
                                     DataTable Weekoff = null;
@@ -514,6 +514,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
         public LeaveYearResList LeaveGetBalanceOnYear(LeaveYearReq clientReq, string TokenNo)
         {
             LeaveYearResList ret = new LeaveYearResList();
+            if (clientReq.TokenNo != TokenNo)
+            {
+                ret.Message = "Invalid Token Number.";
+                ret.Status = false;
+                return ret;
+            }
             DataTable dt = objLeaveModules.ShowLeaveLedger(Convert.ToInt32(clientReq.Year), int.Parse(clientReq.UserID), 0, "", "");
             if (dt.Rows.Count > 0)
             {
@@ -578,7 +584,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             if (int.Parse(clientReq.MaximumFrequency) > 0)
                             {
                                 dt = objLeaveModules.GetLeaveDetails(clientReq.UserID, "0,1", Welleto.LeaveModule.LeaveModules.YearBeg(DateTime.Now.Year), Welleto.LeaveModule.LeaveModules.YearEnd(DateTime.Now.Year), "", "", "", "", "", "", "", "", "", "", "", "", int.Parse(clientReq.LeaveTypeID));
-                                if (dt.Rows.Count == int.Parse(clientReq.MaximumFrequency))
+                                if (dt.Rows.Count >= int.Parse(clientReq.MaximumFrequency))
                                 {
                                     if (clientReq.SystemLeaveName == "ML")
                                     {
@@ -904,6 +910,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
         public LeaveListRes ConLeavePendingDetails(LeaveListReq clientReq, string TokenNo)
         {
             LeaveListRes ret = new LeaveListRes();
+            if (clientReq.TokenNo != TokenNo)
+            {
+                ret.Message = "Invalid Token Number.";
+                ret.Status = false;
+                return ret;
+            }
             DataTable dt = objLeaveModules.GetLeavesPendingForApproval(Convert.ToInt32(clientReq.UserID), clientReq.FromDate, clientReq.ToDate, "", "", "", "REQNO");
             if (dt.Rows.Count > 0)
             {
@@ -946,6 +958,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
         public LeaveListRes LeaveUserHistoryDetails(LeaveListReq clientReq, string TokenNo)
         {
             LeaveListRes ret = new LeaveListRes();
+            if (clientReq.TokenNo != TokenNo)
+            {
+                ret.Message = "Invalid Token Number.";
+                ret.Status = false;
+                return ret;
+            }
             DataTable dt = objLeaveModules.GetLeaveDetails(clientReq.UserID, "", clientReq.FromDate.Replace(@"\/", "/"), clientReq.ToDate.Replace(@"\/", "/"),
                 "", "", "", "", "", "", "", "", "", "", "", "REQNO", 0);
             if (dt.Rows.Count > 0)
@@ -998,6 +1016,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
             LvFromDate = "";
             LvToDate = "";
             LeaveListRes ret = new LeaveListRes();
+            if (clientReq.TokenNo != TokenNo)
+            {
+                ret.Message = "Invalid Token Number.";
+                ret.Status = false;
+                return ret;
+            }
             DataTable dt = objLeaveModules.GetLeaveDetails("", "", FromDate, ToDate,
                 LvFromDate, LvToDate, "", "", "", "", "", "", "", UserID, "", "REQNO", 0);
             if (dt.Rows.Count > 0)
@@ -1042,6 +1066,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
         public LeaveListRes LeaveUserCancelDetails(LeaveListReq clientReq, string TokenNo)
         {
             LeaveListRes ret = new LeaveListRes();
+            if (clientReq.TokenNo != TokenNo)
+            {
+                ret.Message = "Invalid Token Number.";
+                ret.Status = false;
+                return ret;
+            }
             DataTable dt = objLeaveModules.GetLeaveDetails(clientReq.UserID, "0,1", "", "", "", "", "", "", "", "", "", "", "", "", DateTime.Now.ToString("dd/MM/yyyy"), "", 0);
             if (dt.Rows.Count > 0)
             {
@@ -1396,7 +1426,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     mailBody.Append(sbt);
                     string userMailContent = MailStyle.GetMailFormat(mailBody.ToString(), MailBodyDetails.MailHeadFormat.TestMail);
                     string userEmailID = GeneralFunction.GetEmailID(UserEmailType.Primary_Mail, UserID);
-                    string rmEmailID = GeneralFunction.GetEmailID(UserEmailType.Office_Mail, UserID);
+                    string rmEmailID = GeneralFunction.GetEmailID(UserEmailType.RMEmail, UserID);
                     if (userEmailID != "" && userEmailID != "0" && rmEmailID != "" && rmEmailID != "0")
                     {
                         GeneralFunction.SendMailWithService("Leave Application Cancelation Form Admin Portal to User - Mobile APP", userMailContent, GeneralFunction.GetEmailIDForAdminPortal(), userEmailID,
@@ -1408,8 +1438,9 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         GeneralFunction.SendMail_ErrorLog("Leave Application Form Cancelation - Mobile APP", "RM/User Email id is not set.", ReqNo);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                GeneralFunction.SendMail_ErrorLog("Leave Application Form Cancelation - Mobile APP", ex.Message.ToString(), ReqNo);
             }
         }
 
@@ -1422,6 +1453,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
         public LeaveSubmitRes SendPushNotification(PushNotificationReq clientReq, string TokenNo)
         {
             LeaveSubmitRes ret = new LeaveSubmitRes();
+            if (clientReq.TokenNo != TokenNo)
+            {
+                ret.Message = "Invalid Token Number.";
+                ret.Status = false;
+                return ret;
+            }
             FCMPushNotification.SendPushNotification(clientReq.DeviceID, clientReq.Message);
             return ret;
         }

@@ -315,7 +315,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                     return resp;
                                 }
 
-                                if (dtLeaveType.Rows[0]["LEAVE_NAME_SYSTEM"].ToString() == "COMP OFF")
+                                if (dtLeaveType.Rows.Count > 0 && dtLeaveType.Rows[0]["LEAVE_NAME_SYSTEM"].ToString() == "COMP OFF")
                                 {
                                     resp.IsCompOffVisable = true;
                                     DataTable dtUserCompOff = objLeaveModules.GetCompOffLeaveDetails(clientReq.UserID);
@@ -346,7 +346,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
 
                                     }
                                 }
-                                else if (dtLeaveType.Rows[0]["LEAVE_NAME_SYSTEM"].ToString() == "Week Off")
+                                else if (dtLeaveType.Rows.Count > 0 && dtLeaveType.Rows[0]["LEAVE_NAME_SYSTEM"].ToString() == "Week Off")
                                 {
                                     resp.IsWeekOffVisable = true;
                                     DataTable dtUserWeekOff = objLeaveModules.GetWeekOffLeaveDetails(clientReq.UserID);
@@ -442,6 +442,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
         public LeaveYearResList LeaveGetBalanceOnYear(LeaveYearReq clientReq, string TokenNo)
         {
             LeaveYearResList resp = new LeaveYearResList();
+            if (clientReq.TokenNo != TokenNo)
+            {
+                resp.Message = "Invalid Token Number.";
+                resp.Status = false;
+                return resp;
+            }
             DataTable dtLeaveLedger = objLeaveModules.ShowLeaveLedger(Convert.ToInt32(clientReq.Year), Int32.Parse(clientReq.UserID), 0, "", "", "", false);
             if (dtLeaveLedger.Rows.Count > 0)
             {
@@ -595,7 +601,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             if (int.Parse(clientReq.MaximumFrequency) > 0)
                             {
                                 dtuserdet = objLeaveModules.GetLeaveDetails(clientReq.UserID, "0,1", Welleto.LeaveModule.LeaveModules.YearBeg(DateTime.Now.Year), Welleto.LeaveModule.LeaveModules.YearEnd(DateTime.Now.Year), "", "", "", "", "", "", "", "", "", "", "", "", int.Parse(clientReq.LeaveTypeID));
-                                if (dtuserdet.Rows.Count == int.Parse(clientReq.MaximumFrequency))
+                                if (dtuserdet.Rows.Count >= int.Parse(clientReq.MaximumFrequency))
                                 {
                                     if (clientReq.SystemLeaveName == "ML")
                                     {
@@ -617,7 +623,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             double NoOfDays = 0;
                             CalDays(Convert.ToInt32(clientReq.UserID), Convert.ToInt32(clientReq.LeaveTypeID), Convert.ToBoolean(clientReq.FirstHalfLeave), Convert.ToBoolean(clientReq.SecondHalfLeave), Convert.ToString(clientReq.FromDate.Replace("\\/", "/")), Convert.ToString(clientReq.ToDate.Replace("\\/", "/")), out firstHalfStatus, out SecondHalf_Status, out NoOfDays);
                             double calLeaveDays = NoOfDays;
-                            string returnVal = CheckLvExHolWkOff(clientReq.FYear, clientReq.UserID, clientReq.FromDate.Replace(@"\/", @"/"), clientReq.ToDate.Replace(@"\/", @"/"), clientReq.LeaveTypeID, calLeaveDays, firstHalfStatus, SecondHalf_Status);
+                            string returnVal = CheckLvExHolWkOff(clientReq.FYear, clientReq.UserID, clientReq.FromDate.Replace(@"\/", @"/"), clientReq.ToDate.Replace(@"\/", @"/"), clientReq.LeaveTypeID, calLeaveDays, SecondHalf_Status, firstHalfStatus);
                             if (string.IsNullOrEmpty(returnVal))
                             {
 
@@ -723,9 +729,15 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 int calCycleYear = DateTime.ParseExact(FromDate, "dd/MM/yyyy", provider).Year;
                 int yearTo = DateTime.ParseExact(ToDate, "dd/MM/yyyy", provider).Year;
                 if (!(Convert.ToInt32(BalanceYear) == calCycleYear))
+                {
                     ErrorMsg = ErrorMsg + "Leave date year mismatched from calendar year.";
+                    result = false;
+                }
                 else if (SystemLeaveName != "ML" && SystemLeaveName != "LWP" && !(Convert.ToInt32(BalanceYear) == yearTo))//leave end year should be same as availed from year ie cyclecalendar startyear	
+                {
                     ErrorMsg = ErrorMsg + "Leave to date year mismatched from calendar year.";
+                    result = false;
+                }
                 else
                     calCycleYear = Convert.ToInt32(BalanceYear);
 
@@ -855,13 +867,14 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         resp.Status = false;
                         return resp;
                     }
-                    if (!string.IsNullOrEmpty(clientReq.FileExt) && clientReq.FileExt.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
+                    if (!string.IsNullOrEmpty(clientReq.FileExt) && (clientReq.FileExt.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0
+                        || Array.IndexOf(LeaveDocumentExts, clientReq.FileExt.ToLowerInvariant()) == -1))
                     {
                         resp.Message = "Invalid File Extension";
                         resp.Status = false;
                         return resp;
                     }
-                    if (clientReq.SystemLeaveType == "ML")
+                    if (clientReq.SystemLeaveType == "ML" && !string.IsNullOrEmpty(clientReq.DeliveryDate))
                     {
                         DateTime deliveryDate = DateTime.ParseExact(clientReq.DeliveryDate, "dd/MM/yyyy", provider);
                         if ((DateTime.ParseExact(clientReq.FromDate, "dd/MM/yyyy", provider) > deliveryDate.AddDays(-42)) || (DateTime.ParseExact(clientReq.ToDate, "dd/MM/yyyy", provider) > deliveryDate.AddDays(42)))
@@ -1242,6 +1255,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
         public LeaveListRes LeavePendingDetails(LeaveListReq clientReq, string TokenNo)
         {
             LeaveListRes resp = new LeaveListRes();
+            if (clientReq.TokenNo != TokenNo)
+            {
+                resp.Message = "Invalid Token Number.";
+                resp.Status = false;
+                return resp;
+            }
             DataTable dt = objLeaveModules.GetLeavesPendingForApproval(Convert.ToInt32(clientReq.UserID), clientReq.FromDate, clientReq.ToDate, "", "", "", "REQNO");
             if (dt.Rows.Count > 0)
             {
@@ -1282,6 +1301,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
         public LeaveListRes LeaveUserHistoryDetails(LeaveListReq clientReq, string TokenNo)
         {
             LeaveListRes resp = new LeaveListRes();
+            if (clientReq.TokenNo != TokenNo)
+            {
+                resp.Message = "Invalid Token Number.";
+                resp.Status = false;
+                return resp;
+            }
             DataTable dt = objLeaveModules.GetLeaveDetails(clientReq.UserID, "", clientReq.FromDate.Replace(@"\/", @"/"), clientReq.ToDate.Replace(@"\/", @"/"), "", "", "", "", "", "", "", "", "", "", "", "REQNO", 0);
             if (dt.Rows.Count > 0)
             {
@@ -1329,6 +1354,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
             ToDate_Cancel = "";
 
             LeaveListRes resp = new LeaveListRes();
+            if (clientReq.TokenNo != TokenNo)
+            {
+                resp.Message = "Invalid Token Number.";
+                resp.Status = false;
+                return resp;
+            }
             DataTable dt = objLeaveModules.GetLeaveDetails("", "", FromDate, ToDate, FromDate_Cancel, ToDate_Cancel, "", "", "", "", "", "", "", UserID, "", "REQNO", 0);
             if (dt.Rows.Count > 0)
             {
@@ -1367,6 +1398,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
         public LeaveListRes LeaveUserCancelDetails(LeaveListReq clientReq, string TokenNo)
         {
             LeaveListRes resp = new LeaveListRes();
+            if (clientReq.TokenNo != TokenNo)
+            {
+                resp.Message = "Invalid Token Number.";
+                resp.Status = false;
+                return resp;
+            }
             DataTable dt = objLeaveModules.GetLeaveDetails(clientReq.UserID, "0,1", "", "", "", "", "", "", "", "", "", "", "", "", DateTime.Now.ToString("dd/MM/yyyy"), "", 0);
             if (dt.Rows.Count > 0)
             {
@@ -1695,14 +1732,21 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         GeneralFunction.SendMail_ErrorLog("Leave Application Form Cancelation - Mobile APP", "RM/User Email id is not set.", ReqNo);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                GeneralFunction.SendMail_ErrorLog("Leave Application Form Cancelation - Mobile APP", ex.Message.ToString(), ReqNo);
             }
         }
 
         public LeaveSubmitRes SendPushNotification(PushNotificationReq clientReq, string TokenNo)
         {
             LeaveSubmitRes resp = new LeaveSubmitRes();
+            if (clientReq.TokenNo != TokenNo)
+            {
+                resp.Message = "Invalid Token Number.";
+                resp.Status = false;
+                return resp;
+            }
             FCMPushNotification.SendPushNotification(clientReq.DeviceID, clientReq.Message);
             return resp;
         }
@@ -1710,6 +1754,8 @@ namespace PELNONO.Solbedex.App.Services.BAL
         #region Variables
         CultureInfo provider = CultureInfo.InvariantCulture;
         string[] BalancenottobeChecked = { "LWP", "MRGL", "ML", "PTL", "BL", };
+        // The medical document of a leave is an image or a document; other types are refused.
+        string[] LeaveDocumentExts = { ".pdf", ".jpg", ".jpeg", ".png", ".gif", ".bmp", ".doc", ".docx" };
         Welleto.LeaveModule.LeaveModules objLeaveModules = new Welleto.LeaveModule.LeaveModules();
         #endregion 
     }

@@ -887,6 +887,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
 
                         if (strResult.ToLower().Contains("cancelled"))
                             SendCancelMail(clientReq.ReqID, clientReq.UserID);
+                        else
+                        {
+                            objRes.Message = strResult;
+                            objRes.Status = false;
+                            return objRes;
+                        }
 
                         SqlParameter[] userParam = new SqlParameter[1];
                         userParam[0] = new SqlParameter("@SLeaveID", SqlDbType.Int);
