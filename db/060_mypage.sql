@@ -38,7 +38,8 @@ DROP TABLE IF EXISTS MyPage_DailyNotes;
 DROP TABLE IF EXISTS Branch_Office_Details;
 
 -- Suggestions. UID is NULL for one sent anonymously; File_Name is the attachment saved under
--- {ProjectPhysicalPath}suggestion/attach/ ('' without one).
+-- {ProjectPhysicalPath}suggestion/attach/ ('' without one): the C# saves "<ID>_" + the name it
+-- sends, so that is the name kept.
 CREATE TABLE SuggestionBox_Details (
   ID INT AUTO_INCREMENT PRIMARY KEY,
   UID INT NULL,
@@ -211,6 +212,7 @@ BEGIN
   INSERT INTO SuggestionBox_Details (UID, Title, IsAnonymous, Suggestion, File_Name, CreatedOn)
   VALUES (CASE WHEN v_anon = 1 THEN NULL ELSE (SELECT UID FROM Users WHERE UID = p_uid) END,
           IFNULL(p_title, ''), v_anon, p_sugg, IFNULL(p_file_name, ''), NOW());
+  UPDATE SuggestionBox_Details SET File_Name = CONCAT(ID, '_', File_Name) WHERE ID = LAST_INSERT_ID() AND File_Name <> '';
   SET @ReturnValue = LAST_INSERT_ID();
 END//
 

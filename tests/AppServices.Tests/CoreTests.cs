@@ -210,7 +210,7 @@ namespace AppServices.Tests
         // ---- issue 4: passwords ----
 
         [Fact]
-        public void ChangePasswordStoresTheNewPasswordAndMailsIt()
+        public void ChangePasswordStoresTheNewPasswordAndMailsANotice()
         {
             RestoreSeedPassword();
             string newPassword = "Chg#" + Guid.NewGuid().ToString("N").Substring(0, 6);
@@ -219,13 +219,14 @@ namespace AppServices.Tests
             {
                 var answer = Call("ChangePassword", new { TokenNo = Token, UID = PasswordUid.ToString(), OLDPassword = SeedPassword, NewPassword = newPassword + " " });
                 Assert.True(Flag(answer, "Status"));
-                Assert.Equal("Password has been changed successfully and has been sent to your official Email Id.", Str(answer, "Message"));
+                Assert.Equal("Password has been changed successfully.", Str(answer, "Message"));
                 Assert.Equal(Convert.ToBase64String(Encoding.UTF8.GetBytes(newPassword)), Cell("SELECT Password FROM Users WHERE UID = @u", ("@u", PasswordUid)));
                 Assert.Equal(Convert.ToBase64String(Encoding.UTF8.GetBytes(SeedPassword)),
                     Cell("SELECT Password FROM Users_Password_History WHERE UserID = @u ORDER BY ID DESC LIMIT 1", ("@u", PasswordUid)));
                 var mail = Query("SELECT Mail_to, Mail_body FROM Mails_Details WHERE ID > @id AND AlertType = 'New Changed Password - Mobile App'", ("@id", lastMail)).Single();
                 Assert.Equal("lakshmi.nair@ess.example", mail["Mail_to"]);
-                Assert.Contains(newPassword, mail["Mail_body"].ToString());
+                Assert.Contains("Lakshmi Nair", mail["Mail_body"].ToString());
+                Assert.DoesNotContain(newPassword, mail["Mail_body"].ToString());
 
                 var login = Login(PasswordUser, newPassword);
                 Assert.True(Flag(login, "Status"), Str(login, "Message"));
@@ -244,7 +245,7 @@ namespace AppServices.Tests
             Assert.Equal("Please enter correct old password.", Str(wrongOld, "Message"));
 
             var same = Call("ChangePassword", new { TokenNo = Token, UID = PasswordUid.ToString(), OLDPassword = SeedPassword, NewPassword = SeedPassword });
-            Assert.True(Flag(same, "Status"));
+            Assert.False(Flag(same, "Status"));
             Assert.Equal("The password cannot be the same as any of the last three passwords.", Str(same, "Message"));
 
             Assert.Equal(Convert.ToBase64String(Encoding.UTF8.GetBytes(SeedPassword)), Cell("SELECT Password FROM Users WHERE UID = @u", ("@u", PasswordUid)));

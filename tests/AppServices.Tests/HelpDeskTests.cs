@@ -144,6 +144,9 @@ namespace AppServices.Tests
             // Wi-Fi (Network, Pune) has no handler.
             Assert.Equal("Admin is not set for your location and department.", Msg(Submit("Wi-Fi " + Guid.NewGuid(), sub: "12", cat: "3")));
             Assert.Equal("Invalid file name.", Msg(Submit("Bad file " + Guid.NewGuid(), fileExt: "/../x.txt")));
+            string script = "Script file " + Guid.NewGuid();
+            Assert.Equal("Invalid file name.", Msg(Submit(script, fileExt: ".aspx")));
+            Assert.Empty(Query("SELECT ReqID FROM HelpDesk_UserDetails WHERE Issue = @i", ("@i", script)));
         }
 
         [Fact]

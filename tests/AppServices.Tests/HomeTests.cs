@@ -129,13 +129,13 @@ namespace AppServices.Tests
             Assert.Equal(Setting("Url") + "MobilePages/PaySlipDetails.aspx?EmpCode=" + B64("E1001") + "&SalMonth=" + B64("202402"),
                 page.GetProperty("PDFPath").GetString());
 
-            // Form 16 part A is named by the PAN of the payroll master.
+            // Form 16 part A is named by the PAN of the payroll master and the year in short.
             string pan = Query("SELECT PANNO FROM PAYROLL_EMPMASTER WHERE USERID = 4")[0]["PANNO"].ToString();
-            string form = SlipFile("/mypage/zxyabcsformA/2023-2024/" + pan + "_2021-22.pdf");
+            string form = SlipFile("/mypage/zxyabcsformA/2023-2024/" + pan + "_2023-24.pdf");
             try
             {
                 var a = Call("GetSalarySlip", new { TokenNo = Token, UserID = "4", EmpCode = "E1001", FinYear = "2023-2024", documentType = "form16partA" });
-                Assert.Equal(Setting("URL") + "/mypage/zxyabcsformA/2023-2024/" + pan + "_2021-22.pdf", a.GetProperty("PDFPath").GetString());
+                Assert.Equal(Setting("URL") + "/mypage/zxyabcsformA/2023-2024/" + pan + "_2023-24.pdf", a.GetProperty("PDFPath").GetString());
             }
             finally { File.Delete(form); }
             var missing = Call("GetSalarySlip", new { TokenNo = Token, UserID = "4", EmpCode = "E1001", FinYear = "2023-2024", documentType = "form16partB" });

@@ -100,15 +100,26 @@ namespace AppServices.Tests
         {
             string name = "mp-test-" + Guid.NewGuid().ToString("N"), text = "Suggestion " + name;
             byte[] bytes = Encoding.UTF8.GetBytes("attached " + name);
-            string file = Path.Combine(Setting("ProjectPhysicalPath"), "suggestion", "attach", name + ".txt");
+            string folder = Path.Combine(Setting("ProjectPhysicalPath"), "suggestion", "attach");
             try
             {
                 var answer = Call("Suggestion_SendWithIdentity", new { TokenNo = Token, UserID = "4", Suggestion = text, FileName = name, FileExt = ".txt", FileInBase64 = Convert.ToBase64String(bytes) });
                 Assert.True(answer.GetProperty("Status").GetBoolean(), answer.ToString());
                 Assert.StartsWith("Thank you for your valuable comments.", S(answer, "Message"));
-                var row = Query("SELECT UID, Title, IsAnonymous, File_Name FROM SuggestionBox_Details WHERE Suggestion = @s", ("@s", text)).Single();
-                Assert.Equal(("4", "Send with Identity", false, name + ".txt"), (row["UID"].ToString(), row["Title"].ToString(), Convert.ToBoolean(row["IsAnonymous"]), row["File_Name"].ToString()));
-                Assert.Equal(bytes, File.ReadAllBytes(file));
+                var row = Query("SELECT ID, UID, Title, IsAnonymous, File_Name FROM SuggestionBox_Details WHERE Suggestion = @s", ("@s", text)).Single();
+                Assert.Equal(("4", "Send with Identity", false, row["ID"] + "_" + name + ".txt"), (row["UID"].ToString(), row["Title"].ToString(), Convert.ToBoolean(row["IsAnonymous"]), row["File_Name"].ToString()));
+                Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(folder, row["File_Name"].ToString())));
+
+                // A second attachment of the same name is kept apart from the first.
+                byte[] other = Encoding.UTF8.GetBytes("other " + name);
+                Call("Suggestion_SendWithIdentity", new { TokenNo = Token, UserID = "5", Suggestion = text + " again", FileName = name, FileExt = ".txt", FileInBase64 = Convert.ToBase64String(other) });
+                var second = Query("SELECT File_Name FROM SuggestionBox_Details WHERE Suggestion = @s", ("@s", text + " again")).Single()["File_Name"].ToString();
+                Assert.NotEqual(row["File_Name"].ToString(), second);
+                Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(folder, row["File_Name"].ToString())));
+                Assert.Equal(other, File.ReadAllBytes(Path.Combine(folder, second)));
+
+                // A script type is refused.
+                Assert.Equal("Invalid file name.", S(Call("Suggestion_SendWithIdentity", new { TokenNo = Token, UserID = "4", Suggestion = text + " script", FileName = name, FileExt = ".aspx", FileInBase64 = Convert.ToBase64String(bytes) }), "Message"));
 
                 // A file name that leaves the folder is refused before anything is stored.
                 var bad = Call("Suggestion_SendWithIdentity", new { TokenNo = Token, UserID = "4", Suggestion = text + " bad", FileName = "../" + name, FileExt = ".txt", FileInBase64 = Convert.ToBase64String(bytes) });
@@ -118,7 +129,7 @@ namespace AppServices.Tests
             finally
             {
                 Execute("DELETE FROM SuggestionBox_Details WHERE Suggestion LIKE @s", ("@s", text + "%"));
-                File.Delete(file);
+                foreach (var f in Directory.GetFiles(folder, "*" + name + "*")) File.Delete(f);
             }
         }
 
@@ -276,6 +287,11 @@ namespace AppServices.Tests
                 Assert.Equal("E1001.png", Query("SELECT Emp_pic FROM Users WHERE UID = 4").Single()["Emp_pic"]);
                 var team = Call("MyTeam_GetMemberDetails", new { TokenNo = Token, UserID = "3" }).GetProperty("MyTeamList").EnumerateArray();
                 Assert.Equal(Setting("UsersImage") + "E1001.png", S(team.Single(t => S(t, "EmpID") == "4"), "EmpImage"));
+
+                // A picture that cannot be decoded is refused and the saved one stays.
+                var broken = Call("MyPage_UpdateProfilePic", new { TokenNo = Token, UserID = "4", EmpCode = "E1001", FileExt = ".png", FileInBase64 = "not a picture" });
+                Assert.Equal(("Invalid Image.", false), (S(broken, "Message"), broken.GetProperty("Status").GetBoolean()));
+                Assert.Equal(bytes, File.ReadAllBytes(file));
             }
             finally
             {
@@ -293,6 +309,8 @@ namespace AppServices.Tests
             Assert.Equal("Invalid User ID", Msg("", "E1001", ".png", "AAAA"));
             Assert.Equal("Invalid Employee Code.", Msg("4", "", ".png", "AAAA"));
             Assert.Equal("Invalid Image Extension.", Msg("4", "E1001", "", "AAAA"));
+            Assert.Equal("Invalid Image Extension.", Msg("4", "E1001", ".aspx", "AAAA"));
+            Assert.False(File.Exists(Path.Combine(Setting("ProjectPhysicalPath"), "mypage", "emppic", "E1001.aspx")));
             Assert.Equal("Invalid Image.", Msg("4", "E1001", ".png", ""));
             Assert.Equal("Invalid Employee Code.", Msg("4", "../E1001", ".png", "AAAA"));
             Assert.False(File.Exists(Path.Combine(Setting("ProjectPhysicalPath"), "mypage", "E1001.png")));

@@ -198,7 +198,7 @@ namespace AppServices.Tests
             Assert.Equal(("Level1", "E1001", "Ravi Kumar"), (pending.GetProperty("Type").GetString(), pending.GetProperty("EmployeeCode").GetString(), pending.GetProperty("EmployeeName").GetString()));
 
             var view = Call("StationeryReq_ViewRequest", new { TokenNo = Token, ReqID = draft, Type = "UserView", UserID = Ravi });
-            Assert.True(view.GetProperty("Status").GetBoolean());
+            Assert.Equal((true, "Success"), Pair(view));
             Assert.Equal((reqNo, "New joiner kit", "Pending", true, false), (view.GetProperty("ReqNo").GetString(), view.GetProperty("Remarks").GetString(),
                 view.GetProperty("AdminStatus").GetString(), view.GetProperty("IsCancelButtonVisable").GetBoolean(), view.GetProperty("IsFirstApprovalDetailsVisable").GetBoolean()));
             Assert.Equal(new[] { "Stapler/2/3/", "A4 Paper/3/37/" }, view.GetProperty("StationeryViewList").EnumerateArray()
@@ -225,6 +225,7 @@ namespace AppServices.Tests
             Assert.Equal((false, "Invalid Stationary ID"), Pair(AddItem("", Ravi, "1", "1", "1")));
             Assert.Equal((false, "Invalid User ID"), Pair(AddItem("1", "", "1", "1", "1")));
             Assert.Equal((false, "Invalid User Id"), Pair(Call("StationeryReq_MyRequest", new { TokenNo = Token, UserID = "", FromDate = "", ToDate = "", ReqNo = "" })));
+            Assert.Equal((false, "No Request to Display."), Pair(Call("StationeryReq_ViewRequest", new { TokenNo = Token, ReqID = "0", Type = "UserView", UserID = Ravi })));
 
             string empty = Call("StationeryReq_CheckEligibility", new { TokenNo = Token, UserID = Meena }).GetProperty("StationeryID").GetString();
             Assert.False(AddItem(empty, Meena, "1", "4", "1").GetProperty("Status").GetBoolean());  // A4 paper is not a writing instrument

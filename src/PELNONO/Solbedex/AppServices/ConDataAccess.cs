@@ -174,7 +174,7 @@ namespace PELNONO.Solbedex.AppServices
 
         /// <summary>
         /// The connection stays open until the caller disposes the reader, which CloseConnection
-        /// then closes. If ExecuteReader throws, the connection is left open.
+        /// then closes. If opening or ExecuteReader throws, the command and connection are disposed.
         /// </summary>
         public static SqlDataReader GetDataReader(string ProcNameORQuery, CommandType commandType, SqlParameter[] mySqlParam = null)
         {
@@ -188,9 +188,18 @@ namespace PELNONO.Solbedex.AppServices
             com.CommandText = ProcNameORQuery;
             if (mySqlParam != null)
                 com.Parameters.AddRange(mySqlParam);
-            if (con.State == ConnectionState.Closed)
-                con.Open();
-            result = com.ExecuteReader(CommandBehavior.CloseConnection);
+            try
+            {
+                if (con.State == ConnectionState.Closed)
+                    con.Open();
+                result = com.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                com.Dispose();
+                con.Dispose();
+                throw;
+            }
 
             return result;
         }

@@ -101,12 +101,16 @@ namespace PELNONO.Solbedex.App.Services.BAL
         #endregion
 
         #region "Suggestion Box API"
+        // Attachments are documents or images; the folder is served by the web site.
+        private static readonly string[] AttachmentTypes = { ".pdf", ".doc", ".docx", ".xls", ".xlsx", ".txt", ".jpg", ".jpeg", ".png", ".gif", ".bmp" };
+
         private static bool IsPlainFileName(string name)
         {
             return !string.IsNullOrEmpty(name)
                 && name.IndexOfAny(Path.GetInvalidFileNameChars()) < 0
                 && name.Trim('.', ' ').Length > 0
-                && Path.GetFileName(name) == name;
+                && Path.GetFileName(name) == name
+                && Array.IndexOf(AttachmentTypes, Path.GetExtension(name).ToLowerInvariant()) >= 0;
         }
         protected string InsertSuggestionDetails(string SendBy, string FileName, string UserID, string Suggestion, string FileExt)
         {
@@ -141,7 +145,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 if (!string.IsNullOrEmpty(Req.FileExt))
                 {
                     string path = ConfigurationManager.AppSettings["ProjectPhysicalPath"].ToString() + "suggestion\\attach\\";
-                    SaveFile(Req.FileInBase64, Req.FileName + Req.FileExt, path);
+                    SaveFile(Req.FileInBase64, Id + "_" + Req.FileName + Req.FileExt, path);
                 }
                 
                 objRes.Status = true;
@@ -169,7 +173,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 if (!string.IsNullOrEmpty(Req.FileExt))
                 {
                     string path = ConfigurationManager.AppSettings["ProjectPhysicalPath"].ToString() + "suggestion\\attach\\";
-                    SaveFile(Req.FileInBase64, Req.FileName + Req.FileExt, path);
+                    SaveFile(Req.FileInBase64, Id + "_" + Req.FileName + Req.FileExt, path);
                 }
                 objRes.Status = true;
                 objRes.Message = "Thank you for your valuable comments. We appreciate your efforts for the growth of the organization.";

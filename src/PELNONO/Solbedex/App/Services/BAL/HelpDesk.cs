@@ -1120,7 +1120,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             }
                             else
                             {
-                                if (Req.Remarks != "" || Req.Remarks != string.Empty) 
+                                if (!string.IsNullOrEmpty(Req.Remarks))
                                 {
                                     string tempFileName = Req.UserID + "_" + System.DateTime.Now.ToString("MMddyyyyHHmmss");
                                     if (!string.IsNullOrEmpty(Req.FileExt) && !IsPlainFileName(Req.ReqID + "_" + tempFileName + Req.FileExt))
@@ -1216,11 +1216,15 @@ namespace PELNONO.Solbedex.App.Services.BAL
         }
 
         #region Common Methods
+        // Attachments are documents or images; the folder is served by the web site.
+        private static readonly string[] AttachmentTypes = { ".pdf", ".doc", ".docx", ".xls", ".xlsx", ".txt", ".jpg", ".jpeg", ".png", ".gif", ".bmp" };
+
         private static bool IsPlainFileName(string fileName)
         {
             return !string.IsNullOrEmpty(fileName)
                 && fileName.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) < 0
-                && fileName == System.IO.Path.GetFileName(fileName);
+                && fileName == System.IO.Path.GetFileName(fileName)
+                && Array.IndexOf(AttachmentTypes, System.IO.Path.GetExtension(fileName).ToLowerInvariant()) >= 0;
         }
 
         private void SendmailReAssign(int ReqID, string ReqNo, string UserID)

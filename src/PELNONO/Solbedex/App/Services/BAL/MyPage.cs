@@ -273,7 +273,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 {
                     if (!string.IsNullOrEmpty(Req.EmpCode))
                     {
-                        if (!string.IsNullOrEmpty(Req.FileExt))
+                        if (!string.IsNullOrEmpty(Req.FileExt) && Array.IndexOf(ImageTypes, Req.FileExt.ToLowerInvariant()) >= 0)
                         {
                             if (!string.IsNullOrEmpty(Req.FileInBase64))
                             {
@@ -286,7 +286,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                     Obj.Message = "Invalid Employee Code.";
                                     return Obj;
                                 }
-                                SaveFile(Req.FileInBase64, filename, path);
+                                if (!SaveFile(Req.FileInBase64, filename, path))
+                                {
+                                    Obj.Status = false;
+                                    Obj.Message = "Invalid Image.";
+                                    return Obj;
+                                }
 
                                 var param = new SqlParameter[3];
                                 param[0] = new SqlParameter("@EmpPic", SqlDbType.VarChar, 100);
@@ -331,6 +336,9 @@ namespace PELNONO.Solbedex.App.Services.BAL
             }
             return Obj;
         }
+
+        // A profile picture is an image; the folder is served by the web site.
+        private static readonly string[] ImageTypes = { ".jpg", ".jpeg", ".png", ".gif", ".bmp" };
 
         private static bool IsFileInFolder(string folder, string fileName)
         {

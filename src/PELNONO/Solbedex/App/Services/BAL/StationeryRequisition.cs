@@ -688,7 +688,13 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         {
                             res.IsApprovalbuttonVisable = true;
                         }
+                        res.Message = "Success";
                         res.Status = true;
+                    }
+                    else
+                    {
+                        res.Message = "No Request to Display.";
+                        res.Status = false;
                     }
                 }
                 else

@@ -58,13 +58,14 @@ namespace PELNONO.Solbedex.App.Services.BAL
         {
             try
             {
+                // Decoded and written beside the old file first, so a failed upload keeps it.
+                byte[] bytes = Convert.FromBase64String(base64String);
+                File.WriteAllBytes(phPath + ".part", bytes);
                 if (File.Exists(phPath))
                 {
                     File.Delete(phPath);
                 }
-
-                byte[] bytes = Convert.FromBase64String(base64String);
-                File.WriteAllBytes(phPath, bytes);
+                File.Move(phPath + ".part", phPath);
                 return true;
             }
             catch

@@ -129,25 +129,25 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             {
                                 string msgbody = "<table style='background-color: #bcd7ae;' width='100%' border='1'>";
                                 msgbody = msgbody + "<tr><td>Employee Name: </td><td>" + dsUserEmail.Tables[0].Rows[0]["name"].ToString() + "</td></tr>";
-                                msgbody = msgbody + "<tr><td>Your intranet password: </td><td>" + Req.NewPassword.ToString().Trim() + "</td></tr>";
+                                msgbody = msgbody + "<tr><td>Your intranet password: </td><td>Changed</td></tr>";
 
                                 msgbody += "</table>";
 
                                 GeneralFunction.SendMailWithService("New Changed Password - Mobile App", msgbody.ToString(), MailId, MailId, "New Changed Password - Mobile App", string.Empty, "");
                             }
-                            Res.Message = "Password has been changed successfully and has been sent to your official Email Id.";
+                            Res.Message = "Password has been changed successfully.";
                             Res.Status = true;
 
                         }
                         else if (retValue == 2)
                         {
                             Res.Message = "The password cannot be the same as any of the last three passwords.";
-                            Res.Status = true;
+                            Res.Status = false;
                         }
                         else
                         {
                             Res.Message = "No change";
-                            Res.Status = true;
+                            Res.Status = false;
                         }
                     }
                     else
@@ -911,6 +911,8 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 {
                     Req.FinYear = "2021-2022";
                 }
+                // Form 16 files carry the year in short: 2021-2022 gives _2021-22.
+                string FinYearShort = Req.FinYear.Length == 9 ? Req.FinYear.Remove(5, 2) : Req.FinYear;
                 string sFilePath = "";
                 if (Req.documentType == "salarySlip")
                 {
@@ -974,7 +976,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         strPanNo = dtssss.Rows[0]["PANNO"].ToString();
                     }
-                    sFilePath = "/mypage/zxyabcsformA/" + Req.FinYear + "/" + strPanNo + "_2021-22.pdf";
+                    sFilePath = "/mypage/zxyabcsformA/" + Req.FinYear + "/" + strPanNo + "_" + FinYearShort + ".pdf";
                     if (System.IO.File.Exists(SlPath + sFilePath))
                     {
                         Res.PDFPath = MpgUrl + sFilePath;
@@ -997,7 +999,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         strPanNo = dt.Rows[0]["PANNO"].ToString();
                     }
-                    sFilePath = "/mypage/zxyabcsformA/" + Req.FinYear + "/" + strPanNo + "_PARTB_2021-22.pdf";
+                    sFilePath = "/mypage/zxyabcsformA/" + Req.FinYear + "/" + strPanNo + "_PARTB_" + FinYearShort + ".pdf";
                     if (System.IO.File.Exists(SlPath + sFilePath))
                     {
                         Res.PDFPath = MpgUrl + sFilePath;
