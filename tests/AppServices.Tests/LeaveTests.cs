@@ -253,7 +253,7 @@ namespace AppServices.Tests
             string leaveId = cancellable.Value.GetProperty("LeaveId").GetString();
 
             var cancel = Call("Leave_Cancel", new { TokenNo = Token, UserID = "4", LeaveId = leaveId, Remarks = "plans changed" });
-            Assert.Equal("Leave cancelled successfully.", Msg(cancel));
+            Assert.Equal((true, "Leave cancelled successfully."), (Ok(cancel), Msg(cancel)));
             Assert.Equal(3, Convert.ToInt32(Query("SELECT LEAVE_STATUS FROM Leave_User_Details WHERE Leave_ID = @i", ("@i", leaveId)).Single()["LEAVE_STATUS"]));
             Assert.Null(Row(List("Leave_LeaveUserCancelDetails", "4"), reqNo));
             Assert.Null(Row(List("Leave_PendingList", "3"), reqNo));
@@ -261,7 +261,8 @@ namespace AppServices.Tests
             Assert.Equal((true, "plans changed", "Ravi Kumar"), (view.GetProperty("IsCancelDetailsVisable").GetBoolean(),
                          view.GetProperty("CancelRemarks").GetString(), view.GetProperty("CancelBy").GetString()));
 
-            Assert.Equal("This leave is already cancelled.", Msg(Call("Leave_Cancel", new { TokenNo = Token, UserID = "4", LeaveId = leaveId, Remarks = "again" })));
+            var again = Call("Leave_Cancel", new { TokenNo = Token, UserID = "4", LeaveId = leaveId, Remarks = "again" });
+            Assert.Equal((false, "This leave is already cancelled."), (Ok(again), Msg(again)));
             Assert.Equal("Invalid Employee ID", Msg(Call("Leave_Cancel", new { TokenNo = Token, UserID = "", LeaveId = leaveId, Remarks = "x" })));
         }
 

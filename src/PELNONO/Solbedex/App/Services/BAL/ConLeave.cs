@@ -1121,7 +1121,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         Welleto.LeaveModule.ConLeaveModule objLeave = new Welleto.LeaveModule.ConLeaveModule();
                         string result = objLeave.Cancel_Leave(clientReq.UserID, clientReq.LeaveId, clientReq.Remarks);
                         ret.Message = result;
-                        ret.Status = true;
+                        ret.Status = result.ToLower().Contains("successfully");
                     }
                     else
                     {

@@ -1448,7 +1448,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         Welleto.LeaveModule.LeaveModule objLeaveModules = new Welleto.LeaveModule.LeaveModule();
                         string str_message = objLeaveModules.Cancel_Leave(clientReq.UserID, clientReq.LeaveId, clientReq.Remarks);
                         resp.Message = str_message;
-                        resp.Status = true;
+                        resp.Status = str_message.ToLower().Contains("successfully");
                     }
                     else
                     {
