@@ -18,17 +18,22 @@ namespace AppServices.Tests
         static void Clear(int ahead) =>
             Execute("DELETE FROM GatePass_Details WHERE UserID = 4 AND GatePassDate = CURDATE() + INTERVAL @d DAY", ("@d", ahead));
 
-        static string Submit(int ahead, string from, string to, string user = "4")
-        {
-            var answer = Call("GP_SubmitRequest", new
+        static JsonElement SubmitAnswer(int ahead, string from, string to, string user = "4") =>
+            Call("GP_SubmitRequest", new
             {
                 TokenNo = Token, UserID = user, GatePassDate = Day(ahead), DesignationText = "Engineer", Reason = "Bank visit",
                 FromTimeHour = from.Split(':')[0], FromTimeMin = from.Split(':')[1],
                 ToTimeHour = to.Split(':')[0], ToTimeMin = to.Split(':')[1]
             });
+
+        static string Submit(int ahead, string from, string to, string user = "4")
+        {
+            var answer = SubmitAnswer(ahead, from, to, user);
             Assert.True(answer.GetProperty("Status").GetBoolean());
             return answer.GetProperty("RequestNo").GetString();
         }
+
+        static (bool, string) Pair(JsonElement e) => (e.GetProperty("Status").GetBoolean(), e.GetProperty("Message").GetString());
 
         static JsonElement List(string operation, string user, string type, string reqNo) =>
             Call(operation, new { TokenNo = Token, UserId = user, DateType = "", FromDate = "", ToDate = "", ReqNo = reqNo, Type = type });
@@ -126,8 +131,8 @@ namespace AppServices.Tests
             var mine = Row(List("GP_MyRequest", "4", null, reqNo), reqNo).Value;
             Assert.Equal("Disapproved", mine.GetProperty("RMStatus").GetString());
             Assert.Equal("NA", mine.GetProperty("HRStatus").GetString());
-            // A later approval by the RM changes nothing.
-            Act("GP_ApproveRequest", id, "3", "Level1");
+            // A later approval by the RM is refused and changes nothing.
+            Assert.Equal((false, "Not Approved."), Pair(Act("GP_ApproveRequest", id, "3", "Level1")));
             Assert.Equal(2, Convert.ToInt32(Query("SELECT Approver1_Status FROM GatePass_Details WHERE GatePassID = @i", ("@i", id)).Single()["Approver1_Status"]));
         }
 
@@ -146,6 +151,9 @@ namespace AppServices.Tests
             Assert.Equal("Cancelled", view.GetProperty("CancelStatus").GetString());
             Assert.Equal(DateTime.Today.ToString("dd/MM/yyyy"), view.GetProperty("CancelDate").GetString());
             Assert.Null(Row(List("GP_PendingArchiveRequest", "3", "Pending", reqNo), reqNo));
+            // A cancelled pass is not cancelled again nor decided.
+            Assert.Equal((false, "Not Cancelled."), Pair(Act("GP_CancelledRequest", id, "4", "UserView")));
+            Assert.Equal((false, "Not Disapproved."), Pair(Act("GP_DisapproveRequest", id, "3", "Level1")));
             // The time is free again.
             Assert.StartsWith("GP/", Submit(34, "10:00", "11:00"));
         }
@@ -156,7 +164,7 @@ namespace AppServices.Tests
             Clear(35);
             var reqNo = Submit(35, "11:00", "13:00");
             var id = IdOf(reqNo);
-            Act("GP_SaveReturnTime", id, "1", "Level3", inTime: "12:40"); // not approved yet: nothing saved
+            Assert.Equal((false, "Return Time not saved."), Pair(Act("GP_SaveReturnTime", id, "1", "Level3", inTime: "12:40"))); // not approved yet
             Act("GP_ApproveRequest", id, "3", "Level1");
             Act("GP_ApproveRequest", id, "1", "Level2");
             Assert.Equal("Level3", Row(List("GP_PendingArchiveRequest", "1", "Pending", reqNo), reqNo).Value.GetProperty("Type").GetString());
@@ -187,11 +195,11 @@ namespace AppServices.Tests
         {
             Clear(37);
             Assert.StartsWith("GP/", Submit(37, "10:00", "12:00"));
-            Assert.Equal("", Submit(37, "10:00", "12:00"));  // repeated
-            Assert.Equal("", Submit(37, "11:30", "13:00"));  // overlapping
+            Assert.Equal((false, "Not Submitted."), Pair(SubmitAnswer(37, "10:00", "12:00")));  // repeated
+            Assert.Equal((false, "Not Submitted."), Pair(SubmitAnswer(37, "11:30", "13:00")));  // overlapping
             Assert.StartsWith("GP/", Submit(37, "12:00", "13:00")); // right after it
-            Assert.Equal("", Submit(37, "14:00", "18:30"));  // policy: at most 4 hours
-            Assert.Equal("", Submit(37, "15:00", "14:00"));  // to-time before from-time
+            Assert.Equal((false, "Not Submitted."), Pair(SubmitAnswer(37, "14:00", "18:30")));  // policy: at most 4 hours
+            Assert.Equal((false, "Not Submitted."), Pair(SubmitAnswer(37, "15:00", "14:00")));  // to-time before from-time
             Assert.Equal(2L, Convert.ToInt64(Query("SELECT COUNT(*) AS n FROM GatePass_Details WHERE UserID = 4 AND GatePassDate = CURDATE() + INTERVAL 37 DAY").Single()["n"]));
         }
     }

@@ -39,7 +39,8 @@ namespace AppServices.Tests
                  line.GetProperty("Amount").GetString(), line.GetProperty("Distributer").GetString()));
 
             // The same date and route again is not added.
-            Assert.Equal("2", AddLine(pjpId, 121, "Pune", "Nashik", "300").GetProperty("ListCount").GetString());
+            var repeated = AddLine(pjpId, 121, "Pune", "Nashik", "300");
+            Assert.Equal(("2", (false, "Not Added.")), (repeated.GetProperty("ListCount").GetString(), Pair(repeated)));
 
             Assert.True(Call("PJP_DeletePjpDetails", new { TokenNo = Token, ExpID = line.GetProperty("ExpID").GetString() }).GetProperty("Status").GetBoolean());
             Assert.Equal(1, Lines(pjpId));
@@ -83,8 +84,10 @@ namespace AppServices.Tests
             Assert.Equal(new[] { Text(125) + " Pune-Satara", Text(126) + " Satara-Pune" }, view.GetProperty("PJPViewList").EnumerateArray()
                 .Select(l => l.GetProperty("AppliedDate").GetString() + " " + l.GetProperty("From").GetString() + "-" + l.GetProperty("To").GetString()).ToArray());
 
-            // A submitted plan is not submitted again, and takes no more lines.
-            Assert.Equal("Request Submitted Successfully. Your Request No. ", Call("PJP_SubmitPjpDetails", new { TokenNo = Token, UserID = Ravi, PJPID = pjpId, Remarks = "again" }).GetProperty("Message").GetString());
+            // A submitted plan is not submitted again (and not mailed), and takes no more lines.
+            mails = LastMailId();
+            Assert.Equal((false, "Request Not Submitted."), Pair(Call("PJP_SubmitPjpDetails", new { TokenNo = Token, UserID = Ravi, PJPID = pjpId, Remarks = "again" })));
+            Assert.Empty(Query("SELECT ID FROM Mails_Details WHERE ID > @id AND AlertType LIKE 'PJP Submission%'", ("@id", mails)));
             AddLine(pjpId, 127, "Pune", "Karad", "100");
             Assert.Equal(2, Lines(pjpId));
             Assert.Equal(reqNo, (string)Query("SELECT ReqNo FROM PJP_REQUISITION WHERE Pjp_ID = @id", ("@id", pjpId)).Single()["ReqNo"]);
@@ -96,15 +99,16 @@ namespace AppServices.Tests
             ClearPjp();
             string approved = SubmitPlan(131), disapproved = SubmitPlan(133), cancelled = SubmitPlan(135);
 
-            // Only the plan's RM decides: Arjun's approval changes nothing.
-            Assert.True(Act("PJP_ApproveRequest", approved, Arjun, "Level1").GetProperty("Status").GetBoolean());
+            // Only the plan's RM decides: Arjun's approval is refused and changes nothing.
+            Assert.Equal((false, "Not Approved."), Pair(Act("PJP_ApproveRequest", approved, Arjun, "Level1")));
             Assert.Equal(0, Convert.ToInt32(Query("SELECT Approver1_Status FROM PJP_REQUISITION WHERE Pjp_ID = @id", ("@id", approved)).Single()["Approver1_Status"]));
 
             Assert.Equal("Approved Successfully.", Act("PJP_ApproveRequest", approved, Meena, "Level1").GetProperty("Message").GetString());
             Assert.Equal("Disapproved Successfully.", Act("PJP_DisapproveRequest", disapproved, Meena, "Level1").GetProperty("Message").GetString());
             Assert.Equal("Cancelled Successfully.", Act("PJP_CancelRequest", cancelled, Ravi, "UserView").GetProperty("Message").GetString());
-            // A decided plan can no longer be cancelled.
-            Act("PJP_CancelRequest", approved, Ravi, "UserView");
+            // A decided plan can no longer be cancelled, nor decided again.
+            Assert.Equal((false, "Not Cancelled."), Pair(Act("PJP_CancelRequest", approved, Ravi, "UserView")));
+            Assert.Equal((false, "Not Disapproved."), Pair(Act("PJP_DisapproveRequest", approved, Meena, "Level1")));
 
             var states = Query("SELECT Pjp_ID, ReqNo, Approver1_Status, Cancel_Status FROM PJP_REQUISITION WHERE UserID = 4 AND is_Submit = 1")
                 .ToDictionary(r => r["Pjp_ID"].ToString(), r => (Convert.ToInt32(r["Approver1_Status"]), Convert.ToInt32(r["Cancel_Status"])));

@@ -74,9 +74,17 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     String objOutReqNo = parameters[6].Value.ToString();
                     String objReturnValue = parameters[7].Value.ToString();
 
-                    response.Message = "Submitted Successfully. Your Request No. : " + objOutReqNo;
-                    response.Status = true;
-                    response.RequestNo = objOutReqNo;
+                    if (returnValue > 0)
+                    {
+                        response.Message = "Submitted Successfully. Your Request No. : " + objOutReqNo;
+                        response.Status = true;
+                        response.RequestNo = objOutReqNo;
+                    }
+                    else
+                    {
+                        response.Message = "Not Submitted.";
+                        response.Status = false;
+                    }
                 }
                 else
                 {
@@ -380,7 +388,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
             return response;
         }
 
-        private void UpdateDetails(Int32 ActionStatus, String ReqID, String UserID, String Remarks, string Type, String InTimeHour, String InTimeMin)
+        private int UpdateDetails(Int32 ActionStatus, String ReqID, String UserID, String Remarks, string Type, String InTimeHour, String InTimeMin)
         {
             SqlParameter[] sqlParams = new SqlParameter[6];
             
@@ -396,7 +404,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
             sqlParams[4] = new SqlParameter("@ActionStatus", ActionStatus);
             sqlParams[5] = new SqlParameter("@InTime", InTimeHour + ":" + InTimeMin);
             
-            PELNONO.BaseLibrary.DataAccess.ExecuteDMLQuery("[dbo].[GatePass_ApprovalAction_Update]", CommandType.StoredProcedure, sqlParams);
+            return PELNONO.BaseLibrary.DataAccess.ExecuteDMLQuery("[dbo].[GatePass_ApprovalAction_Update]", CommandType.StoredProcedure, sqlParams);
         }
 
         public GatePassActionRes ApproveRequest(GatePassActionReq clientReq, string tokenNo)
@@ -410,9 +418,16 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (!string.IsNullOrEmpty(clientReq.Type))
                         {
-                            UpdateDetails(1, clientReq.ReqId, clientReq.UserID, clientReq.Remarks, clientReq.Type, clientReq.InTimeHour, clientReq.InTimeMIn);
-                            Res.Message = "Approved successfully.";
-                            Res.Status = true;
+                            if (UpdateDetails(1, clientReq.ReqId, clientReq.UserID, clientReq.Remarks, clientReq.Type, clientReq.InTimeHour, clientReq.InTimeMIn) > 0)
+                            {
+                                Res.Message = "Approved successfully.";
+                                Res.Status = true;
+                            }
+                            else
+                            {
+                                Res.Message = "Not Approved.";
+                                Res.Status = false;
+                            }
                         }
                         else
                         {
@@ -451,9 +466,16 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (!string.IsNullOrEmpty(clientReq.Type))
                         {
-                            UpdateDetails(2, clientReq.ReqId, clientReq.UserID, clientReq.Remarks, clientReq.Type, clientReq.InTimeHour, clientReq.InTimeMIn);
-                            Res.Message = "Disapproved successfully.";
-                            Res.Status = true;
+                            if (UpdateDetails(2, clientReq.ReqId, clientReq.UserID, clientReq.Remarks, clientReq.Type, clientReq.InTimeHour, clientReq.InTimeMIn) > 0)
+                            {
+                                Res.Message = "Disapproved successfully.";
+                                Res.Status = true;
+                            }
+                            else
+                            {
+                                Res.Message = "Not Disapproved.";
+                                Res.Status = false;
+                            }
                         }
                         else
                         {
@@ -492,9 +514,16 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (!string.IsNullOrEmpty(clientReq.Type))
                         {
-                            UpdateDetails(1, clientReq.ReqId, clientReq.UserID, clientReq.Remarks, clientReq.Type, clientReq.InTimeHour, clientReq.InTimeMIn);
-                            Res.Message = "Cancelled successfully.";
-                            Res.Status = true;
+                            if (UpdateDetails(1, clientReq.ReqId, clientReq.UserID, clientReq.Remarks, clientReq.Type, clientReq.InTimeHour, clientReq.InTimeMIn) > 0)
+                            {
+                                Res.Message = "Cancelled successfully.";
+                                Res.Status = true;
+                            }
+                            else
+                            {
+                                Res.Message = "Not Cancelled.";
+                                Res.Status = false;
+                            }
                         }
                         else
                         {
@@ -533,9 +562,16 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (!string.IsNullOrEmpty(clientReq.Type))
                         {
-                            UpdateDetails(3, clientReq.ReqId, clientReq.UserID, clientReq.Remarks, clientReq.Type, clientReq.InTimeHour, clientReq.InTimeMIn);
-                            Res.Message = "Return Time saved successfully.";
-                            Res.Status = true;
+                            if (UpdateDetails(3, clientReq.ReqId, clientReq.UserID, clientReq.Remarks, clientReq.Type, clientReq.InTimeHour, clientReq.InTimeMIn) > 0)
+                            {
+                                Res.Message = "Return Time saved successfully.";
+                                Res.Status = true;
+                            }
+                            else
+                            {
+                                Res.Message = "Return Time not saved.";
+                                Res.Status = false;
+                            }
                         }
                         else
                         {

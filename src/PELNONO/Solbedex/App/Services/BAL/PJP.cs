@@ -115,8 +115,16 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         }
                         resMdl.PjpExpenseList = _objPjpExpenseList;
                     }
-                    resMdl.Message = "Added Successfully.";
-                    resMdl.Status = true;
+                    if (ReturnValue == "1")
+                    {
+                        resMdl.Message = "Added Successfully.";
+                        resMdl.Status = true;
+                    }
+                    else
+                    {
+                        resMdl.Message = "Not Added.";
+                        resMdl.Status = false;
+                    }
                 }
                 else
                 {
@@ -212,10 +220,18 @@ namespace PELNONO.Solbedex.App.Services.BAL
 
                     string ReqNo = _arrPara[1].Value.ToString();
                     string ReturnValue = _arrPara[4].Value.ToString();
-                    MailBody(ReturnValue, ReqNo, Req.UserID);
+                    if (Convert.ToInt32(ReturnValue) > 0)
+                    {
+                        MailBody(ReturnValue, ReqNo, Req.UserID);
 
-                    resMdl.Message = "Request Submitted Successfully. Your Request No. " + ReqNo;
-                    resMdl.Status = true;
+                        resMdl.Message = "Request Submitted Successfully. Your Request No. " + ReqNo;
+                        resMdl.Status = true;
+                    }
+                    else
+                    {
+                        resMdl.Message = "Request Not Submitted.";
+                        resMdl.Status = false;
+                    }
                 }
                 else
                 {
@@ -553,17 +569,25 @@ namespace PELNONO.Solbedex.App.Services.BAL
             {
                 if (!string.IsNullOrEmpty(Req.ReqID))
                 {
-                    SqlParameter[] _arrPara = new SqlParameter[5];
+                    SqlParameter[] _arrPara = new SqlParameter[6];
                     _arrPara[0] = new SqlParameter("@ReqID", Req.ReqID);
                     _arrPara[1] = new SqlParameter("@ActionBy", Req.UserID);
                     _arrPara[2] = new SqlParameter("@Remarks", Req.Remarks);
                     _arrPara[3] = new SqlParameter("@Type", Req.Type);
                     _arrPara[4] = new SqlParameter("@ActionStatus", "1");
+                    _arrPara[5] = new SqlParameter("ReturnValue", DbType.Int32);
+                    _arrPara[5].Direction = ParameterDirection.ReturnValue;
 
-                    DataAccess.ExecuteDMLQuery("[dbo].[PJP_ApproveDis_Update]", CommandType.StoredProcedure, _arrPara);
-
-                    resMdl.Message = "Cancelled Successfully.";
-                    resMdl.Status = true;
+                    if (DataAccess.ExecuteDMLQuery("[dbo].[PJP_ApproveDis_Update]", CommandType.StoredProcedure, _arrPara) > 0)
+                    {
+                        resMdl.Message = "Cancelled Successfully.";
+                        resMdl.Status = true;
+                    }
+                    else
+                    {
+                        resMdl.Message = "Not Cancelled.";
+                        resMdl.Status = false;
+                    }
                 }
                 else
                 {
@@ -586,17 +610,25 @@ namespace PELNONO.Solbedex.App.Services.BAL
             {
                 if (!string.IsNullOrEmpty(Req.ReqID))
                 {
-                    SqlParameter[] _arrPara = new SqlParameter[5];
+                    SqlParameter[] _arrPara = new SqlParameter[6];
                     _arrPara[0] = new SqlParameter("@ReqID", Req.ReqID);
                     _arrPara[1] = new SqlParameter("@ActionBy", Req.UserID);
                     _arrPara[2] = new SqlParameter("@Remarks", Req.Remarks);
                     _arrPara[3] = new SqlParameter("@Type", Req.Type);
                     _arrPara[4] = new SqlParameter("@ActionStatus", "1");
+                    _arrPara[5] = new SqlParameter("ReturnValue", DbType.Int32);
+                    _arrPara[5].Direction = ParameterDirection.ReturnValue;
 
-                    DataAccess.ExecuteDMLQuery("[dbo].[PJP_ApproveDis_Update]", CommandType.StoredProcedure, _arrPara);
-
-                    resMdl.Message = "Approved Successfully.";
-                    resMdl.Status = true;
+                    if (DataAccess.ExecuteDMLQuery("[dbo].[PJP_ApproveDis_Update]", CommandType.StoredProcedure, _arrPara) > 0)
+                    {
+                        resMdl.Message = "Approved Successfully.";
+                        resMdl.Status = true;
+                    }
+                    else
+                    {
+                        resMdl.Message = "Not Approved.";
+                        resMdl.Status = false;
+                    }
                 }
                 else
                 {
@@ -619,17 +651,25 @@ namespace PELNONO.Solbedex.App.Services.BAL
             {
                 if (!string.IsNullOrEmpty(Req.ReqID))
                 {
-                    SqlParameter[] _arrPara = new SqlParameter[5];
+                    SqlParameter[] _arrPara = new SqlParameter[6];
                     _arrPara[0] = new SqlParameter("@ReqID", Req.ReqID);
                     _arrPara[1] = new SqlParameter("@ActionBy", Req.UserID);
                     _arrPara[2] = new SqlParameter("@Remarks", Req.Remarks);
                     _arrPara[3] = new SqlParameter("@Type", Req.Type);
                     _arrPara[4] = new SqlParameter("@ActionStatus", "2");
+                    _arrPara[5] = new SqlParameter("ReturnValue", DbType.Int32);
+                    _arrPara[5].Direction = ParameterDirection.ReturnValue;
 
-                    DataAccess.ExecuteDMLQuery("[dbo].[PJP_ApproveDis_Update]", CommandType.StoredProcedure, _arrPara);
-
-                    resMdl.Message = "Disapproved Successfully.";
-                    resMdl.Status = true;
+                    if (DataAccess.ExecuteDMLQuery("[dbo].[PJP_ApproveDis_Update]", CommandType.StoredProcedure, _arrPara) > 0)
+                    {
+                        resMdl.Message = "Disapproved Successfully.";
+                        resMdl.Status = true;
+                    }
+                    else
+                    {
+                        resMdl.Message = "Not Disapproved.";
+                        resMdl.Status = false;
+                    }
                 }
                 else
                 {
