@@ -101,9 +101,6 @@ namespace PELNONO.Solbedex.App.Services.BAL
         #endregion
 
         #region "Suggestion Box API"
-        // Attachments are documents or images; the folder is served by the web site.
-        private static readonly string[] AttachmentTypes = { ".pdf", ".doc", ".docx", ".xls", ".xlsx", ".txt", ".jpg", ".jpeg", ".png", ".gif", ".bmp" };
-
         private static bool IsPlainFileName(string name)
         {
             return !string.IsNullOrEmpty(name)

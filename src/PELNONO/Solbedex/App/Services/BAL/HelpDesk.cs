@@ -1216,9 +1216,6 @@ namespace PELNONO.Solbedex.App.Services.BAL
         }
 
         #region Common Methods
-        // Attachments are documents or images; the folder is served by the web site.
-        private static readonly string[] AttachmentTypes = { ".pdf", ".doc", ".docx", ".xls", ".xlsx", ".txt", ".jpg", ".jpeg", ".png", ".gif", ".bmp" };
-
         private static bool IsPlainFileName(string fileName)
         {
             return !string.IsNullOrEmpty(fileName)

@@ -7,6 +7,9 @@ namespace PELNONO.Solbedex.App.Services.BAL
 {
     public class UploadFile
     {
+        // Help-desk and suggestion attachments are documents or images; their folders are served by the web site.
+        protected static readonly string[] AttachmentTypes = { ".pdf", ".doc", ".docx", ".xls", ".xlsx", ".txt", ".jpg", ".jpeg", ".png", ".gif", ".bmp" };
+
         protected bool SaveFile(string base64String, string fileName, string rootPath)
         {
             var lvRoot = rootPath;            
