@@ -309,8 +309,10 @@ namespace AppServices.Tests
             Assert.Equal("Invalid User ID", Msg("", "E1001", ".png", "AAAA"));
             Assert.Equal("Invalid Employee Code.", Msg("4", "", ".png", "AAAA"));
             Assert.Equal("Invalid Image Extension.", Msg("4", "E1001", "", "AAAA"));
+            string script = Path.Combine(Setting("ProjectPhysicalPath"), "mypage", "emppic", "E1001.aspx");
+            File.Delete(script);
             Assert.Equal("Invalid Image Extension.", Msg("4", "E1001", ".aspx", "AAAA"));
-            Assert.False(File.Exists(Path.Combine(Setting("ProjectPhysicalPath"), "mypage", "emppic", "E1001.aspx")));
+            Assert.False(File.Exists(script));
             Assert.Equal("Invalid Image.", Msg("4", "E1001", ".png", ""));
             Assert.Equal("Invalid Employee Code.", Msg("4", "../E1001", ".png", "AAAA"));
             Assert.False(File.Exists(Path.Combine(Setting("ProjectPhysicalPath"), "mypage", "E1001.png")));
