@@ -15,7 +15,7 @@ namespace PELNONO.Solbedex.App.Services
     {
         public ARBasicResList GetBasicDetails(ARBasicReq Req, string tokenNo)
         {
-            ARBasicResList removeExists = new ARBasicResList();
+            ARBasicResList objRes = new ARBasicResList();
             if (Req.TokenNo == tokenNo)
             {
                 if (!string.IsNullOrEmpty(Req.UserID))
@@ -25,28 +25,28 @@ namespace PELNONO.Solbedex.App.Services
                     DataTable dtbasic = DataAccess.GetDataTable("[dbo].[SELECT_RM]", CommandType.StoredProcedure, para);
                     if (dtbasic.Rows.Count > 0)
                     {
-                        removeExists.MobileNo = dtbasic.Rows[0]["Mobile_no"].ToString();
-                        removeExists.RMName = dtbasic.Rows[0]["RM"].ToString();
+                        objRes.MobileNo = dtbasic.Rows[0]["Mobile_no"].ToString();
+                        objRes.RMName = dtbasic.Rows[0]["RM"].ToString();
                         if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.ATTREG) == "2" && dtbasic.Rows[0]["RM"].ToString() == "" && dtbasic.Rows[0]["HOD"].ToString() == "")
                         {
-                            removeExists.RMName = "Your RM and HOD is not set.";
-                            removeExists.Status = false;
-                            removeExists.IsRMSet = false;
-                            return removeExists;
+                            objRes.RMName = "Your RM and HOD is not set.";
+                            objRes.Status = false;
+                            objRes.IsRMSet = false;
+                            return objRes;
                         }
                         if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.ATTREG) == "1" && dtbasic.Rows[0]["RM"].ToString() == "")
                         {
-                            removeExists.RMName = "Your RM is not set.";
-                            removeExists.Status = false;
-                            removeExists.IsRMSet = false;
-                            return removeExists;
+                            objRes.RMName = "Your RM is not set.";
+                            objRes.Status = false;
+                            objRes.IsRMSet = false;
+                            return objRes;
                         }
                         if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.ATTREG) == "2" && dtbasic.Rows[0]["HOD"].ToString() == "")
                         {
-                            removeExists.RMName = "Your HOD is not set.";
-                            removeExists.Status = false;
-                            removeExists.IsRMSet = false;
-                            return removeExists;
+                            objRes.RMName = "Your HOD is not set.";
+                            objRes.Status = false;
+                            objRes.IsRMSet = false;
+                            return objRes;
                         }
 
                         DataTable dtregtype = DataAccess.GetDataTable("SELECT RegularisationType, Name FROM [DBO].[AR_RegularisationType] WHERE isActive ='1' ORDER BY SortOrder ASC", CommandType.Text, null);
@@ -61,49 +61,49 @@ namespace PELNONO.Solbedex.App.Services
                                     Text = dtregtype.Rows[i]["Name"].ToString()
                                 });
                             }
-                            removeExists.objARRegularizationType = objList;
-                            removeExists.Status = true;
+                            objRes.objARRegularizationType = objList;
+                            objRes.Status = true;
                         }
                         else
                         {
-                            removeExists.Status = false;
-                            removeExists.IsRMSet = false;
-                            return removeExists;
+                            objRes.Status = false;
+                            objRes.IsRMSet = false;
+                            return objRes;
                         }
                     }
                     else
                     {
-                        removeExists.Message = "RM or Mobile No not set.";
-                        removeExists.Status = false;
-                        removeExists.IsRMSet = false;
-                        return removeExists;
+                        objRes.Message = "RM or Mobile No not set.";
+                        objRes.Status = false;
+                        objRes.IsRMSet = false;
+                        return objRes;
                     }
                 }
                 else
                 {
-                    removeExists.Message = "Invalid User Id";
-                    removeExists.Status = false;
-                    removeExists.IsRMSet = false;
-                    return removeExists;
+                    objRes.Message = "Invalid User Id";
+                    objRes.Status = false;
+                    objRes.IsRMSet = false;
+                    return objRes;
                 }
             }
             else
             {
-                removeExists.Message = "Invalid Token Number.";
-                removeExists.Status = false;
-                removeExists.IsRMSet = false;
-                return removeExists;
+                objRes.Message = "Invalid Token Number.";
+                objRes.Status = false;
+                objRes.IsRMSet = false;
+                return objRes;
             }
-            return removeExists;
+            return objRes;
             }
 
         private string IsRegularisation_Exists(string RegularizationTypeID, string FromDate, string ToDate, string fromTimeHour, string fromTimeMin, string toTimeHour, string toTimeMin, string UserID)
         {
-            string isdateValid;
+            string sqlToDate;
             string toTime = "";
-            string isUserValid = "";
+            string existsMessage = "";
 
-            isdateValid = CommonFunction.DateConvert(ToDate);
+            sqlToDate = CommonFunction.DateConvert(ToDate);
 
             if (RegularizationTypeID == "3" || RegularizationTypeID == "4" || RegularizationTypeID == "5" || RegularizationTypeID == "8")
             {
@@ -117,16 +117,16 @@ namespace PELNONO.Solbedex.App.Services
             SqlParameter[] para = new SqlParameter[7];
 
             para[0] = new SqlParameter("@fromdate", CommonFunction.DateConvert(FromDate));
-            para[1] = new SqlParameter("@todate", isdateValid);
+            para[1] = new SqlParameter("@todate", sqlToDate);
             para[2] = new SqlParameter("@time", fromTimeHour + ":" + fromTimeMin);
             para[3] = new SqlParameter("@ttime", toTime);
             para[4] = new SqlParameter("@uid", UserID);
             para[5] = new SqlParameter("@RegularisationType", RegularizationTypeID);
             para[6] = new SqlParameter("@IsOnbehalf", "0");
 
-            isUserValid=  Convert.ToString(DataAccess.ExecuteScaler("[dbo].[AR_Regularisation_Exists]", CommandType.StoredProcedure, para));
+            existsMessage=  Convert.ToString(DataAccess.ExecuteScaler("[dbo].[AR_Regularisation_Exists]", CommandType.StoredProcedure, para));
 
-            return isUserValid;
+            return existsMessage;
         }
 
         public AttendanceRegularizationRes SubmitRequest(RegularizationReq Req, string tokenNo)
@@ -309,31 +309,29 @@ namespace PELNONO.Solbedex.App.Services
 
         private bool IsSuperAdmin(string UserID)
         {
-            bool result;
-
             SqlParameter[] para = new SqlParameter[1];
             para[0] = new SqlParameter("@UserID", SqlDbType.Int);
             para[0].Value = UserID;
 
             DataTable dt = DataAccess.GetDataTable("SELECT ISRole FROM [dbo].[Users] WHERE UID=@UserID", CommandType.Text, para);
-            return result = Convert.ToBoolean(dt.Rows[0]["ISRole"].ToString());
+            return Convert.ToBoolean(dt.Rows[0]["ISRole"].ToString());
         }
         public ARGetDataListRes MyRequest(ARGetListReq Req, string tokenNo)
         {
-            ARGetDataListRes removeExists = new ARGetDataListRes();
+            ARGetDataListRes objRes = new ARGetDataListRes();
             if (Req.TokenNo == tokenNo)
             {
                 if (!string.IsNullOrEmpty(Req.UserID))
                 {
                     if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.ATTREG).ToString() == "2")
-                        removeExists.IsHODStatusVisable = true;
+                        objRes.IsHODStatusVisable = true;
                     else
-                        removeExists.IsHODStatusVisable = false;
+                        objRes.IsHODStatusVisable = false;
 
                     if (IsSuperAdmin(Req.UserID))
-                        removeExists.IsEmpNameVisable = true;
+                        objRes.IsEmpNameVisable = true;
                     else
-                        removeExists.IsEmpNameVisable = false;
+                        objRes.IsEmpNameVisable = false;
 
                     string ReqNo = Req.ReqNo;
 
@@ -365,12 +363,12 @@ namespace PELNONO.Solbedex.App.Services
                             dt.Columns.Add("HODStatus");
                             dt.Columns["HODStatus"].DefaultValue = "";
                         }
-                        removeExists.IsHODStatusVisable = false;
+                        objRes.IsHODStatusVisable = false;
                         List<ARGetDataRes> objList = new List<ARGetDataRes>();
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
                             if (dt.Rows[i]["HODStatus"].ToString() != "")
-                                removeExists.IsHODStatusVisable = true;
+                                objRes.IsHODStatusVisable = true;
                             objList.Add(new ARGetDataRes
                             {
                                 ReqID = Convert.ToString(dt.Rows[i]["RegularisationID"]),
@@ -385,34 +383,34 @@ namespace PELNONO.Solbedex.App.Services
                                 Type = "UserView"
                             });
                         }
-                        removeExists.TotalNoOfRecord = dt.Rows.Count.ToString();
-                        removeExists.objARGetDataRes = objList;
-                        removeExists.Status = true;
-                        removeExists.Message = "Success";
+                        objRes.TotalNoOfRecord = dt.Rows.Count.ToString();
+                        objRes.objARGetDataRes = objList;
+                        objRes.Status = true;
+                        objRes.Message = "Success";
                     }
                     else
                     {
-                        removeExists.TotalNoOfRecord = "0";
-                        removeExists.Message = "No Request to Display.";
-                        removeExists.Status = false;
+                        objRes.TotalNoOfRecord = "0";
+                        objRes.Message = "No Request to Display.";
+                        objRes.Status = false;
                     }
                 }
                 else
                 {
-                    removeExists.Message = "Invalid User ID";
-                    removeExists.Status = false;
+                    objRes.Message = "Invalid User ID";
+                    objRes.Status = false;
                 }
             }
             else
             {
-                removeExists.Message = "Invalid Token Number.";
-                removeExists.Status = false;
+                objRes.Message = "Invalid Token Number.";
+                objRes.Status = false;
             }
-            return removeExists;
+            return objRes;
         }
         public ARGetDataListRes ArchiveRequest(ARGetListReq clientReq, string tokenNo)
         {
-            ARGetDataListRes removeExists = new ARGetDataListRes();
+            ARGetDataListRes objRes = new ARGetDataListRes();
             if (clientReq.TokenNo == tokenNo)
             {
                 if (!string.IsNullOrEmpty(clientReq.UserID))
@@ -452,34 +450,34 @@ namespace PELNONO.Solbedex.App.Services
                                 Type = "Archived"
                             });
                         }
-                        removeExists.TotalNoOfRecord = dt.Rows.Count.ToString();
-                        removeExists.objARGetDataRes = objList;
-                        removeExists.Status = true;
-                        removeExists.Message = "Success";
+                        objRes.TotalNoOfRecord = dt.Rows.Count.ToString();
+                        objRes.objARGetDataRes = objList;
+                        objRes.Status = true;
+                        objRes.Message = "Success";
                     }
                     else
                     {
-                        removeExists.TotalNoOfRecord = "0";
-                        removeExists.Message = "No Request to Display.";
-                        removeExists.Status = false;
+                        objRes.TotalNoOfRecord = "0";
+                        objRes.Message = "No Request to Display.";
+                        objRes.Status = false;
                     }
                 }
                 else
                 {
-                    removeExists.Message = "Invalid User Id";
-                    removeExists.Status = false;
+                    objRes.Message = "Invalid User Id";
+                    objRes.Status = false;
                 }
             }
             else
             {
-                removeExists.Message = "Invalid Token Number.";
-                removeExists.Status = false;
+                objRes.Message = "Invalid Token Number.";
+                objRes.Status = false;
             }
-            return removeExists;
+            return objRes;
         }
         public ARGetDataListRes PendingRequest(ARGetListReq clientReq, string tokenNo)
         {
-            ARGetDataListRes removeExists = new ARGetDataListRes();
+            ARGetDataListRes objRes = new ARGetDataListRes();
             if (clientReq.TokenNo == tokenNo)
             {
                 if (!string.IsNullOrEmpty(clientReq.UserID))
@@ -519,35 +517,35 @@ namespace PELNONO.Solbedex.App.Services
                                 Type = dt.Rows[i]["Type"].ToString()
                             });
                         }
-                        removeExists.TotalNoOfRecord = dt.Rows.Count.ToString();
-                        removeExists.objARGetDataRes = objList;
-                        removeExists.Status = true;
-                        removeExists.Message = "Success";
+                        objRes.TotalNoOfRecord = dt.Rows.Count.ToString();
+                        objRes.objARGetDataRes = objList;
+                        objRes.Status = true;
+                        objRes.Message = "Success";
                     }
                     else
                     {
-                        removeExists.TotalNoOfRecord = "0";
-                        removeExists.Message = "No Request to Display.";
-                        removeExists.Status = false;
+                        objRes.TotalNoOfRecord = "0";
+                        objRes.Message = "No Request to Display.";
+                        objRes.Status = false;
                     }
                 }
                 else
                 {
-                    removeExists.Message = "Invalid User Id";
-                    removeExists.Status = false;
+                    objRes.Message = "Invalid User Id";
+                    objRes.Status = false;
                 }
             }
             else
             {
-                removeExists.Message = "Invalid Token Number.";
-                removeExists.Status = false;
+                objRes.Message = "Invalid Token Number.";
+                objRes.Status = false;
             }
-            return removeExists;
+            return objRes;
         }
         
         public ViewAttendanceRegularizationRes ViewRequestDetails(ViewRegularizationReq clientReq, string tokenNo)
         {
-            ViewAttendanceRegularizationRes removeExists = new ViewAttendanceRegularizationRes();
+            ViewAttendanceRegularizationRes objRes = new ViewAttendanceRegularizationRes();
 
             if (clientReq.TokenNo == tokenNo)
             {
@@ -562,7 +560,7 @@ namespace PELNONO.Solbedex.App.Services
                     {
                         DataRow row = dt.Rows[0];
 
-                        SqlParameter[] paraUser = new SqlParameter[1]; ;
+                        SqlParameter[] paraUser = new SqlParameter[1];
                         paraUser[0] = new SqlParameter("UserID", row["UserID"].ToString());
 
                         DataTable dtUser = DataAccess.GetDataTable("[dbo].[UserDetails_Select]", CommandType.StoredProcedure, paraUser);
@@ -571,98 +569,98 @@ namespace PELNONO.Solbedex.App.Services
                         {
                             DataRow rowUser = dtUser.Rows[0];
 
-                            removeExists.EmpCode = rowUser["EMP_CODE"].ToString();
-                            removeExists.EmpName = rowUser["Name"].ToString();
-                            removeExists.EmpDepartment = rowUser["DEPT_Name"].ToString();
-                            removeExists.EmpDesignation = rowUser["Desg_Desc"].ToString();
-                            removeExists.EmpLocation = rowUser["Locn_desc"].ToString();
-                            removeExists.EmpDOJ = rowUser["DOJ"].ToString();
+                            objRes.EmpCode = rowUser["EMP_CODE"].ToString();
+                            objRes.EmpName = rowUser["Name"].ToString();
+                            objRes.EmpDepartment = rowUser["DEPT_Name"].ToString();
+                            objRes.EmpDesignation = rowUser["Desg_Desc"].ToString();
+                            objRes.EmpLocation = rowUser["Locn_desc"].ToString();
+                            objRes.EmpDOJ = rowUser["DOJ"].ToString();
                         }
 
-                        removeExists.EmpID = row["UserID"].ToString();
-                        removeExists.ReqNo = row["ReqNo"].ToString();
-                        removeExists.ReqDate = row["ReqDate"].ToString();
-                        removeExists.FromDate = row["FromDate"].ToString();
-                        removeExists.ToDate = row["ToDate"].ToString();
-                        removeExists.FromTime = row["FromTime"].ToString();
-                        removeExists.ToTime = row["ToTime"].ToString();
-                        removeExists.ContactNo = row["ContactNo"].ToString();
-                        removeExists.Place = row["Place"].ToString();
-                        removeExists.Reason = row["Reason"].ToString();
-                        removeExists.RegularisationType = row["RegularisationType"].ToString();
-                        removeExists.ReqID = row["RegularisationID"].ToString();
-                        removeExists.RMName = row["RM_Name"].ToString();
-                        removeExists.HODName = row["HOD_Name"].ToString();
+                        objRes.EmpID = row["UserID"].ToString();
+                        objRes.ReqNo = row["ReqNo"].ToString();
+                        objRes.ReqDate = row["ReqDate"].ToString();
+                        objRes.FromDate = row["FromDate"].ToString();
+                        objRes.ToDate = row["ToDate"].ToString();
+                        objRes.FromTime = row["FromTime"].ToString();
+                        objRes.ToTime = row["ToTime"].ToString();
+                        objRes.ContactNo = row["ContactNo"].ToString();
+                        objRes.Place = row["Place"].ToString();
+                        objRes.Reason = row["Reason"].ToString();
+                        objRes.RegularisationType = row["RegularisationType"].ToString();
+                        objRes.ReqID = row["RegularisationID"].ToString();
+                        objRes.RMName = row["RM_Name"].ToString();
+                        objRes.HODName = row["HOD_Name"].ToString();
                         if (row["OnBehalfCreator"].ToString() != "")
-                            removeExists.SubmitBy = row["OnBehalfCreator"].ToString();
+                            objRes.SubmitBy = row["OnBehalfCreator"].ToString();
                         else
-                            removeExists.SubmitBy = "Self";
+                            objRes.SubmitBy = "Self";
 
 
                         if (row["RegularisationTypeID"].ToString() == "5")
                         {
-                            removeExists.IsPlaceVisable = true;
+                            objRes.IsPlaceVisable = true;
                         }
                         else
                         {
-                            removeExists.IsPlaceVisable = false;
+                            objRes.IsPlaceVisable = false;
                         }
 
                         if (row["Approver1_Status"].ToString() != "0")
                         {
-                            removeExists.IsFirstApprovalDetailsVisable = true;
-                            removeExists.RMStatus = row["RMStatus"].ToString();
-                            removeExists.Approver1_Date = row["Approver1_Date"].ToString();
-                            removeExists.Approver1_Remarks = row["Approver1_Remarks"].ToString();
+                            objRes.IsFirstApprovalDetailsVisable = true;
+                            objRes.RMStatus = row["RMStatus"].ToString();
+                            objRes.Approver1_Date = row["Approver1_Date"].ToString();
+                            objRes.Approver1_Remarks = row["Approver1_Remarks"].ToString();
                         }
 
                         if (row["Approver2_Status"].ToString() != "0" && row["Approver1_Status"].ToString() == "1" && row["ApprovalLevel"].ToString() == "2")
                         {
-                            removeExists.IsSecondApprovalDetailsVisable = true;
-                            removeExists.HODStatus = row["HODStatus"].ToString();
-                            removeExists.Approver2_Date = row["Approver2_Date"].ToString();
-                            removeExists.Approver2_Remarks = row["Approver2_Remarks"].ToString();
+                            objRes.IsSecondApprovalDetailsVisable = true;
+                            objRes.HODStatus = row["HODStatus"].ToString();
+                            objRes.Approver2_Date = row["Approver2_Date"].ToString();
+                            objRes.Approver2_Remarks = row["Approver2_Remarks"].ToString();
                         }
 
                         if (row["isCancel"].ToString() == "True")
                         {
-                            removeExists.IsCancelDetailsVisable = true;
-                            removeExists.CancelStatus = row["CancelStatus"].ToString();
-                            removeExists.CancelDate = row["CancelDate"].ToString();
-                            removeExists.CancelRemarks = row["CancelRmrk"].ToString();
+                            objRes.IsCancelDetailsVisable = true;
+                            objRes.CancelStatus = row["CancelStatus"].ToString();
+                            objRes.CancelDate = row["CancelDate"].ToString();
+                            objRes.CancelRemarks = row["CancelRmrk"].ToString();
                         }
 
                         if (clientReq.Type == "UserView" && row["UsrCanStatus"].ToString() == "1")
                         {
-                            removeExists.IsCancelButtonVisable = true;
+                            objRes.IsCancelButtonVisable = true;
                         }
 
                         if (clientReq.Type == "Level1" || clientReq.Type == "Level2" || clientReq.Type == "Level3")
                         {
-                            removeExists.IsApprovalbuttonVisable = true;
+                            objRes.IsApprovalbuttonVisable = true;
                         }
 
-                        removeExists.Status = true;
-                        removeExists.Message = "Success";
+                        objRes.Status = true;
+                        objRes.Message = "Success";
                     }
                     else
                     {
-                        removeExists.Message = "No Request to Display.";
-                        removeExists.Status = false;
+                        objRes.Message = "No Request to Display.";
+                        objRes.Status = false;
                     }
                 }
                 else
                 {
-                    removeExists.Message = "Invalid Request Id";
-                    removeExists.Status = false;
+                    objRes.Message = "Invalid Request Id";
+                    objRes.Status = false;
                 }
             }
             else
             {
-                removeExists.Message = "Invalid Token Number.";
-                removeExists.Status = false;
+                objRes.Message = "Invalid Token Number.";
+                objRes.Status = false;
             }
-            return removeExists;
+            return objRes;
         }
 
         private void UpdateDetails(int ActionStatus, string ReqID, string UserID, string Remarks, string Type, string ReqNo)
@@ -686,7 +684,7 @@ namespace PELNONO.Solbedex.App.Services
 
         public RegularizationActionRes ApproveRequest(RegularizationActionReq clientReq, string tokenNo)
         {
-            RegularizationActionRes removeExists = new RegularizationActionRes();
+            RegularizationActionRes objRes = new RegularizationActionRes();
             if (clientReq.TokenNo == tokenNo)
             {
                 if (!string.IsNullOrEmpty(clientReq.UserID))
@@ -726,38 +724,38 @@ namespace PELNONO.Solbedex.App.Services
                                 }
                             }
 
-                            removeExists.Message = "Approved successfully.";
-                            removeExists.Status = true;
+                            objRes.Message = "Approved successfully.";
+                            objRes.Status = true;
                         }
                         else
                         {
-                            removeExists.Message = "Invalid Type";
-                            removeExists.Status = false;
+                            objRes.Message = "Invalid Type";
+                            objRes.Status = false;
                         }
                     }
                     else
                     {
-                        removeExists.Message = "Invalid Request Id";
-                        removeExists.Status = false;
+                        objRes.Message = "Invalid Request Id";
+                        objRes.Status = false;
                     }
                 }
                 else
                 {
-                    removeExists.Message = "Invalid User Id";
-                    removeExists.Status = false;
+                    objRes.Message = "Invalid User Id";
+                    objRes.Status = false;
                 }
             }
             else
             {
-                removeExists.Message = "Invalid Token Number.";
-                removeExists.Status = false;
+                objRes.Message = "Invalid Token Number.";
+                objRes.Status = false;
             }
-            return removeExists;
+            return objRes;
         }
 
         public RegularizationActionRes DisapproveRequest(RegularizationActionReq clientReq, string tokenNo)
         {
-            RegularizationActionRes removeExists = new RegularizationActionRes();
+            RegularizationActionRes objRes = new RegularizationActionRes();
 
             if (clientReq.TokenNo == tokenNo)
             {
@@ -798,55 +796,55 @@ namespace PELNONO.Solbedex.App.Services
                                         }
                                     }
                                 }
-                                removeExists.Message = "Disapproved Successfully.";
-                                removeExists.Status = true;
+                                objRes.Message = "Disapproved Successfully.";
+                                objRes.Status = true;
                             }
                             else
                             {
-                                removeExists.Message = "Enter Remarks";
-                                removeExists.Status = false;
+                                objRes.Message = "Enter Remarks";
+                                objRes.Status = false;
                             }
                         }
                         else
                         {
-                            removeExists.Message = "Invalid Type";
-                            removeExists.Status = false;
+                            objRes.Message = "Invalid Type";
+                            objRes.Status = false;
                         }
                     }
                     else
                     {
-                        removeExists.Message = "Invalid Request Id";
-                        removeExists.Status = false;
+                        objRes.Message = "Invalid Request Id";
+                        objRes.Status = false;
                     }
                 }
                 else
                 {
-                    removeExists.Message = "Invalid User Id";
-                    removeExists.Status = false;
+                    objRes.Message = "Invalid User Id";
+                    objRes.Status = false;
                 }
             }
             else
             {
-                removeExists.Message = "Invalid Token Number.";
-                removeExists.Status = false;
+                objRes.Message = "Invalid Token Number.";
+                objRes.Status = false;
             }
-            return removeExists;
+            return objRes;
         }
         public RegularizationActionRes CancelledRequest(RegularizationActionReq clientReq, string tokenNo)
         {
-            RegularizationActionRes removeExists = new RegularizationActionRes();
+            RegularizationActionRes objRes = new RegularizationActionRes();
             if (clientReq.TokenNo == tokenNo)
             {
                 if (!string.IsNullOrEmpty(clientReq.UserID))
                 {
                     if (!string.IsNullOrEmpty(clientReq.ReqID))
                     {
-                        string responce2 = new Welleto.LeaveModule.LeaveModule().Cancel_AttReg(clientReq.UserID, clientReq.ReqID, clientReq.Remarks);
-                        if (!responce2.ToLower().Contains("cancelled"))
+                        string result = new Welleto.LeaveModule.LeaveModule().Cancel_AttReg(clientReq.UserID, clientReq.ReqID, clientReq.Remarks);
+                        if (!result.ToLower().Contains("cancelled"))
                         {
-                            removeExists.Message = responce2;
-                            removeExists.Status = false;
-                            return removeExists;
+                            objRes.Message = result;
+                            objRes.Status = false;
+                            return objRes;
                         }
                         CancelSendMail(clientReq.ReqID, clientReq.UserID);
 
@@ -877,27 +875,27 @@ namespace PELNONO.Solbedex.App.Services
                                 }
                             }
                         }
-                        removeExists.Message = "Cancelled Successfully.";
-                        removeExists.Status = true;
+                        objRes.Message = "Cancelled Successfully.";
+                        objRes.Status = true;
                     }
                     else
                     {
-                        removeExists.Message = "Invalid Request ID";
-                        removeExists.Status = false;
+                        objRes.Message = "Invalid Request ID";
+                        objRes.Status = false;
                     }
                 }
                 else
                 {
-                    removeExists.Message = "Invalid User Id";
-                    removeExists.Status = false;
+                    objRes.Message = "Invalid User Id";
+                    objRes.Status = false;
                 }
             }
             else
             {
-                removeExists.Message = "Invalid Token Number.";
-                removeExists.Status = false;
+                objRes.Message = "Invalid Token Number.";
+                objRes.Status = false;
             }
-            return removeExists;
+            return objRes;
         }
        
         private void SendMail(string ReqID, string ReqNo, string UserID)
@@ -1216,7 +1214,7 @@ namespace PELNONO.Solbedex.App.Services
 
         public ARRegCancelRes CancellationReqList(ARRegCancelReq Req, string tokenNo)
         {
-            ARRegCancelRes removeExists = new ARRegCancelRes();
+            ARRegCancelRes objRes = new ARRegCancelRes();
             if (Req.TokenNo == tokenNo)
             {
                 if (!string.IsNullOrEmpty(Req.UserID))
@@ -1257,36 +1255,36 @@ namespace PELNONO.Solbedex.App.Services
                             });
                         }
 
-                        removeExists.TotalNoOfRecord = dt.Rows.Count.ToString();
-                        removeExists.objARRegCancelList = objList;
-                        removeExists.Status = true;
-                        removeExists.Message = "Success";
+                        objRes.TotalNoOfRecord = dt.Rows.Count.ToString();
+                        objRes.objARRegCancelList = objList;
+                        objRes.Status = true;
+                        objRes.Message = "Success";
                     }
                     else
                     {
-                        removeExists.TotalNoOfRecord = "0";
-                        removeExists.Message = "No Request to Display.";
-                        removeExists.Status = false;
+                        objRes.TotalNoOfRecord = "0";
+                        objRes.Message = "No Request to Display.";
+                        objRes.Status = false;
                     }
 
                 }
                 else
                 {
-                    removeExists.Message = "Invalid User Id";
-                    removeExists.Status = false;
+                    objRes.Message = "Invalid User Id";
+                    objRes.Status = false;
                 }
             }
             else
             {
-                removeExists.Message = "Invalid Token Number.";
-                removeExists.Status = false;
+                objRes.Message = "Invalid Token Number.";
+                objRes.Status = false;
             }
-            return removeExists;
+            return objRes;
         }
 
         public AttendanceRegularizationRes CancelRequest(ARRegCancelledReq Req, string tokenNo)
         {
-            AttendanceRegularizationRes removeExists = new AttendanceRegularizationRes();
+            AttendanceRegularizationRes objRes = new AttendanceRegularizationRes();
             if (Req.TokenNo == tokenNo)
             {
                 if (!string.IsNullOrEmpty(Req.UserID))
@@ -1295,31 +1293,31 @@ namespace PELNONO.Solbedex.App.Services
                     if (responce.ToLower().Contains("successfully"))
                     {
                         CancelSendMail(Req.ReqID, Req.UserID);
-                        removeExists.Message = "Successfully Cancelled.";
-                        removeExists.Status = true;
+                        objRes.Message = "Successfully Cancelled.";
+                        objRes.Status = true;
                     }
                     else
                     {
-                        removeExists.Message = "UnSuccess";
-                        removeExists.Status = false;
+                        objRes.Message = "UnSuccess";
+                        objRes.Status = false;
                     }
                 }
                 else
                 {
-                    removeExists.Message = "Invalid User Id";
-                    removeExists.Status = false;
+                    objRes.Message = "Invalid User Id";
+                    objRes.Status = false;
                 }
             }
             else
             {
-                removeExists.Message = "Invalid Token Number.";
-                removeExists.Status = false;
+                objRes.Message = "Invalid Token Number.";
+                objRes.Status = false;
             }
-            return removeExists;
+            return objRes;
         }
         public ARRegCancelRes CancellationPendingList(ARRegCancelReq Req, string tokenNo)
         {
-            ARRegCancelRes removeExists = new ARRegCancelRes();
+            ARRegCancelRes objRes = new ARRegCancelRes();
 
             if (Req.TokenNo == tokenNo)
             {
@@ -1362,34 +1360,34 @@ namespace PELNONO.Solbedex.App.Services
                                 ApprovalStatus = dt.Rows[i]["UsrCancelReqRmrks"].ToString()
                             });
                         }
-                        removeExists.TotalNoOfRecord = dt.Rows.Count.ToString();
-                        removeExists.objARRegCancelList = objList;
-                        removeExists.Status = true;
-                        removeExists.Message = "Success";
+                        objRes.TotalNoOfRecord = dt.Rows.Count.ToString();
+                        objRes.objARRegCancelList = objList;
+                        objRes.Status = true;
+                        objRes.Message = "Success";
                     }
                     else
                     {
-                        removeExists.TotalNoOfRecord = "0";
-                        removeExists.Message = "No Request to Display.";
-                        removeExists.Status = false;
+                        objRes.TotalNoOfRecord = "0";
+                        objRes.Message = "No Request to Display.";
+                        objRes.Status = false;
                     }
                 }
                 else
                 {
-                    removeExists.Message = "Invalid User Id";
-                    removeExists.Status = false;
+                    objRes.Message = "Invalid User Id";
+                    objRes.Status = false;
                 }
             }
             else
             {
-                removeExists.Message = "Invalid Token Number.";
-                removeExists.Status = false;
+                objRes.Message = "Invalid Token Number.";
+                objRes.Status = false;
             }
-            return removeExists;
+            return objRes;
         }
         public AttendanceRegularizationRes CancellationApprove(ARRegCancelledReq Req, string tokenNo)
         {
-            AttendanceRegularizationRes removeExists = new AttendanceRegularizationRes();
+            AttendanceRegularizationRes objRes = new AttendanceRegularizationRes();
             if (Req.TokenNo == tokenNo)
             {
                 if (!string.IsNullOrEmpty(Req.UserID))
@@ -1397,32 +1395,32 @@ namespace PELNONO.Solbedex.App.Services
                     string result = Cancel_AttReg(Req.UserID, Req.ReqID, Req.Remarks);
                     if (result.ToLower().Contains("cancelled"))
                     {
-                        removeExists.Message = "Success";
-                        removeExists.Status = true;
+                        objRes.Message = "Success";
+                        objRes.Status = true;
                     }
                     else
                     {
-                        removeExists.Message = "Not Approve";
-                        removeExists.Status = false;
+                        objRes.Message = "Not Approve";
+                        objRes.Status = false;
                     }
                 }
                 else
                 {
-                    removeExists.Message = "Invalid User Id";
-                    removeExists.Status = false;
+                    objRes.Message = "Invalid User Id";
+                    objRes.Status = false;
                 }
             }
             else
             {
-                removeExists.Message = "Invalid Token Number.";
-                removeExists.Status = false;
+                objRes.Message = "Invalid Token Number.";
+                objRes.Status = false;
             }
-            return removeExists;
+            return objRes;
         }
 
         public AttendanceRegularizationRes CancellationDisapprove(ARRegCancelledReq Req, string tokenNo)
         {
-            AttendanceRegularizationRes removeExists = new AttendanceRegularizationRes();
+            AttendanceRegularizationRes objRes = new AttendanceRegularizationRes();
             if (Req.TokenNo == tokenNo)
             {
                 if (!string.IsNullOrEmpty(Req.UserID))
@@ -1431,27 +1429,27 @@ namespace PELNONO.Solbedex.App.Services
 
                     if (result.ToLower().Contains("successfully"))
                     {
-                        removeExists.Message = "Disapprove Successfully";
-                        removeExists.Status = true;
+                        objRes.Message = "Disapprove Successfully";
+                        objRes.Status = true;
                     }
                     else
                     {
-                        removeExists.Message = "Not Disapprove";
-                        removeExists.Status = false;
+                        objRes.Message = "Not Disapprove";
+                        objRes.Status = false;
                     }
                 }
                 else
                 {
-                    removeExists.Message = "Invalid User Id";
-                    removeExists.Status = false;
+                    objRes.Message = "Invalid User Id";
+                    objRes.Status = false;
                 }
             }
             else
             {
-                removeExists.Message = "Invalid Token Number.";
-                removeExists.Status = false;
+                objRes.Message = "Invalid Token Number.";
+                objRes.Status = false;
             }
-            return removeExists;
+            return objRes;
         }
 
         public string Cancel_AttReg(string cancelBy, string attRegID, string remarks)
@@ -1463,9 +1461,8 @@ namespace PELNONO.Solbedex.App.Services
             para[3] = new SqlParameter("@OutMessage", SqlDbType.VarChar, 300);
             para[3].Direction = ParameterDirection.Output;
 
-            DataTable dtAttReg = DataAccess.GetDataTable("[dbo].[AttReg_UserDetails_EditCancelStatus]", CommandType.StoredProcedure, para);
-            string result = para[3].Value.ToString();
-            return result;
+            DataAccess.GetDataTable("[dbo].[AttReg_UserDetails_EditCancelStatus]", CommandType.StoredProcedure, para);
+            return para[3].Value.ToString();
         }
 
         private String DisapproveCancelReq(string logUserID, string attRegID, string CanRemarks)
@@ -1478,8 +1475,7 @@ namespace PELNONO.Solbedex.App.Services
             para[3].Direction = ParameterDirection.Output;
 
             DataAccess.ExecuteDMLQuery("[dbo].[AR_Regularisation_DisapproveCancelReq]", CommandType.StoredProcedure, para);
-            string result = para[3].Value.ToString();
-            return result;
+            return para[3].Value.ToString();
         }
 
         private String CreateCancelReq(string RegID, string CanRemarks, string UserID)
@@ -1492,13 +1488,12 @@ namespace PELNONO.Solbedex.App.Services
             para[3].Direction = ParameterDirection.Output;
 
             DataAccess.ExecuteDMLQuery("[dbo].[AR_Regularisation_EditCancelReq]", CommandType.StoredProcedure, para);
-            string result = para[3].Value.ToString();
-            return result;
+            return para[3].Value.ToString();
         }
 
         public ARRegCalHourRes HourCalculation(ARRegCalHourReq Req, string tokenNo)
         {
-            ARRegCalHourRes removeExists = new ARRegCalHourRes();
+            ARRegCalHourRes objRes = new ARRegCalHourRes();
             if (Req.TokenNo == tokenNo)
             {
                 if (!string.IsNullOrEmpty(Req.UserID))
@@ -1521,44 +1516,44 @@ namespace PELNONO.Solbedex.App.Services
 
                         if(result != "-1" && result != "0")
                         {
-                            removeExists.Hour = result;
-                            removeExists.Status = true;
-                            removeExists.Message = "Success";
+                            objRes.Hour = result;
+                            objRes.Status = true;
+                            objRes.Message = "Success";
                         }
                         else
                         {
                             if(result == "-1")
                             {
-                                removeExists.Message = "Out -Duty cannot be apply before yesterday.";
-                                removeExists.Status = false;
-                                return removeExists;
+                                objRes.Message = "Out -Duty cannot be apply before yesterday.";
+                                objRes.Status = false;
+                                return objRes;
                             }
                             else
                             {
-                                removeExists.Message = "Roster is not set OR Invalid date & time.";
-                                removeExists.Status = false;
-                                return removeExists;
+                                objRes.Message = "Roster is not set OR Invalid date & time.";
+                                objRes.Status = false;
+                                return objRes;
                             }
                         }
                     }
                     else
                     {
-                        removeExists.Message = "Invalid Type ID";
-                        removeExists.Status = false;
+                        objRes.Message = "Invalid Type ID";
+                        objRes.Status = false;
                     }
                 }
                 else
                 {
-                    removeExists.Message = "Invalid User Id";
-                    removeExists.Status = false;
+                    objRes.Message = "Invalid User Id";
+                    objRes.Status = false;
                 }
             }
             else
             {
-                removeExists.Message = "Invalid Token Number.";
-                removeExists.Status = false;
+                objRes.Message = "Invalid Token Number.";
+                objRes.Status = false;
             }
-            return removeExists;
+            return objRes;
         }
 
         public string GetValidDate(string Date)
