@@ -145,39 +145,39 @@ namespace PELNONO.Solbedex.App.Services
                     {
                         if (Req.ToTimeHour != "" && Req.ToTimeMin != "")
                         {
-                            fromForDate = CommonFunction.DateConvert(Req.FromDate.ToString().Replace(@"\/", "/"));
+                            fromForDate = CommonFunction.DateConvert(Req.FromDate.Replace(@"\/", "/"));
                             if (Req.ToDate == "")
                             {
                                 if (Convert.ToInt32(Req.FromTimeHour.ToString()) > Convert.ToInt32(Req.ToTimeHour.ToString()) && (Convert.ToInt32(Req.FromTimeHour.ToString()) - Convert.ToInt32(Req.ToTimeHour.ToString())) > 6)
                                 {
-                                    Req.ToDate = Convert.ToString(Convert.ToDateTime(CommonFunction.DateConvert(Req.FromDate.ToString().Replace(@"\/", "/"))).AddDays(1));
-                                    Req.ToDate = Req.ToDate.Split('/')[1] + "/" + Req.ToDate.Split('/')[0] + "/" + (Req.ToDate.Split('/')[2].ToString().Split(' ')[0]);
+                                    Req.ToDate = Convert.ToString(Convert.ToDateTime(CommonFunction.DateConvert(Req.FromDate.Replace(@"\/", "/"))).AddDays(1));
+                                    Req.ToDate = Req.ToDate.Split('/')[1] + "/" + Req.ToDate.Split('/')[0] + "/" + Req.ToDate.Split('/')[2].Split(' ')[0];
                                     //to calculate hour for night shift emp
                                     toForDate = Req.ToDate;
                                 }
                             }
                             if (Req.ToDate != "")
                             {
-                                todt = CommonFunction.DateConvert(Req.ToDate.ToString().Replace(@"\/", "/")) + " " + Req.ToTimeHour + ":" + Req.ToTimeMin;
+                                todt = CommonFunction.DateConvert(Req.ToDate.Replace(@"\/", "/")) + " " + Req.ToTimeHour + ":" + Req.ToTimeMin;
                             }
 
-                            if (Req.ToDate.ToString().Replace(@"\/", "/") == "")
+                            if (Req.ToDate.Replace(@"\/", "/") == "")
                             {
-                                Req.ToDate = Req.FromDate.ToString().Replace(@"\/", "/");
+                                Req.ToDate = Req.FromDate.Replace(@"\/", "/");
                                 toForDate = CommonFunction.DateConvert(Req.ToDate);
                                 todt = toForDate + " " + Req.ToTimeHour + ":" + Req.ToTimeMin;
                             }
                             else
                             {
-                                toForDate = CommonFunction.DateConvert(Req.ToDate.ToString().Replace(@"\/", "/"));
+                                toForDate = CommonFunction.DateConvert(Req.ToDate.Replace(@"\/", "/"));
                             }
 
                             //Checking the Night Shift
-                            fromdt = CommonFunction.DateConvert(Req.FromDate.ToString().Replace(@"\/", "/")) + " " + Req.FromTimeHour + ":" + Req.FromTimeMin;
+                            fromdt = CommonFunction.DateConvert(Req.FromDate.Replace(@"\/", "/")) + " " + Req.FromTimeHour + ":" + Req.FromTimeMin;
 
                             SqlParameter[] paraShift = new SqlParameter[2];
                             paraShift[0] = new SqlParameter("@UserID", Req.UserID);
-                            paraShift[1] = new SqlParameter("@RosterDate", CommonFunction.DateConvert(Req.FromDate.ToString().Replace(@"\/", "/")));
+                            paraShift[1] = new SqlParameter("@RosterDate", CommonFunction.DateConvert(Req.FromDate.Replace(@"\/", "/")));
 
                             if (Convert.ToBoolean(DataAccess.ExecuteScaler("[dbo].[Attendance_Roster_IsNightShift]", CommandType.StoredProcedure, paraShift)))
                             {
@@ -191,7 +191,7 @@ namespace PELNONO.Solbedex.App.Services
                                     }
                                     else
                                     {
-                                        fromForDate= CommonFunction.DateConvert(Req.FromDate.ToString().Replace(@"\/", "/")) + " " + "17:00";
+                                        fromForDate= CommonFunction.DateConvert(Req.FromDate.Replace(@"\/", "/")) + " " + "17:00";
                                         if (Convert.ToDateTime(fromdt) < Convert.ToDateTime(fromForDate))
                                         {
                                             objAR.Message = "Please Select Night Shift Time, Roster Set Night shift";
@@ -203,7 +203,7 @@ namespace PELNONO.Solbedex.App.Services
                             }
                         }
 
-                        string ExistsResult = IsRegularisation_Exists(Req.RegularizationTypeID, Req.FromDate.ToString().Replace(@"\/", "/"), Req.ToDate.ToString().Replace(@"\/", "/"), Req.FromTimeHour, Req.FromTimeMin, Req.ToTimeHour, Req.ToTimeMin,Req.UserID);
+                        string ExistsResult = IsRegularisation_Exists(Req.RegularizationTypeID, Req.FromDate.Replace(@"\/", "/"), Req.ToDate.Replace(@"\/", "/"), Req.FromTimeHour, Req.FromTimeMin, Req.ToTimeHour, Req.ToTimeMin,Req.UserID);
 
                         if (ExistsResult != "")
                         {
@@ -217,7 +217,7 @@ namespace PELNONO.Solbedex.App.Services
                         fromForDate = "";
                         toForDate = "";
 
-                        fromForDate = CommonFunction.DateConvert(Req.FromDate.ToString().Replace(@"\/", "/"));
+                        fromForDate = CommonFunction.DateConvert(Req.FromDate.Replace(@"\/", "/"));
 
                         if (Req.RegularizationTypeID == "3" || Req.RegularizationTypeID == "4" || Req.RegularizationTypeID == "5" || Req.RegularizationTypeID == "8")
                         {
@@ -235,8 +235,8 @@ namespace PELNONO.Solbedex.App.Services
                         para[1] = new SqlParameter("@Is_Onbehalf", false);
                         para[2] = new SqlParameter("@OnBehalfId", DBNull.Value);
                         para[3] = new SqlParameter("@RegularisationType", Req.RegularizationTypeID);
-                        para[4] = new SqlParameter("@FromDate", CommonFunction.DateConvert(Req.FromDate.ToString().Replace(@"\/", "/")));
-                        para[5] = new SqlParameter("@ToDate", CommonFunction.DateConvert(Req.ToDate.ToString().Replace(@"\/", "/")));
+                        para[4] = new SqlParameter("@FromDate", CommonFunction.DateConvert(Req.FromDate.Replace(@"\/", "/")));
+                        para[5] = new SqlParameter("@ToDate", CommonFunction.DateConvert(Req.ToDate.Replace(@"\/", "/")));
                         para[6] = new SqlParameter("@FromTime", Req.FromTimeHour + ":" + Req.FromTimeMin);
                         para[7] = new SqlParameter("@ToTime", toForDate);
                         para[8] = new SqlParameter("@ContactNo", Req.ContactNo);
@@ -301,7 +301,7 @@ namespace PELNONO.Solbedex.App.Services
             }
             catch (Exception err)
             {
-                objAR.Message = err.Message.ToString();
+                objAR.Message = err.Message;
                 objAR.Status = false;
             }
             return objAR;
@@ -323,7 +323,7 @@ namespace PELNONO.Solbedex.App.Services
             {
                 if (!string.IsNullOrEmpty(Req.UserID))
                 {
-                    if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.ATTREG).ToString() == "2")
+                    if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.ATTREG) == "2")
                         objRes.IsHODStatusVisable = true;
                     else
                         objRes.IsHODStatusVisable = false;
@@ -924,7 +924,7 @@ namespace PELNONO.Solbedex.App.Services
 
                     if (userMAIL == rm_MailID && userMAIL == hod_MailID)
                     {
-                        GeneralFunction.SendMailWithService("Attendance Regularisation Approval Mail From Admin Portal to User - Mobile APP", bodyStyle.ToString(), GeneralFunction.GetEmailIDForAdminPortal(), userMAIL
+                        GeneralFunction.SendMailWithService("Attendance Regularisation Approval Mail From Admin Portal to User - Mobile APP", bodyStyle, GeneralFunction.GetEmailIDForAdminPortal(), userMAIL
                            , "Comp Off Requisition Form -" + "(Submitted By " + GeneralFunction.GetUserName(UserNameType.UserName, UserID) + ")", "", "");
                     }
 
@@ -956,7 +956,7 @@ namespace PELNONO.Solbedex.App.Services
             }
             catch (Exception err)
             {
-                GeneralFunction.SendMail_ErrorLog("Attendance Regularisation Submission Mail - Mobile APP", err.Message.ToString(), ReqNo);
+                GeneralFunction.SendMail_ErrorLog("Attendance Regularisation Submission Mail - Mobile APP", err.Message, ReqNo);
             }
         }
 
@@ -1052,7 +1052,7 @@ namespace PELNONO.Solbedex.App.Services
                     {
                         if (user_MailID != "")
                         {
-                            GeneralFunction.SendMailWithService(" Cancellation Mail From Admin Portal To User - Mobile APP", bodyStyle.ToString()
+                            GeneralFunction.SendMailWithService(" Cancellation Mail From Admin Portal To User - Mobile APP", bodyStyle
                                 ,GeneralFunction.GetEmailIDForAdminPortal(),user_MailID, "Attendance Regularisation Cancelled-" + "(BY " + GeneralFunction.GetUserName(UserNameType.UserName, UserID) + ")", "", "");
                         }
                         else
@@ -1061,7 +1061,7 @@ namespace PELNONO.Solbedex.App.Services
                         }
                         if (rm_MailID != "" && mailUserID != "")
                         {
-                            GeneralFunction.SendMailWithService("Attendance Regularisation Cancellation Mail From Users To RM - Mobile APP", bodyStyle.ToString(), mailUserID, rm_MailID
+                            GeneralFunction.SendMailWithService("Attendance Regularisation Cancellation Mail From Users To RM - Mobile APP", bodyStyle, mailUserID, rm_MailID
                                 , "Attendance Regularisation Cancelled-" + "(BY " + GeneralFunction.GetUserName(UserNameType.UserName, UserID) + ")", "", "");
                         }
                         else
@@ -1075,7 +1075,7 @@ namespace PELNONO.Solbedex.App.Services
                     {
                         if (user_MailID != "" && mailUserID != "")
                         {
-                            GeneralFunction.SendMailWithService("Attendance Regularisation " + Approval + " Mail From RM To User - Mobile APP", bodyStyle.ToString(), mailUserID, user_MailID
+                            GeneralFunction.SendMailWithService("Attendance Regularisation " + Approval + " Mail From RM To User - Mobile APP", bodyStyle, mailUserID, user_MailID
                                 , "Attendance Regularisation  " + Approval + "-" + "(BY " + GeneralFunction.GetUserName(UserNameType.UserName, UserID) + ")", "", "");
                         }
                         else
@@ -1089,7 +1089,7 @@ namespace PELNONO.Solbedex.App.Services
                             {
                                 if (hod_MailID != "" && mailUserID != "")
                                 {
-                                    GeneralFunction.SendMailWithService("Attendance Regularisation  " + Approval + " Mail From RM To HOD - Mobile APP", bodyStyle.ToString(), mailUserID, hod_MailID
+                                    GeneralFunction.SendMailWithService("Attendance Regularisation  " + Approval + " Mail From RM To HOD - Mobile APP", bodyStyle, mailUserID, hod_MailID
                                         ,"Attendance Regularisations  " + Approval + "-" + "(BY " + GeneralFunction.GetUserName(UserNameType.UserName, UserID) + ")", "", "");
                                 }
                                 else
@@ -1103,7 +1103,7 @@ namespace PELNONO.Solbedex.App.Services
                     {
                         if (user_MailID != "" && mailUserID != "")
                         {
-                            GeneralFunction.SendMailWithService("Attendance Regularisation  " + Approval + " Mail From RM To User - Mobile APP", bodyStyle.ToString(), mailUserID, user_MailID
+                            GeneralFunction.SendMailWithService("Attendance Regularisation  " + Approval + " Mail From RM To User - Mobile APP", bodyStyle, mailUserID, user_MailID
                                 ,"Attendance Regularisation  " + Approval + "-" + "(BY " + GeneralFunction.GetUserName(UserNameType.UserName, UserID) + ")", "", "");
                         }
                         else
@@ -1115,7 +1115,7 @@ namespace PELNONO.Solbedex.App.Services
                     {
                         if (user_MailID != "" && mailUserID != "")
                         {
-                            GeneralFunction.SendMailWithService("Attendance Regularisation  " + Approval + " Mail From HOD To User - Mobile APP", bodyStyle.ToString(), mailUserID, user_MailID
+                            GeneralFunction.SendMailWithService("Attendance Regularisation  " + Approval + " Mail From HOD To User - Mobile APP", bodyStyle, mailUserID, user_MailID
                                 ,"Attendance Regularisation  " + Approval + "-" + "(BY " + GeneralFunction.GetUserName(UserNameType.UserName, UserID) + ")", "", "");
                         }
                         else
@@ -1127,7 +1127,7 @@ namespace PELNONO.Solbedex.App.Services
             }
             catch (Exception err)
             {
-                GeneralFunction.SendMail_ErrorLog("Attendance Regularisation Approval Mail - Mobile APP", err.Message.ToString(), ReqNo);
+                GeneralFunction.SendMail_ErrorLog("Attendance Regularisation Approval Mail - Mobile APP", err.Message, ReqNo);
             }
         }
 
@@ -1188,7 +1188,7 @@ namespace PELNONO.Solbedex.App.Services
 
                     if (user_MailID != "" && mailUserID != "")
                     {
-                        GeneralFunction.SendMailWithService("Attendance Regularisation Cancellation Mail From User To User - Mobile APP", bodyStyle.ToString(), mailUserID, user_MailID
+                        GeneralFunction.SendMailWithService("Attendance Regularisation Cancellation Mail From User To User - Mobile APP", bodyStyle, mailUserID, user_MailID
                            ,"Attendance Regularisation Cancellation-" + "(BY " + GeneralFunction.GetUserName(UserNameType.UserName, UserID) + ")", "", "");
                     }
                     else
@@ -1197,7 +1197,7 @@ namespace PELNONO.Solbedex.App.Services
                     }
                     if (rm_MailID != "" && mailUserID != "")
                     {
-                        GeneralFunction.SendMailWithService("Attendance Regularisation Cancellation Mail From User To RM - Mobile APP", bodyStyle.ToString(), mailUserID, rm_MailID
+                        GeneralFunction.SendMailWithService("Attendance Regularisation Cancellation Mail From User To RM - Mobile APP", bodyStyle, mailUserID, rm_MailID
                             , "Attendance Regularisation Cancellation-" + "(BY " + GeneralFunction.GetUserName(UserNameType.UserName, UserID) + ")", "", "");
                     }
                     else
@@ -1208,7 +1208,7 @@ namespace PELNONO.Solbedex.App.Services
             }
             catch (Exception err)
             {
-                GeneralFunction.SendMail_ErrorLog("Attendance Regularisation Approval Mail - Mobile APP", err.Message.ToString(), ReqID);
+                GeneralFunction.SendMail_ErrorLog("Attendance Regularisation Approval Mail - Mobile APP", err.Message, ReqID);
             }
         }
 

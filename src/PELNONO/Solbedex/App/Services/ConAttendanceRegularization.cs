@@ -151,7 +151,7 @@ namespace PELNONO.Solbedex.App.Services
                                 if (Convert.ToInt32(Req.FromTimeHour) > Convert.ToInt32(Req.ToTimeHour) && (Convert.ToInt32(Req.FromTimeHour) - Convert.ToInt32(Req.ToTimeHour)) > 6)
                                 {
                                     Req.ToDate = Convert.ToString(Convert.ToDateTime(CommonFunction.DateConvert(Req.FromDate.Replace("\\/", "/"))).AddDays(1));
-                                    Req.ToDate = Req.ToDate.Split('/')[1] + "/" + Req.ToDate.Split('/')[0] + "/" + Req.ToDate.Split('/')[2].ToString().Split(' ')[0];
+                                    Req.ToDate = Req.ToDate.Split('/')[1] + "/" + Req.ToDate.Split('/')[0] + "/" + Req.ToDate.Split('/')[2].Split(' ')[0];
                                     strValToDate = Req.ToDate;
                                 }
                             }
@@ -274,7 +274,7 @@ namespace PELNONO.Solbedex.App.Services
             }
             catch (Exception ex)
             {
-                varAttendanceRegularizationRes.Message = ex.Message.ToString();
+                varAttendanceRegularizationRes.Message = ex.Message;
                 varAttendanceRegularizationRes.Status = false;
             }
             return varAttendanceRegularizationRes;
@@ -300,7 +300,7 @@ namespace PELNONO.Solbedex.App.Services
             {
                 if (!string.IsNullOrEmpty(Req.UserID))
                 {
-                    if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.AttendanceModule).ToString() == "2") varARGetDataListRes.IsHODStatusVisable = true;
+                    if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.AttendanceModule) == "2") varARGetDataListRes.IsHODStatusVisable = true;
                     else varARGetDataListRes.IsHODStatusVisable = false;
                     
 
@@ -927,7 +927,7 @@ namespace PELNONO.Solbedex.App.Services
                     if (toMail == rmMail && toMail == hodMail)
                     {
                         //Send Mail from Abmin to User  for Approval.
-                        GeneralFunction.SendMailWithService("Attendance Regularisation Approval Mail From Admin Portal to User - Mobile APP", strBody.ToString(), GeneralFunction.GetEmailIDForAdminPortal(), toMail, "Comp Off Requisition Form -(Submitted By " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
+                        GeneralFunction.SendMailWithService("Attendance Regularisation Approval Mail From Admin Portal to User - Mobile APP", strBody, GeneralFunction.GetEmailIDForAdminPortal(), toMail, "Comp Off Requisition Form -(Submitted By " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
                     }
                     else if (toMail == rmMail)
                     {
@@ -950,7 +950,7 @@ namespace PELNONO.Solbedex.App.Services
             }
             catch (Exception ex)
             {
-                GeneralFunction.SendMail_ErrorLog("Attendance Regularisation Submission Mail - Mobile APP", ex.Message.ToString(), ReqNo);
+                GeneralFunction.SendMail_ErrorLog("Attendance Regularisation Submission Mail - Mobile APP", ex.Message, ReqNo);
             }
         }
 
@@ -1045,7 +1045,7 @@ namespace PELNONO.Solbedex.App.Services
                     {
                         if (fromMail != "")
                         {
-                            GeneralFunction.SendMailWithService(" Cancellation Mail From Admin Portal To User - Mobile APP", strBody.ToString(), GeneralFunction.GetEmailIDForAdminPortal(), fromMail, "Attendance Regularisation Cancelled-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
+                            GeneralFunction.SendMailWithService(" Cancellation Mail From Admin Portal To User - Mobile APP", strBody, GeneralFunction.GetEmailIDForAdminPortal(), fromMail, "Attendance Regularisation Cancelled-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -1053,7 +1053,7 @@ namespace PELNONO.Solbedex.App.Services
                         }
                         if (rmMail != "" && curntMail != "")
                         {
-                            GeneralFunction.SendMailWithService("Attendance Regularisation Cancellation Mail From Users To RM - Mobile APP", strBody.ToString(), curntMail, rmMail, "Attendance Regularisation Cancelled-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Attendance Regularisation Cancellation Mail From Users To RM - Mobile APP", strBody, curntMail, rmMail, "Attendance Regularisation Cancelled-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -1068,7 +1068,7 @@ namespace PELNONO.Solbedex.App.Services
                     {
                         if (fromMail != "" && curntMail != "")
                         {
-                            GeneralFunction.SendMailWithService("Attendance Regularisation " + ApprovalText + " Mail From RM To User - Mobile APP", strBody.ToString(), curntMail, fromMail, "Attendance Regularisation  " + ApprovalText + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Attendance Regularisation " + ApprovalText + " Mail From RM To User - Mobile APP", strBody, curntMail, fromMail, "Attendance Regularisation  " + ApprovalText + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -1081,7 +1081,7 @@ namespace PELNONO.Solbedex.App.Services
                             {
                                 if (hodMail != "" && curntMail != "")
                                 {
-                                    GeneralFunction.SendMailWithService("Attendance Regularisation  " + ApprovalText + " Mail From RM To HOD - Mobile APP", strBody.ToString(), curntMail, hodMail, "Attendance Regularisations  " + ApprovalText + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
+                                    GeneralFunction.SendMailWithService("Attendance Regularisation  " + ApprovalText + " Mail From RM To HOD - Mobile APP", strBody, curntMail, hodMail, "Attendance Regularisations  " + ApprovalText + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
                                 }
                                 else
                                 {
@@ -1094,7 +1094,7 @@ namespace PELNONO.Solbedex.App.Services
                     {
                         if (fromMail != "" && curntMail != "")
                         {
-                            GeneralFunction.SendMailWithService("Attendance Regularisation  " + ApprovalText + " Mail From RM To User - Mobile APP", strBody.ToString(), curntMail, fromMail, "Attendance Regularisation  " + ApprovalText + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Attendance Regularisation  " + ApprovalText + " Mail From RM To User - Mobile APP", strBody, curntMail, fromMail, "Attendance Regularisation  " + ApprovalText + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -1107,7 +1107,7 @@ namespace PELNONO.Solbedex.App.Services
                     {
                         if (fromMail != "" && curntMail != "")
                         {
-                            GeneralFunction.SendMailWithService("Attendance Regularisation  " + ApprovalText + " Mail From HOD To User - Mobile APP", strBody.ToString(), curntMail, fromMail, "Attendance Regularisation  " + ApprovalText + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Attendance Regularisation  " + ApprovalText + " Mail From HOD To User - Mobile APP", strBody, curntMail, fromMail, "Attendance Regularisation  " + ApprovalText + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -1118,7 +1118,7 @@ namespace PELNONO.Solbedex.App.Services
             }
             catch (Exception ex)
             {
-                GeneralFunction.SendMail_ErrorLog("Attendance Regularisation Approval Mail - Mobile APP", ex.Message.ToString(), ReqNo);
+                GeneralFunction.SendMail_ErrorLog("Attendance Regularisation Approval Mail - Mobile APP", ex.Message, ReqNo);
             }
         }
 
@@ -1181,7 +1181,7 @@ namespace PELNONO.Solbedex.App.Services
 
                     if (fromMail != "" && toEmail != "")
                     {
-                        GeneralFunction.SendMailWithService("Attendance Regularisation Cancellation Mail From User To User - Mobile APP", strBody.ToString(), toEmail, fromMail, "Attendance Regularisation Cancellation-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
+                        GeneralFunction.SendMailWithService("Attendance Regularisation Cancellation Mail From User To User - Mobile APP", strBody, toEmail, fromMail, "Attendance Regularisation Cancellation-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
                     }
                     else
                     {
@@ -1189,7 +1189,7 @@ namespace PELNONO.Solbedex.App.Services
                     }
                     if (rmMail != "" && toEmail != "")
                     {
-                        GeneralFunction.SendMailWithService("Attendance Regularisation Cancellation Mail From User To RM - Mobile APP", strBody.ToString(), toEmail, rmMail, "Attendance Regularisation Cancellation-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
+                        GeneralFunction.SendMailWithService("Attendance Regularisation Cancellation Mail From User To RM - Mobile APP", strBody, toEmail, rmMail, "Attendance Regularisation Cancellation-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")", "", "");
                     }
                     else
                     {
@@ -1199,7 +1199,7 @@ namespace PELNONO.Solbedex.App.Services
             }
             catch (Exception ex)
             {
-                GeneralFunction.SendMail_ErrorLog("Attendance Regularisation Approval Mail - Mobile APP", ex.Message.ToString(), ReqID);
+                GeneralFunction.SendMail_ErrorLog("Attendance Regularisation Approval Mail - Mobile APP", ex.Message, ReqID);
             }
         }
         #endregion SendMail
