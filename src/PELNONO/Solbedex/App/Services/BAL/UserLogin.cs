@@ -67,7 +67,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         Res.LocationCode = dt.Rows[0]["Locn_code"].ToString();
                         Res.Title = dt.Rows[0]["Title"].ToString();
                         Res.AttendanceInput = dt.Rows[0]["Attendance_Input"].ToString();
-                        Res.ChangePwdDate = Convert.ToString(dt.Rows[0]["ChangePwdDate"].ToString());
+                        Res.ChangePwdDate = dt.Rows[0]["ChangePwdDate"].ToString();
 
 
 
@@ -101,17 +101,16 @@ namespace PELNONO.Solbedex.App.Services.BAL
             {
                 if (!string.IsNullOrEmpty(Req.OLDPassword) && !string.IsNullOrEmpty(Req.UID) && !string.IsNullOrEmpty(Req.NewPassword))
                 {
-                    string OLDPassword = Req.OLDPassword;
                     SqlParameter[] pwdParams = new SqlParameter[2];
                     pwdParams[0] = new SqlParameter("@uid", Req.UID);
-                    pwdParams[1] = new SqlParameter("@oldpwd", OLDPassword);
+                    pwdParams[1] = new SqlParameter("@oldpwd", Req.OLDPassword);
                     DataSet dsUserEmail = DataAccess.GetDataSet("select password,email_id,dbo.getusername(uid) as name from users where uid=@uid and password=[dbo].[FnEncSHAPwd](@oldpwd)", CommandType.Text, pwdParams);
 
                     if (dsUserEmail.Tables[0].Rows.Count > 0)
                     {
                         SqlParameter[] param = new SqlParameter[5];
                         param[0] = new SqlParameter("@uid", Req.UID);
-                        param[1] = new SqlParameter("pwd", Req.NewPassword.ToString().Trim());
+                        param[1] = new SqlParameter("pwd", Req.NewPassword.Trim());
                         param[2] = new SqlParameter("@IPAddress", "");
                         param[3] = new SqlParameter("@BrowserVersion", "Mobile App");
 
@@ -133,7 +132,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
 
                                 msgbody += "</table>";
 
-                                GeneralFunction.SendMailWithService("New Changed Password - Mobile App", msgbody.ToString(), MailId, MailId, "New Changed Password - Mobile App", string.Empty, "");
+                                GeneralFunction.SendMailWithService("New Changed Password - Mobile App", msgbody, MailId, MailId, "New Changed Password - Mobile App", string.Empty, "");
                             }
                             Res.Message = "Password has been changed successfully.";
                             Res.Status = true;
@@ -298,16 +297,16 @@ namespace PELNONO.Solbedex.App.Services.BAL
             HolidayYearRes Res = new HolidayYearRes();
             if (Req.TokenNo == TokenNo)
             {
-                DataTable dtWish = DataAccess.GetDataTable("SELECT DISTINCT holiday_year FROM [dbo].[Holiday_Plant_Wise]", CommandType.Text, null);
-                if (dtWish.Rows.Count > 0)
+                DataTable dtYears = DataAccess.GetDataTable("SELECT DISTINCT holiday_year FROM [dbo].[Holiday_Plant_Wise]", CommandType.Text, null);
+                if (dtYears.Rows.Count > 0)
                 {
                     List<HolidayYearList> HolidayYearList = new List<HolidayYearList>();
 
-                    for (int i = 0; i < dtWish.Rows.Count; i++)
+                    for (int i = 0; i < dtYears.Rows.Count; i++)
                     {
                         HolidayYearList.Add(new HolidayYearList
                         {
-                            HolidayYear = dtWish.Rows[i]["holiday_year"].ToString(),
+                            HolidayYear = dtYears.Rows[i]["holiday_year"].ToString(),
                         });
                     }
 
@@ -341,24 +340,24 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     pm[0] = new SqlParameter("@HolidayYear", Req.HolidayYear);
                     pm[1] = new SqlParameter("@locn_code", Req.LocationID);
                     pm[2] = new SqlParameter("@UserId", Req.UserId);
-                    DataTable dtWish = DataAccess.GetDataTable("[dbo].[HolidayList_Select]", CommandType.StoredProcedure, pm);
-                    if (dtWish.Rows.Count > 0)
+                    DataTable dtHolidays = DataAccess.GetDataTable("[dbo].[HolidayList_Select]", CommandType.StoredProcedure, pm);
+                    if (dtHolidays.Rows.Count > 0)
                     {
                         List<HolidayCalList> HolidayCalList = new List<HolidayCalList>();
 
-                        for (int i = 0; i < dtWish.Rows.Count; i++)
+                        for (int i = 0; i < dtHolidays.Rows.Count; i++)
                         {
                             HolidayCalList.Add(new HolidayCalList
                             {
-                                Occation = dtWish.Rows[i]["Holiday_name"].ToString(),
-                                Date = Convert.ToString(dtWish.Rows[i]["Holiday_Date"]),
-                                Day = Convert.ToString(dtWish.Rows[i]["Holiday_Day"]),
-                                DayStatus = Convert.ToString(dtWish.Rows[i]["halfFullDay"]),
-                                HolidayType = Convert.ToString(dtWish.Rows[i]["Holiday_Type"]),
-                                IsCurrentMonthHoliday = dtWish.Rows[i]["CurrentMonth"].ToString(),
+                                Occation = dtHolidays.Rows[i]["Holiday_name"].ToString(),
+                                Date = Convert.ToString(dtHolidays.Rows[i]["Holiday_Date"]),
+                                Day = Convert.ToString(dtHolidays.Rows[i]["Holiday_Day"]),
+                                DayStatus = Convert.ToString(dtHolidays.Rows[i]["halfFullDay"]),
+                                HolidayType = Convert.ToString(dtHolidays.Rows[i]["Holiday_Type"]),
+                                IsCurrentMonthHoliday = dtHolidays.Rows[i]["CurrentMonth"].ToString(),
                             });
                         }
-                        Res.NoOfHoliday = dtWish.Rows.Count.ToString();
+                        Res.NoOfHoliday = dtHolidays.Rows.Count.ToString();
                         Res.HolidayCalList = HolidayCalList;
                         Res.Status = true;
                         Res.Message = "Success";
@@ -392,17 +391,17 @@ namespace PELNONO.Solbedex.App.Services.BAL
             {
                 SqlParameter[] param = new SqlParameter[1];
                 param[0] = new SqlParameter("@type", 6);
-                DataTable dtWish = DataAccess.GetDataTable("[dbo].[Users_Master_Select]", CommandType.StoredProcedure, param);
-                if (dtWish.Rows.Count > 0)
+                DataTable dtLocations = DataAccess.GetDataTable("[dbo].[Users_Master_Select]", CommandType.StoredProcedure, param);
+                if (dtLocations.Rows.Count > 0)
                 {
                     List<LocationList> LocationList = new List<LocationList>();
 
-                    for (int i = 0; i < dtWish.Rows.Count; i++)
+                    for (int i = 0; i < dtLocations.Rows.Count; i++)
                     {
                         LocationList.Add(new LocationList
                         {
-                            LocationID = dtWish.Rows[i]["Id"].ToString(),
-                            LocationName = dtWish.Rows[i]["plant_name"].ToString(),
+                            LocationID = dtLocations.Rows[i]["Id"].ToString(),
+                            LocationName = dtLocations.Rows[i]["plant_name"].ToString(),
                         });
                     }
 
@@ -428,7 +427,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
         private static bool GetCurrentMonth(string Date)
         {
             bool retValue = false;
-            if (Convert.ToDateTime(CommonFunction.DateConvert(Date)).Month == Convert.ToDateTime(DateTime.Now).Month)
+            if (Convert.ToDateTime(CommonFunction.DateConvert(Date)).Month == DateTime.Now.Month)
             {
                 retValue = true;
             }
@@ -576,14 +575,14 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 paramss[0] = new SqlParameter("@FromUID", Req.UserId);
                 paramss[1] = new SqlParameter("@TOUID", toEmpUID);
 
-                DataSet dt = DataAccess.GetDataSet("[dbo].[SendWishes_Details_Select]", CommandType.StoredProcedure, paramss);
-                if (dt.Tables[1].Rows.Count > 0 && dt.Tables[0].Rows.Count > 0)
+                DataSet ds = DataAccess.GetDataSet("[dbo].[SendWishes_Details_Select]", CommandType.StoredProcedure, paramss);
+                if (ds.Tables[1].Rows.Count > 0 && ds.Tables[0].Rows.Count > 0)
                 {
-                    string Subject = "Birthday Wish to " + dt.Tables[1].Rows[0]["Name"].ToString();
-                    string RecipientMailid = dt.Tables[1].Rows[0]["Email_id"].ToString();
+                    string Subject = "Birthday Wish to " + ds.Tables[1].Rows[0]["Name"].ToString();
+                    string RecipientMailid = ds.Tables[1].Rows[0]["Email_id"].ToString();
 
-                    string SenderName = dt.Tables[0].Rows[0]["Name"].ToString();
-                    string SenderMailid = dt.Tables[0].Rows[0]["Email_id"].ToString();
+                    string SenderName = ds.Tables[0].Rows[0]["Name"].ToString();
+                    string SenderMailid = ds.Tables[0].Rows[0]["Email_id"].ToString();
 
                     if (RecipientMailid != "" && SenderMailid != "")
                     {
@@ -971,10 +970,10 @@ namespace PELNONO.Solbedex.App.Services.BAL
 
                     SqlParameter[] panParams = new SqlParameter[1];
                     panParams[0] = new SqlParameter("@EmpCode", Req.EmpCode);
-                    DataTable dtssss = DataAccess.GetDataTable("select PANNO from PAYROLL_EMPMASTER inner join users on users.UID=USERID where users.EMP_CODE=@EmpCode", CommandType.Text, panParams);
-                    if (dtssss.Rows.Count > 0)
+                    DataTable dt = DataAccess.GetDataTable("select PANNO from PAYROLL_EMPMASTER inner join users on users.UID=USERID where users.EMP_CODE=@EmpCode", CommandType.Text, panParams);
+                    if (dt.Rows.Count > 0)
                     {
-                        strPanNo = dtssss.Rows[0]["PANNO"].ToString();
+                        strPanNo = dt.Rows[0]["PANNO"].ToString();
                     }
                     sFilePath = "/mypage/zxyabcsformA/" + Req.FinYear + "/" + strPanNo + "_" + FinYearShort + ".pdf";
                     if (System.IO.File.Exists(SlPath + sFilePath))
@@ -1109,15 +1108,15 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     if (intRows <= Convert.ToInt32(ConfigurationManager.AppSettings["nannounce"]))
                     {
                         String Url = ConfigurationManager.AppSettings["Url"].ToString();
-                        var Th10 = result[j].ToString().Trim();
+                        var circular = result[j].Trim();
 
                         var strHTML1 = "href=\"" + Url;
                         var strHTML2 = "src=\"" + Url;
-                        Th10 = Th10.Replace("href=\"/", strHTML1);
-                        Th10 = Th10.Replace("src=\"/", strHTML2);
+                        circular = circular.Replace("href=\"/", strHTML1);
+                        circular = circular.Replace("src=\"/", strHTML2);
                         CircularsList.Add(new CircularsList
                         {
-                            Listdata = "<ul>" + Th10 + "</ul>",
+                            Listdata = "<ul>" + circular + "</ul>",
                         });
 
                     }
