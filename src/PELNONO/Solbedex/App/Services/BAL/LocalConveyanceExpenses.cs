@@ -79,15 +79,15 @@ namespace PELNONO.Solbedex.App.Services.BAL
 
                                 if (objData.Rows[0]["grade"].ToString() != "")
                                 {
-                                    objRes.GradeID = Convert.ToString(objData.Rows[0]["grade"].ToString());
+                                    objRes.GradeID = objData.Rows[0]["grade"].ToString();
                                 }
                                 if (objData.Rows[0]["company"].ToString() != "")
                                 {
-                                    objRes.CompanyID = Convert.ToString(objData.Rows[0]["company"].ToString());
+                                    objRes.CompanyID = objData.Rows[0]["company"].ToString();
                                 }
                                 if (objData.Rows[0]["desg_code"].ToString() != "")
                                 {
-                                    objRes.DesignationID = Convert.ToString(objData.Rows[0]["desg_code"].ToString());
+                                    objRes.DesignationID = objData.Rows[0]["desg_code"].ToString();
                                 }
                                 if (objData.Rows[0]["department"].ToString() != "")
                                 {
@@ -100,7 +100,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                 }
                                 if (objData.Rows[0]["locn_code"].ToString() != "")
                                 {
-                                    objRes.LocationID = Convert.ToString(objData.Rows[0]["locn_code"].ToString());
+                                    objRes.LocationID = objData.Rows[0]["locn_code"].ToString();
                                     SqlParameter[] objLocnParameter = new SqlParameter[] { new SqlParameter("@LocnCode", objData.Rows[0]["locn_code"].ToString()) };
                                     DataTable dtLocationHQ = DataAccess.GetDataSet("SELECT * FROM Users_Locations WHERE Locn_desc LIKE '%Gurgaon%' AND status=1 AND Locn_code=@LocnCode", CommandType.Text, objLocnParameter).Tables[0];
                                     if (dtLocationHQ.Rows.Count > 0)
@@ -376,7 +376,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     objSqlParameter[12] = new SqlParameter("@Year", DBNull.Value);
                     Int32 LocalConvID = DataAccess.ExecuteDMLQuery("[dbo].[LocalConveyance_Insert]", CommandType.StoredProcedure, objSqlParameter);
                     string ReqNo = objSqlParameter[7].Value.ToString();
-                    string RegNoreturnval = Convert.ToString(objSqlParameter[6].Value.ToString());
+                    string RegNoreturnval = objSqlParameter[6].Value.ToString();
                     if (LocalConvID > 0)
                     {
                         foreach (LCSubmitLocalConvDetailsReq obj1 in Req.LCSubmitLocalConvDetailsReq ?? new List<LCSubmitLocalConvDetailsReq>())
@@ -461,7 +461,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     }
                     // Mail Function
                     Mail_LocalConveyance objMail = new Mail_LocalConveyance();
-                    objMail.SendMail(RegNoreturnval.ToString(), "");
+                    objMail.SendMail(RegNoreturnval, "");
                     // Send FCIM
                     SqlParameter[] SqlParametersUser = new SqlParameter[1];
                     SqlParametersUser[0] = new SqlParameter("@UserID", Req.UserID);
@@ -944,7 +944,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     if (!string.IsNullOrEmpty(dtuser.Rows[0]["UserDeviceID"].ToString()))
                     {
                         string Message = "";
-                        Message = Message = "Your local conveyance request approve.";
+                        Message = "Your local conveyance request approve.";
                         FCMPushNotification.SendPushNotification(dtuser.Rows[0]["UserDeviceID"].ToString(), Message);
                         SqlParameter[] SqlParametersFCM = new SqlParameter[3];
                         SqlParametersFCM[0] = new SqlParameter("@UserID", Req.EmpID);
@@ -982,7 +982,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     if (!string.IsNullOrEmpty(dtuser.Rows[0]["UserDeviceID"].ToString()))
                     {
                         string Message = "";
-                        Message = Message = "Your local conveyance request disapprove.";
+                        Message = "Your local conveyance request disapprove.";
                         FCMPushNotification.SendPushNotification(dtuser.Rows[0]["UserDeviceID"].ToString(), Message);
                         SqlParameter[] SqlParametersFCM = new SqlParameter[3];
                         SqlParametersFCM[0] = new SqlParameter("@UserID", Req.EmpID);

@@ -41,7 +41,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             _objLocationList.Add(new PjpLocationList()
                             {
                                 LocationID=Convert.ToString(dtLocation.Rows[i]["Locn_code"]),
-                                LocationName=Convert.ToString(dtLocation.Rows[i]["Locn_desc"].ToString())
+                                LocationName=dtLocation.Rows[i]["Locn_desc"].ToString()
                             });
                         }
                         resMdl.PjpLocationList = _objLocationList;
