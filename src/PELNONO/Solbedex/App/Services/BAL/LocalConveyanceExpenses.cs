@@ -376,12 +376,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     objSqlParameter[12] = new SqlParameter("@Year", DBNull.Value);
                     Int32 LocalConvID = DataAccess.ExecuteDMLQuery("[dbo].[LocalConveyance_Insert]", CommandType.StoredProcedure, objSqlParameter);
                     string ReqNo = objSqlParameter[7].Value.ToString();
-                    string RegNoreturnval = objSqlParameter[6].Value.ToString();
+                    string ReqID = objSqlParameter[6].Value.ToString();
                     if (LocalConvID > 0)
                     {
                         foreach (LCSubmitLocalConvDetailsReq obj1 in Req.LCSubmitLocalConvDetailsReq ?? new List<LCSubmitLocalConvDetailsReq>())
                         {
-                            string FileName = RegNoreturnval + "_" + Guid.NewGuid().ToString();
+                            string FileName = ReqID + "_" + Guid.NewGuid().ToString();
                             SqlParameter[] objSqlParameters = new SqlParameter[15];
                             objSqlParameters[0] = new SqlParameter("@Conveyance_id", LocalConvID);
                             objSqlParameters[1] = new SqlParameter("@date", CommonFunction.DateConvert(obj1.Date));
@@ -428,7 +428,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         }
                         foreach (LCSubmitMiscReq obj2 in Req.LCSubmitMiscReq ?? new List<LCSubmitMiscReq>())
                         {
-                            string FileName = RegNoreturnval + "_" + Guid.NewGuid().ToString();
+                            string FileName = ReqID + "_" + Guid.NewGuid().ToString();
                             SqlParameter[] objSqlParameters = new SqlParameter[6];
                             objSqlParameters[0] = new SqlParameter("@Conveyance_id", LocalConvID);
                             objSqlParameters[1] = new SqlParameter("@Particular", obj2.Particular);
@@ -461,7 +461,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     }
                     // Mail Function
                     Mail_LocalConveyance objMail = new Mail_LocalConveyance();
-                    objMail.SendMail(RegNoreturnval, "");
+                    objMail.SendMail(ReqID, "");
                     // Send FCIM
                     SqlParameter[] SqlParametersUser = new SqlParameter[1];
                     SqlParametersUser[0] = new SqlParameter("@UserID", Req.UserID);
