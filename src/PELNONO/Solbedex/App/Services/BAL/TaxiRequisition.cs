@@ -101,11 +101,11 @@ namespace PELNONO.Solbedex.App.Services.BAL
 
                     int rValue = DataAccess.ExecuteDMLQuery("[dbo].[Taxi_Details_Insert]", CommandType.StoredProcedure, sqlParameter);
 
-                    string result1 = sqlParameter[9].Value.ToString();
+                    string reqNo = sqlParameter[9].Value.ToString();
 
                     if (rValue > 0)
                     {
-                        res.Message = "Submitted Successfully. Your Request No. : " + result1;
+                        res.Message = "Submitted Successfully. Your Request No. : " + reqNo;
                         res.Status = true;
                     }
                     else
