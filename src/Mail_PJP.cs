@@ -25,8 +25,7 @@ public class Mail_Pjp
         string query = "SELECT Email_ID FROM [dbo].[Users] WHERE UID=[dbo].[GetLeaveApprover1](@UserID)";
         SqlParameter[] Param = new SqlParameter[1];
         Param[0] = new SqlParameter("@UserID", userID);
-        string EmailID = Convert.ToString(DataAccess.ExecuteScaler(query, System.Data.CommandType.Text, Param));
-        return EmailID;
+        return Convert.ToString(DataAccess.ExecuteScaler(query, System.Data.CommandType.Text, Param));
     }
 
     /// <summary>
