@@ -122,8 +122,7 @@ namespace PELNONO.Solbedex.App.Services
                                       new SqlParameter("@RegularisationType",  RegularizationTypeID),
                                       new SqlParameter("@IsOnbehalf", "0")
                                   };
-            string strOut = Convert.ToString(ConDataAccess.ExecuteScaler("[dbo].[AR_Regularisation_Exists]", CommandType.StoredProcedure, spars));
-            return strOut;
+            return Convert.ToString(ConDataAccess.ExecuteScaler("[dbo].[AR_Regularisation_Exists]", CommandType.StoredProcedure, spars));
         }
 
         #endregion
@@ -285,12 +284,11 @@ namespace PELNONO.Solbedex.App.Services
 
         private bool IsSuperAdmin(string UserID)
         {
-            bool IsSuperAdmin;
             SqlParameter[] SaparSuper ={
                                         new SqlParameter("@UserID",SqlDbType.Int){Value=UserID},
                                      };
             DataTable DtSuperAdmin = ConDataAccess.GetDataTable("SELECT ISRole FROM [dbo].[Users] WHERE UID=@UserID", CommandType.Text, SaparSuper);
-            return IsSuperAdmin =Convert.ToBoolean(DtSuperAdmin.Rows[0]["ISRole"].ToString());
+            return Convert.ToBoolean(DtSuperAdmin.Rows[0]["ISRole"].ToString());
         }
 
         public ARGetDataListRes MyRequest(ARGetListReq Req, string tokenNo)
@@ -523,7 +521,7 @@ namespace PELNONO.Solbedex.App.Services
 
         public ViewAttendanceRegularizationRes ConViewRequestDetails(ViewRegularizationReq clientReq, string tokenNo)
         {
-            ViewAttendanceRegularizationRes varViewMailRegularizationRes = new ViewAttendanceRegularizationRes();
+            ViewAttendanceRegularizationRes varViewRegularizationRes = new ViewAttendanceRegularizationRes();
             if (clientReq.TokenNo == tokenNo)
             {
                 if (!string.IsNullOrEmpty(clientReq.ReqID))
@@ -545,49 +543,49 @@ namespace PELNONO.Solbedex.App.Services
                         if (dtble.Rows.Count > 0)
                         {
                             DataRow varUserRow = dtble.Rows[0];
-                            varViewMailRegularizationRes.EmpCode = varUserRow["EMP_CODE"].ToString();
-                            varViewMailRegularizationRes.EmpName = varUserRow["Name"].ToString();
-                            varViewMailRegularizationRes.EmpDepartment = varUserRow["DEPT_Name"].ToString();
-                            varViewMailRegularizationRes.EmpDesignation = varUserRow["Desg_Desc"].ToString();
-                            varViewMailRegularizationRes.EmpLocation = varUserRow["Locn_desc"].ToString();
-                            varViewMailRegularizationRes.EmpDOJ = varUserRow["DOJ"].ToString();
+                            varViewRegularizationRes.EmpCode = varUserRow["EMP_CODE"].ToString();
+                            varViewRegularizationRes.EmpName = varUserRow["Name"].ToString();
+                            varViewRegularizationRes.EmpDepartment = varUserRow["DEPT_Name"].ToString();
+                            varViewRegularizationRes.EmpDesignation = varUserRow["Desg_Desc"].ToString();
+                            varViewRegularizationRes.EmpLocation = varUserRow["Locn_desc"].ToString();
+                            varViewRegularizationRes.EmpDOJ = varUserRow["DOJ"].ToString();
                             
                         }
                         #endregion User Details
 
-                        varViewMailRegularizationRes.EmpID = varRow["UserID"].ToString();
-                        varViewMailRegularizationRes.ReqNo = varRow["ReqNo"].ToString();
-                        varViewMailRegularizationRes.ReqDate = varRow["ReqDate"].ToString();
-                        varViewMailRegularizationRes.FromDate = varRow["FromDate"].ToString();
-                        varViewMailRegularizationRes.ToDate = varRow["ToDate"].ToString();
-                        varViewMailRegularizationRes.FromTime = varRow["FromTime"].ToString();
-                        varViewMailRegularizationRes.ToTime = varRow["ToTime"].ToString();
-                        varViewMailRegularizationRes.ContactNo = varRow["ContactNo"].ToString();
-                        varViewMailRegularizationRes.Place = varRow["Place"].ToString();
-                        varViewMailRegularizationRes.Reason = varRow["Reason"].ToString();
-                        varViewMailRegularizationRes.RegularisationType = varRow["RegularisationType"].ToString();
-                        varViewMailRegularizationRes.ReqID = varRow["RegularisationID"].ToString();
-                        varViewMailRegularizationRes.RMName = varRow["RM_Name"].ToString();
-                        varViewMailRegularizationRes.HODName = varRow["HOD_Name"].ToString();
+                        varViewRegularizationRes.EmpID = varRow["UserID"].ToString();
+                        varViewRegularizationRes.ReqNo = varRow["ReqNo"].ToString();
+                        varViewRegularizationRes.ReqDate = varRow["ReqDate"].ToString();
+                        varViewRegularizationRes.FromDate = varRow["FromDate"].ToString();
+                        varViewRegularizationRes.ToDate = varRow["ToDate"].ToString();
+                        varViewRegularizationRes.FromTime = varRow["FromTime"].ToString();
+                        varViewRegularizationRes.ToTime = varRow["ToTime"].ToString();
+                        varViewRegularizationRes.ContactNo = varRow["ContactNo"].ToString();
+                        varViewRegularizationRes.Place = varRow["Place"].ToString();
+                        varViewRegularizationRes.Reason = varRow["Reason"].ToString();
+                        varViewRegularizationRes.RegularisationType = varRow["RegularisationType"].ToString();
+                        varViewRegularizationRes.ReqID = varRow["RegularisationID"].ToString();
+                        varViewRegularizationRes.RMName = varRow["RM_Name"].ToString();
+                        varViewRegularizationRes.HODName = varRow["HOD_Name"].ToString();
 
-                        if (varRow["OnBehalfCreator"].ToString() != "") varViewMailRegularizationRes.SubmitBy = varRow["OnBehalfCreator"].ToString();
-                        else varViewMailRegularizationRes.SubmitBy = "Self";
+                        if (varRow["OnBehalfCreator"].ToString() != "") varViewRegularizationRes.SubmitBy = varRow["OnBehalfCreator"].ToString();
+                        else varViewRegularizationRes.SubmitBy = "Self";
                         if (varRow["RegularisationTypeID"].ToString() == "5")
                         {
-                            varViewMailRegularizationRes.IsPlaceVisable = true;
+                            varViewRegularizationRes.IsPlaceVisable = true;
                         }
                         else
                         {
-                            varViewMailRegularizationRes.IsPlaceVisable = false;
+                            varViewRegularizationRes.IsPlaceVisable = false;
                         }
                         #region Cancel
                         
                         if (varRow["isCancel"].ToString() == "True")
                         {
-                            varViewMailRegularizationRes.IsCancelDetailsVisable = true;
-                            varViewMailRegularizationRes.CancelStatus = varRow["CancelStatus"].ToString();
-                            varViewMailRegularizationRes.CancelDate = varRow["CancelDate"].ToString();
-                            varViewMailRegularizationRes.CancelRemarks = varRow["CancelRmrk"].ToString();
+                            varViewRegularizationRes.IsCancelDetailsVisable = true;
+                            varViewRegularizationRes.CancelStatus = varRow["CancelStatus"].ToString();
+                            varViewRegularizationRes.CancelDate = varRow["CancelDate"].ToString();
+                            varViewRegularizationRes.CancelRemarks = varRow["CancelRmrk"].ToString();
                         }
                         #endregion
 
@@ -595,49 +593,49 @@ namespace PELNONO.Solbedex.App.Services
 
                         if (varRow["Approver1_Status"].ToString() != "0")
                         {
-                            varViewMailRegularizationRes.IsFirstApprovalDetailsVisable = true;
-                            varViewMailRegularizationRes.RMStatus = varRow["RMStatus"].ToString();
-                            varViewMailRegularizationRes.Approver1_Date = varRow["Approver1_Date"].ToString();
-                            varViewMailRegularizationRes.Approver1_Remarks = varRow["Approver1_Remarks"].ToString();
+                            varViewRegularizationRes.IsFirstApprovalDetailsVisable = true;
+                            varViewRegularizationRes.RMStatus = varRow["RMStatus"].ToString();
+                            varViewRegularizationRes.Approver1_Date = varRow["Approver1_Date"].ToString();
+                            varViewRegularizationRes.Approver1_Remarks = varRow["Approver1_Remarks"].ToString();
                         }
                         if (varRow["Approver2_Status"].ToString() != "0" && varRow["Approver1_Status"].ToString() == "1" && varRow["ApprovalLevel"].ToString() == "2")
                         {
-                            varViewMailRegularizationRes.IsSecondApprovalDetailsVisable = true;
-                            varViewMailRegularizationRes.HODStatus = varRow["HODStatus"].ToString();
-                            varViewMailRegularizationRes.Approver2_Date = varRow["Approver2_Date"].ToString();
-                            varViewMailRegularizationRes.Approver2_Remarks = varRow["Approver2_Remarks"].ToString();
+                            varViewRegularizationRes.IsSecondApprovalDetailsVisable = true;
+                            varViewRegularizationRes.HODStatus = varRow["HODStatus"].ToString();
+                            varViewRegularizationRes.Approver2_Date = varRow["Approver2_Date"].ToString();
+                            varViewRegularizationRes.Approver2_Remarks = varRow["Approver2_Remarks"].ToString();
                         }
                         #endregion
                         
                         if (clientReq.Type == "UserView" && varRow["UsrCanStatus"].ToString() == "1")
                         {
-                            varViewMailRegularizationRes.IsCancelButtonVisable = true;
+                            varViewRegularizationRes.IsCancelButtonVisable = true;
                         }
                         if (clientReq.Type == "Level1" || clientReq.Type == "Level2" || clientReq.Type == "Level3")
                         {
-                            varViewMailRegularizationRes.IsApprovalbuttonVisable = true;
+                            varViewRegularizationRes.IsApprovalbuttonVisable = true;
                         }
-                        varViewMailRegularizationRes.Status = true;
-                        varViewMailRegularizationRes.Message = "Success";
+                        varViewRegularizationRes.Status = true;
+                        varViewRegularizationRes.Message = "Success";
                     }
                     else
                     {
-                        varViewMailRegularizationRes.Message = "No Request to Display.";
-                        varViewMailRegularizationRes.Status = false;
+                        varViewRegularizationRes.Message = "No Request to Display.";
+                        varViewRegularizationRes.Status = false;
                     }
                 }
                 else
                 {
-                    varViewMailRegularizationRes.Message = "Invalid Request Id";
-                    varViewMailRegularizationRes.Status = false;
+                    varViewRegularizationRes.Message = "Invalid Request Id";
+                    varViewRegularizationRes.Status = false;
                 }
             }
             else
             {
-                varViewMailRegularizationRes.Message = "Invalid Token Number.";
-                varViewMailRegularizationRes.Status = false;
+                varViewRegularizationRes.Message = "Invalid Token Number.";
+                varViewRegularizationRes.Status = false;
             }
-            return varViewMailRegularizationRes;
+            return varViewRegularizationRes;
         }
         #endregion ConViewRequestDetails
 
@@ -1234,10 +1232,10 @@ namespace PELNONO.Solbedex.App.Services
                     DataTable dt = ConDataAccess.GetDataTable("[dbo].[AR_RegularisationDetails_Select]", CommandType.StoredProcedure, spars);
                     if (dt.Rows.Count > 0)
                     {
-                        List<ARRegCancelList> varResMobAppList1 = new List<ARRegCancelList>();
+                        List<ARRegCancelList> varARRegCancelList = new List<ARRegCancelList>();
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
-                            varResMobAppList1.Add(new ARRegCancelList()
+                            varARRegCancelList.Add(new ARRegCancelList()
                             {
                                 ReqID = Convert.ToString(dt.Rows[i]["RegularisationID"]),
                                 ReqNo = dt.Rows[i]["ReqNo"].ToString(),
@@ -1249,7 +1247,7 @@ namespace PELNONO.Solbedex.App.Services
                             });
                         }
                         varResMobAppList.TotalNoOfRecord = dt.Rows.Count.ToString();
-                        varResMobAppList.objARRegCancelList = varResMobAppList1;
+                        varResMobAppList.objARRegCancelList = varARRegCancelList;
                         varResMobAppList.Status = true;
                         varResMobAppList.Message = "Success";
                     }
@@ -1351,10 +1349,10 @@ namespace PELNONO.Solbedex.App.Services
                     DataTable dt = ConDataAccess.GetDataTable("[dbo].[AR_RegularisationDetails_Select]", CommandType.StoredProcedure, spars);
                     if (dt.Rows.Count > 0)
                     {
-                        List<ARRegCancelList> varResMobAppList1 = new List<ARRegCancelList>();
+                        List<ARRegCancelList> varARRegCancelList = new List<ARRegCancelList>();
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
-                            varResMobAppList1.Add(new ARRegCancelList()
+                            varARRegCancelList.Add(new ARRegCancelList()
                             {
                                 ReqID = Convert.ToString(dt.Rows[i]["RegularisationID"]),
                                 EmpCode = Convert.ToString(dt.Rows[i]["EMP_CODE"]),
@@ -1368,7 +1366,7 @@ namespace PELNONO.Solbedex.App.Services
                             });
                         }
                         varResMobAppList.TotalNoOfRecord = dt.Rows.Count.ToString();
-                        varResMobAppList.objARRegCancelList = varResMobAppList1;
+                        varResMobAppList.objARRegCancelList = varARRegCancelList;
                         varResMobAppList.Status = true;
                         varResMobAppList.Message = "Success";
                     }
@@ -1484,14 +1482,12 @@ namespace PELNONO.Solbedex.App.Services
                                         new SqlParameter("@OutMessage",SqlDbType.VarChar,300) 
                                     };
             spars[3].Direction = ParameterDirection.Output;
-            DataTable dtable = ConDataAccess.GetDataTable("[dbo].[AttReg_UserDetails_EditCancelStatus]", CommandType.StoredProcedure, spars);
-            string reqOut = spars[3].Value.ToString();
-            return reqOut;
+            ConDataAccess.GetDataTable("[dbo].[AttReg_UserDetails_EditCancelStatus]", CommandType.StoredProcedure, spars);
+            return spars[3].Value.ToString();
         }
 
         private string DisapproveCancelReq(string logUserID, string attRegID, string CanRemarks)
         {
-            string output = null;
             SqlParameter[] spars ={
                                        new SqlParameter("@RegID",attRegID),
                                        new SqlParameter("@Remarks",CanRemarks),
@@ -1500,13 +1496,11 @@ namespace PELNONO.Solbedex.App.Services
                                     };
             spars[3].Direction = ParameterDirection.Output;
             ConDataAccess.ExecuteDMLQuery("[dbo].[AR_Regularisation_DisapproveCancelReq]", CommandType.StoredProcedure, spars);
-            output = spars[3].Value.ToString();
-            return output;
+            return spars[3].Value.ToString();
         }
 
         private string CreateCancelReq(string RegID, string CanRemarks, string UserID)
         {
-            string output = null;
             SqlParameter[] spars ={
                                        new SqlParameter("@RegID",RegID),
                                        new SqlParameter("@Remarks",CanRemarks),
@@ -1515,8 +1509,7 @@ namespace PELNONO.Solbedex.App.Services
                                     };
             spars[3].Direction = ParameterDirection.Output;
             ConDataAccess.ExecuteDMLQuery("[dbo].[AR_Regularisation_EditCancelReq]", CommandType.StoredProcedure, spars);
-            output = spars[3].Value.ToString();
-            return output;
+            return spars[3].Value.ToString();
         }
         #endregion
 
