@@ -132,7 +132,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                 string rNo = _Parm[5].Value.ToString();
                                 string ReqID = _Parm[6].Value.ToString();
 
-                                if (ReqID.ToString() == "-1")
+                                if (ReqID == "-1")
                                 {
                                     objclsSubmitRes.Message = "You have already applied Comp off for this date.";
                                     objclsSubmitRes.Status = false;
@@ -193,7 +193,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
             }
             catch (Exception err)
             {
-                objclsSubmitRes.Message = err.Message.ToString();
+                objclsSubmitRes.Message = err.Message;
                 objclsSubmitRes.Status = false;
             }
             return objclsSubmitRes;
@@ -207,7 +207,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
             {
                 if (!string.IsNullOrEmpty(Req.UserID))
                 {
-                    if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.CompOff).ToString() == "2")
+                    if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.CompOff) == "2")
                         clsCompoffGetDataListRes.IsHODStatusVisable = true;
                     else
                         clsCompoffGetDataListRes.IsHODStatusVisable = false;
@@ -526,7 +526,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
             }
             catch (Exception err)
             {
-                return err.Message.ToString();
+                return err.Message;
             }
         }
 
@@ -555,9 +555,9 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             DataTable dt = DataAccess.GetDataTable("SELECT UserID FROM [DBO].[LEAVE_COMPOFF_DATA] WHERE CompOffID=@CompOffID", CommandType.Text, _parm);
                             if (dt.Rows.Count > 0)
                             {
-                                string UserI = dt.Rows[0]["UserID"].ToString();
+                                string UserID = dt.Rows[0]["UserID"].ToString();
                                 SqlParameter[] objPara = new SqlParameter[1];
-                                objPara[0] = new SqlParameter("@UserID", UserI);
+                                objPara[0] = new SqlParameter("@UserID", UserID);
                                 DataTable dtm = DataAccess.GetDataTable("[dbo].[MobApp_GetUsersDetails]", CommandType.StoredProcedure, objPara);
                                 if (dtm.Rows.Count > 0)
                                 {
@@ -567,7 +567,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                         FCMPushNotification.SendPushNotification(dtm.Rows[0]["UserDeviceID"].ToString(), msg);
 
                                         SqlParameter[] objParaM = new SqlParameter[3];
-                                        objParaM[0] = new SqlParameter("@UserID", UserI);
+                                        objParaM[0] = new SqlParameter("@UserID", UserID);
                                         objParaM[1] = new SqlParameter("@Message", msg);
                                         objParaM[2] = new SqlParameter("@ModuleID", "4");
                                         DataAccess.ExecuteDMLQuery("[dbo].[MobAPP_SavePushNotificatio]", CommandType.StoredProcedure, objParaM);
@@ -633,9 +633,9 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                 DataTable dt = DataAccess.GetDataTable("SELECT UserID FROM [DBO].[LEAVE_COMPOFF_DATA] WHERE CompOffID=@CompOffID", CommandType.Text, _parm);
                                 if (dt.Rows.Count > 0)
                                 {
-                                    string UserI = dt.Rows[0]["UserID"].ToString();
+                                    string UserID = dt.Rows[0]["UserID"].ToString();
                                     SqlParameter[] objPara = new SqlParameter[1];
-                                    objPara[0] = new SqlParameter("@UserID", UserI);
+                                    objPara[0] = new SqlParameter("@UserID", UserID);
                                     DataTable dtm = DataAccess.GetDataTable("[dbo].[MobApp_GetUsersDetails]", CommandType.StoredProcedure, objPara);
                                     if (dtm.Rows.Count > 0)
                                     {
@@ -644,7 +644,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                             string msg = "Your comp-off request disapprove.";
                                             FCMPushNotification.SendPushNotification(dtm.Rows[0]["UserDeviceID"].ToString(), msg);
                                             SqlParameter[] objParaM = new SqlParameter[3];
-                                            objParaM[0] = new SqlParameter("@UserID", UserI);
+                                            objParaM[0] = new SqlParameter("@UserID", UserID);
                                             objParaM[1] = new SqlParameter("@Message", msg);
                                             objParaM[2] = new SqlParameter("@ModuleID", "4");
                                             DataAccess.ExecuteDMLQuery("[dbo].[MobAPP_SavePushNotificatio]", CommandType.StoredProcedure, objParaM);
@@ -712,9 +712,9 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             DataTable dt = DataAccess.GetDataTable("SELECT UserID FROM [DBO].[LEAVE_COMPOFF_DATA] WHERE CompOffID=@CompOffID", CommandType.Text, _parm);
                             if (dt.Rows.Count > 0)
                             {
-                                string UserI = dt.Rows[0]["UserID"].ToString();
+                                string UserID = dt.Rows[0]["UserID"].ToString();
                                 SqlParameter[] objPara = new SqlParameter[1];
-                                objPara[0] = new SqlParameter("@UserID", UserI);
+                                objPara[0] = new SqlParameter("@UserID", UserID);
                                 DataTable dtm = DataAccess.GetDataTable("[dbo].[MobApp_GetUsersDetails]", CommandType.StoredProcedure, objPara);
                                 if (dtm.Rows.Count > 0)
                                 {
@@ -723,7 +723,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                         string msg = "Your comp-off request cancelled.";
                                         FCMPushNotification.SendPushNotification(dtm.Rows[0]["UserDeviceID"].ToString(), msg);
                                         SqlParameter[] objParaM = new SqlParameter[3];
-                                        objParaM[0] = new SqlParameter("@UserID", UserI);
+                                        objParaM[0] = new SqlParameter("@UserID", UserID);
                                         objParaM[1] = new SqlParameter("@Message", msg);
                                         objParaM[2] = new SqlParameter("@ModuleID", "4");
                                         DataAccess.ExecuteDMLQuery("[dbo].[MobAPP_SavePushNotificatio]", CommandType.StoredProcedure, objParaM);
@@ -823,7 +823,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     if (Useremail == RMemail && Useremail == HODemail)
                     {
                         GeneralFunction.SendMailWithService("Comp Off Requisition Approval Mail To User - Mobile APP",
-                            sbody.ToString(), GeneralFunction.GetEmailIDForAdminPortal(), Useremail,
+                            sbody, GeneralFunction.GetEmailIDForAdminPortal(), Useremail,
                             "Comp Off Requisition Form -(Submitted By " + GeneralFunction.GetUserName(UserNameType.EmpName, UserID) + ")", "", "");
                     }
                     else if (Useremail == RMemail)
@@ -852,7 +852,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
             }
             catch (Exception ex)
             {
-                GeneralFunction.SendMail_ErrorLog("Comp Off Requisition Form Submission - Mobile APP", ex.Message.ToString(), ReqNo);
+                GeneralFunction.SendMail_ErrorLog("Comp Off Requisition Form Submission - Mobile APP", ex.Message, ReqNo);
             }
         }
 
@@ -932,7 +932,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         if (UserEmail != "")
                         {
                             GeneralFunction.SendMailWithService("Comp Off Cancellation Mail Form Admin Portal to To User - Mobile APP",
-                                mailBody.ToString(), GeneralFunction.GetEmailIDForAdminPortal(), UserEmail, "Comp Off Cancelled-(BY " + GeneralFunction.GetUserName(UserNameType.EmpName, UserID) + ")", "", "");
+                                mailBody, GeneralFunction.GetEmailIDForAdminPortal(), UserEmail, "Comp Off Cancelled-(BY " + GeneralFunction.GetUserName(UserNameType.EmpName, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -942,7 +942,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         if (Approver1 != "" && offBehalfOf != "")
                         {
                             GeneralFunction.SendMailWithService("Comp Off Cancellation Mail From User To RM - Mobile APP",
-                                mailBody.ToString(), offBehalfOf, Approver1, "Comp Off Cancelled-(BY " + GeneralFunction.GetUserName(UserNameType.EmpName, UserID) + ")", "", "");
+                                mailBody, offBehalfOf, Approver1, "Comp Off Cancelled-(BY " + GeneralFunction.GetUserName(UserNameType.EmpName, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -953,7 +953,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (UserEmail != "" && offBehalfOf != "")
                         {
-                            GeneralFunction.SendMailWithService("Comp Off " + Status + " Mail From RM To User - Mobile APP", mailBody.ToString(), offBehalfOf, UserEmail, "Comp Off " + Status + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmpName, UserID) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Comp Off " + Status + " Mail From RM To User - Mobile APP", mailBody, offBehalfOf, UserEmail, "Comp Off " + Status + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmpName, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -965,7 +965,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             {
                                 if (Approver2 != "" && offBehalfOf != "")
                                 {
-                                    GeneralFunction.SendMailWithService("Comp Off " + Status + " Mail From RM To HOD - Mobile APP", mailBody.ToString(), offBehalfOf, Approver2, "Comp Off " + Status + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmpName, UserID) + ")", "", "");
+                                    GeneralFunction.SendMailWithService("Comp Off " + Status + " Mail From RM To HOD - Mobile APP", mailBody, offBehalfOf, Approver2, "Comp Off " + Status + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmpName, UserID) + ")", "", "");
                                 }
                                 else
                                 {
@@ -978,7 +978,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (UserEmail != "" && offBehalfOf != "")
                         {
-                            GeneralFunction.SendMailWithService("Comp Off " + Status + " Mail From RM To User - Mobile APP", mailBody.ToString(), offBehalfOf, UserEmail, "Comp Off " + Status + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmpName, UserID) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Comp Off " + Status + " Mail From RM To User - Mobile APP", mailBody, offBehalfOf, UserEmail, "Comp Off " + Status + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmpName, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -989,7 +989,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (UserEmail != "" && offBehalfOf != "")
                         {
-                            GeneralFunction.SendMailWithService("Comp Off " + Status + " Mail From HOD To User - Mobile APP", mailBody.ToString(), offBehalfOf, UserEmail, "Comp Off " + Status + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmpName, UserID) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Comp Off " + Status + " Mail From HOD To User - Mobile APP", mailBody, offBehalfOf, UserEmail, "Comp Off " + Status + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmpName, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -1000,7 +1000,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
             }
             catch (Exception ex)
             {
-                GeneralFunction.SendMail_ErrorLog("Comp Off Approval Mail - Mobile APP", ex.Message.ToString(), ReqNo);
+                GeneralFunction.SendMail_ErrorLog("Comp Off Approval Mail - Mobile APP", ex.Message, ReqNo);
             }
         }
         #endregion Private
