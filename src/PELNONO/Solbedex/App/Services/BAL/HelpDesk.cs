@@ -955,8 +955,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             {
                                 if (!string.IsNullOrEmpty(dt1.Rows[0]["UserDeviceID"].ToString()))
                                 {
-                                    string message = "";
-                                    message = message = "Ticket Onhold.";
+                                    string message = "Ticket Onhold.";
                                     FCMPushNotification.SendPushNotification(dt1.Rows[0]["UserDeviceID"].ToString(), message);
                                     SqlParameter[] _arrPara2 = new SqlParameter[3];
                                     _arrPara2[0] = new SqlParameter("@UserID", UserID);
@@ -1247,7 +1246,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 if (toadmin != "")
                 {
                     string[] Tonames;
-                    Tonames = toadmin.ToString().Split(',');
+                    Tonames = toadmin.Split(',');
                     if (Tonames.Length > 0)
                     {
                         for (int i = 0; i < Tonames.Length; i++)
@@ -1288,7 +1287,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 if (toadmin != "")
                 {
                     string[] Tonames;
-                    Tonames = toadmin.ToString().Split(',');
+                    Tonames = toadmin.Split(',');
                     if (Tonames.Length > 0)
                     {
                         for (int i = 0; i < Tonames.Length; i++)
@@ -1352,7 +1351,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 if (toadmin != "")
                 {
                     string[] Tonames;
-                    Tonames = toadmin.ToString().Split(',');
+                    Tonames = toadmin.Split(',');
                     if (Tonames.Length > 0)
                     {
                         for (int i = 0; i < Tonames.Length; i++)
@@ -1417,7 +1416,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 if (toadmin != "")
                 {
                     string[] Tonames;
-                    Tonames = toadmin.ToString().Split(',');
+                    Tonames = toadmin.Split(',');
                     if (Tonames.Length > 0)
                     {
                         for (int i = 0; i < Tonames.Length; i++)
