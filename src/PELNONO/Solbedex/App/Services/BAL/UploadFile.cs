@@ -12,9 +12,8 @@ namespace PELNONO.Solbedex.App.Services.BAL
 
         protected bool SaveFile(string base64String, string fileName, string rootPath)
         {
-            var lvRoot = rootPath;            
             // The folder is created even when the later check rejects the file.
-            lvRoot = CheckDirectory(lvRoot);
+            CheckDirectory(rootPath);
             fileName = rootPath + fileName.Replace("/", "\\");
 
             if (!IsInsideRoot(fileName, rootPath))
@@ -22,8 +21,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 return false;
             }
 
-            bool IsFile = SaveLeaveFile(base64String, fileName);
-            return IsFile;
+            return WriteBase64File(base64String, fileName);
         }
 
         private bool IsInsideRoot(string filePath, string rootPath)
@@ -57,7 +55,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
             return folPath;
         }
 
-        private bool SaveLeaveFile(string base64String, string phPath)
+        private bool WriteBase64File(string base64String, string phPath)
         {
             try
             {
