@@ -24,10 +24,10 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 DataTable dt = PELNONO.BaseLibrary.DataAccess.GetDataTable("[dbo].[BirthdayDetails_Select]", CommandType.StoredProcedure);
                 if (dt.Rows.Count > 0)
                 {
-                    List<EmpBirthdayList> _Trans = new List<EmpBirthdayList>();
+                    List<EmpBirthdayList> birthdayList = new List<EmpBirthdayList>();
                     for (int j = 0; j < dt.Rows.Count; ++j)
                     {
-                        _Trans.Add(new EmpBirthdayList
+                        birthdayList.Add(new EmpBirthdayList
                         {
                             EmpID = dt.Rows[j]["UID"].ToString(),
                             EmpName = dt.Rows[j]["EmpName"].ToString(),
@@ -38,7 +38,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             EmpImage = ImagePath + dt.Rows[j]["emp_pic"].ToString(),
                         });
                     }
-                    objRes.EmpBirthdayList = _Trans;
+                    objRes.EmpBirthdayList = birthdayList;
                     objRes.Status = true;
                     objRes.Message = "Success";
                 }
@@ -65,10 +65,10 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 DataTable dt = PELNONO.BaseLibrary.DataAccess.GetDataTable("[dbo].[NewJoineeDetails_Select]", CommandType.StoredProcedure);
                 if (dt.Rows.Count > 0)
                 {
-                    List<EmpBirthdayList> _Trans = new List<EmpBirthdayList>();
+                    List<EmpBirthdayList> joineeList = new List<EmpBirthdayList>();
                     for (int j = 0; j < dt.Rows.Count; ++j)
                     {
-                        _Trans.Add(new EmpBirthdayList
+                        joineeList.Add(new EmpBirthdayList
                         {
                             EmpID = dt.Rows[j]["UID"].ToString(),
                             EmpName = dt.Rows[j]["EmpName"].ToString(),
@@ -80,7 +80,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             EmpImage = ImagePath + dt.Rows[j]["emp_pic"].ToString(),
                         });
                     }
-                    objRes.EmpBirthdayList = _Trans;
+                    objRes.EmpBirthdayList = joineeList;
                     objRes.Status = true;
                     objRes.Message = "Success";
                 }
@@ -124,8 +124,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
             sqlparameter[4] = new SqlParameter("identity", SqlDbType.Int);
             sqlparameter[4].Direction = ParameterDirection.ReturnValue;
             int numAffected = DataAccess.ExecuteDMLQuery("[dbo].[SuggestionBox_FormSubmission_Insert]", System.Data.CommandType.StoredProcedure, sqlparameter);
-            string identity = sqlparameter[4].Value.ToString();
-            return identity;
+            return sqlparameter[4].Value.ToString();
         }
         public SuggestionRes Suggestion_SendWithIdentity(SuggestionReq Req, string TokenNo)
         {
@@ -197,17 +196,17 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     DataTable dt = PELNONO.BaseLibrary.DataAccess.GetDataSet("[dbo].[PhotoGallery_Details_Select]", CommandType.StoredProcedure, sqlparameter).Tables[0];
                     if (dt.Rows.Count > 0)
                     {
-                        List<GalleryCategoryList> _Trans = new List<GalleryCategoryList>();
+                        List<GalleryCategoryList> categoryList = new List<GalleryCategoryList>();
                         for (int j = 0; j < dt.Rows.Count; ++j)
                         {
-                            _Trans.Add(new GalleryCategoryList
+                            categoryList.Add(new GalleryCategoryList
                             {
                                 GalleryCategoryID = dt.Rows[j]["ID"].ToString(),
                                 GalleryCategoryTitleName = dt.Rows[j]["Category_Title"].ToString(),
                                 ImagePath = (dt.Rows[j]["Image1"].ToString() == string.Empty ? ImagePath + "/Event_Gallary/img/photo_gallery.jpg" : ImagePath + dt.Rows[j]["Image1"].ToString()),
                             });
                         }
-                        objRes.GalleryCategoryList = _Trans;
+                        objRes.GalleryCategoryList = categoryList;
                         objRes.Status = true;
                         objRes.Message = "Success";
                     }
@@ -241,17 +240,17 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     DataTable dt = PELNONO.BaseLibrary.DataAccess.GetDataTable("[dbo].[PhotoGallery_ImagesDetails_Select]", CommandType.StoredProcedure, sqlparameter);
                     if (dt.Rows.Count > 0)
                     {
-                        List<GalleryCategoryList> _Trans = new List<GalleryCategoryList>();
+                        List<GalleryCategoryList> imageList = new List<GalleryCategoryList>();
                         for (int j = 0; j < dt.Rows.Count; ++j)
                         {
-                            _Trans.Add(new GalleryCategoryList
+                            imageList.Add(new GalleryCategoryList
                             {
                                 GalleryCategoryID = dt.Rows[j]["ID"].ToString(),
                                 GalleryCategoryTitleName = dt.Rows[j]["Image_Title"].ToString(),
                                 ImagePath = ImagePath + "/Event_Gallary/Admin/PhotoGallary/" + dt.Rows[j]["Image_Name"].ToString(),
                             });
                         }
-                        objRes.GalleryCategoryList = _Trans;
+                        objRes.GalleryCategoryList = imageList;
                         objRes.Status = true;
                         objRes.Message = "Success";
                     }
@@ -281,10 +280,10 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 DataTable dt = PELNONO.BaseLibrary.DataAccess.GetDataTable("[dbo].[AniversaryDetails_Select]", CommandType.StoredProcedure);
                 if (dt.Rows.Count > 0)
                 {
-                    List<EmpBirthdayList> _Trans = new List<EmpBirthdayList>();
+                    List<EmpBirthdayList> aniversaryList = new List<EmpBirthdayList>();
                     for (int j = 0; j < dt.Rows.Count; ++j)
                     {
-                        _Trans.Add(new EmpBirthdayList
+                        aniversaryList.Add(new EmpBirthdayList
                         {
                             EmpID = dt.Rows[j]["UID"].ToString(),
                             EmpName = dt.Rows[j]["EmpName"].ToString(),
@@ -297,7 +296,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             EmpImage = ImagePath + dt.Rows[j]["emp_pic"].ToString()
                         });
                     }
-                    objRes.EmpBirthdayList = _Trans;
+                    objRes.EmpBirthdayList = aniversaryList;
                     objRes.Status = true;
                     objRes.Message = "Success";
                 }

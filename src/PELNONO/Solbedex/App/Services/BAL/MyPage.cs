@@ -19,7 +19,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 DataSet dss = DataAccess.GetDataSet("[dbo].[OpinionPoll_Topic_Select]", CommandType.StoredProcedure, null);
                 if (dss.Tables[0].Rows.Count != 0)
                 {
-                    int topicid = Convert.ToInt32(Convert.ToInt32(dss.Tables[0].Rows[0]["q_id"]));
+                    int topicid = Convert.ToInt32(dss.Tables[0].Rows[0]["q_id"]);
                     if (dss.Tables[0].Rows[0][5].ToString() != "")
                     {
                         string topic_startdate = dss.Tables[0].Rows[0][4].ToString();

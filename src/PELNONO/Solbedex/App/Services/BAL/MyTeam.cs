@@ -50,11 +50,11 @@ namespace PELNONO.Solbedex.App.Services.BAL
 
                 if (dt.Rows.Count > 0)
                 {
-                    List<MyTeamList> lstLeaveType = new List<MyTeamList>();
+                    List<MyTeamList> lstTeam = new List<MyTeamList>();
 
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        lstLeaveType.Add(new MyTeamList
+                        lstTeam.Add(new MyTeamList
                         {
                             EmpID = dt.Rows[i]["UID"].ToString(),
                             EmpCode = dt.Rows[i]["Emp_code"].ToString(),
@@ -67,7 +67,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         });
                     }
 
-                    objResp.MyTeamList = lstLeaveType;
+                    objResp.MyTeamList = lstTeam;
                     objResp.Status = true;
                     objResp.Message = "Success";
                 }
