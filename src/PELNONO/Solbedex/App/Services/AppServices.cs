@@ -19,27 +19,27 @@ namespace PELNONO.Solbedex.App.Services
         #region Login Module
         public RegistrationBtnStatusRes RegistrationBtnStatus(RegistrationBtnStatusReq Req)
         {
-            PELNONO.Solbedex.App.Services.BAL.UserLogin b = new BAL.UserLogin();
+            BAL.UserLogin b = new BAL.UserLogin();
             return b.RegistrationBtnStatus(Req, tokenNo);
         }
         public ContactDetailsRes GetContactDetails(ContactDetailsReq loginReq)
         {
-            PELNONO.Solbedex.App.Services.BAL.UserLogin b = new BAL.UserLogin();
+            BAL.UserLogin b = new BAL.UserLogin();
             return b.GetContactDetails(loginReq, tokenNo);
         }
         public LoginRes UpdateEmpProfile(UpdateEmpProfile loginReq)
         {
-            PELNONO.Solbedex.App.Services.BAL.UserLogin b = new BAL.UserLogin();
+            BAL.UserLogin b = new BAL.UserLogin();
             return b.UpdateEmpProfile(loginReq, tokenNo);
         }
         public ForgotPasswordRess ChangePassword(ChangePwdReq Req)
         {
-            PELNONO.Solbedex.App.Services.BAL.UserLogin b = new BAL.UserLogin();
+            BAL.UserLogin b = new BAL.UserLogin();
             return b.ChangePassword(Req, tokenNo);
         }
         public LoginRes ClientAuthenticate(LoginReq loginReq)
         {
-            PELNONO.Solbedex.App.Services.BAL.UserLogin b = new BAL.UserLogin();
+            BAL.UserLogin b = new BAL.UserLogin();
             return b.LoginAuth(loginReq, tokenNo);
         }
 
@@ -95,12 +95,12 @@ namespace PELNONO.Solbedex.App.Services
         #region Holiday Module
         public HolidayYearRes GetHolidayYear(LocationReq Req)
         {
-            PELNONO.Solbedex.App.Services.BAL.UserLogin b = new BAL.UserLogin();
+            BAL.UserLogin b = new BAL.UserLogin();
             return b.GetHolidayYear(Req, tokenNo);
         }
         public HolidayCalRes GetHolidayList(HolidayReq Req)
         {
-            PELNONO.Solbedex.App.Services.BAL.UserLogin b = new BAL.UserLogin();
+            BAL.UserLogin b = new BAL.UserLogin();
             return b.GetHolidayList(Req, tokenNo);
         }
         #endregion Holiday Module
@@ -108,12 +108,12 @@ namespace PELNONO.Solbedex.App.Services
         #region Forget Password Module
         public LocationRes GetLocationList(LocationReq Req)
         {
-            PELNONO.Solbedex.App.Services.BAL.UserLogin b = new BAL.UserLogin();
+            BAL.UserLogin b = new BAL.UserLogin();
             return b.GetLocationList(Req, tokenNo);
         }
         public ForgotPasswordRes ForgetPassword(ForgetPwdReq Req)
         {
-            PELNONO.Solbedex.App.Services.BAL.UserLogin b = new BAL.UserLogin();
+            BAL.UserLogin b = new BAL.UserLogin();
             return b.ForgetPassword(Req, tokenNo);
         }
         #endregion Forget Password Module
@@ -121,7 +121,7 @@ namespace PELNONO.Solbedex.App.Services
         #region Dashboard Module
         public PendingCountRes GetPendingCount(PendingCountReq Req)
         {
-            PELNONO.Solbedex.App.Services.BAL.UserLogin b = new BAL.UserLogin();
+            BAL.UserLogin b = new BAL.UserLogin();
             return b.GetPendingCount(Req, tokenNo);
         }
         #endregion
@@ -918,18 +918,18 @@ namespace PELNONO.Solbedex.App.Services
         /// </summary>
         public PushNotificationRes UserLogin_GetPushNotificationList(PendingCountReq Req)
         {
-            PELNONO.Solbedex.App.Services.BAL.UserLogin b = new BAL.UserLogin();
+            BAL.UserLogin b = new BAL.UserLogin();
             return b.GetPushNotificationList(Req, tokenNo);
         }
 
         public FCMRes UserLogin_MarkNotification(PushNotificatioMarkReq Req)
         {
-            PELNONO.Solbedex.App.Services.BAL.UserLogin b = new BAL.UserLogin();
+            BAL.UserLogin b = new BAL.UserLogin();
             return b.MarkNotification(Req, tokenNo);
         }
         public FCMRes UserLogin_ClearPushNotification(PendingCountReq Req)
         {
-            PELNONO.Solbedex.App.Services.BAL.UserLogin b = new BAL.UserLogin();
+            BAL.UserLogin b = new BAL.UserLogin();
             return b.ClearPushNotification(Req, tokenNo);
         }
 
