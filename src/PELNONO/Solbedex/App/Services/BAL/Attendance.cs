@@ -83,11 +83,10 @@ namespace PELNONO.Solbedex.App.Services.BAL
             return obj;
         }
         public string GetDateFormat(string Date) {
-            string response = "";
-            string[] tempDate = Date.ToString().Split('/');
-            string year = tempDate[2].ToString();
+            string[] tempDate = Date.Split('/');
+            string year = tempDate[2];
             year = year.Substring(year.Length-2);
-            return response = tempDate[1].ToString() + "/" + tempDate[0].ToString() + "/" + year;
+            return tempDate[1] + "/" + tempDate[0] + "/" + year;
         }
         public InOutStatusRes GetStatusOfPunchInOut(string tokenNo, InOutReq lgn)
         {
@@ -266,7 +265,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
             catch (Exception ex)
             {
                 obj.Status = false;
-                obj.Message = ex.Message.ToString();
+                obj.Message = ex.Message;
             }
             
             return obj;

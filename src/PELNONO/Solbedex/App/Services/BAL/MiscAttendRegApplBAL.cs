@@ -468,13 +468,13 @@ namespace PELNONO.Solbedex.App.Services.BAL
 
     public class MailApplication
     {
-        public string GetLeaveMailBody(string ReqID)
+        public string GetLeaveMailBody(string ReqNo)
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
             SqlParameter[] p = new SqlParameter[1]
                 {
-                    new SqlParameter("@ReqNo",ReqID)
+                    new SqlParameter("@ReqNo",ReqNo)
                          
                 };
 
