@@ -52,7 +52,7 @@ namespace PELNONO.Solbedex.App.Services
                 strEmailBody.Append("<tr>");
                 strEmailBody.Append("<td colspan='4'><b></b> </td>");
                 strEmailBody.Append("</tr>");
-                // Rows alternate with strRowColor: the first, third and fifth rows get it, giving
+                // Rows alternate with strRowColor: the first and third detail rows get it, giving
                 // a striped layout.
                 strEmailBody.Append("<tr " + strRowColor + ">");
                 strEmailBody.Append("<td " + strRowTag + "><b>Req. No.</b></td><td " + strRowTag + ">" + drRow["ReqNo"].ToString() + "</td>");
