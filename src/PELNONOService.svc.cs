@@ -18,8 +18,7 @@ using System.Web;
             var objPara = new SqlParameter[]{
                 new SqlParameter("@EmailStyleType",EmailStyleType)
             };
-            string OutPut = Convert.ToString(ConDataAccess.ExecuteScaler("[dbo].[EmailFormatStyleDetails]", CommandType.StoredProcedure, objPara));
-            return OutPut;
+            return Convert.ToString(ConDataAccess.ExecuteScaler("[dbo].[EmailFormatStyleDetails]", CommandType.StoredProcedure, objPara));
         }
         public String GetMailBody(MailBodyType MailType, string Param = "")
         {
@@ -39,16 +38,16 @@ using System.Web;
             }
             // Every block that opens a mail with the user's details is the user-info block; the
             // password mail is the forgot-password block; _NONE adds nothing.
-            if (MailType.ToString() == "UserInfo" || MailType == MailBodyType.middle || MailType == MailBodyType.Greeting
+            if (MailType == MailBodyType.UserInfo || MailType == MailBodyType.middle || MailType == MailBodyType.Greeting
                 || MailType == MailBodyType.Header || MailType == MailBodyType.Personalized || MailType == MailBodyType.UserMailHeader)
             {
                 OutPut = GetUserInfo(UserID);
             }
-            else if (MailType.ToString() == "LoginForgotPassword" || MailType == MailBodyType.OnlyUserPassword)
+            else if (MailType == MailBodyType.LoginForgotPassword || MailType == MailBodyType.OnlyUserPassword)
             {
-                OutPut = GetForgotPassportDetails(UserID);
+                OutPut = GetForgotPasswordDetails(UserID);
             }
-            else if (MailType.ToString() == "AdminKeyPassword")
+            else if (MailType == MailBodyType.AdminKeyPassword)
             {
                 OutPut = GetAdminKeyDetails(UserID);
             }
@@ -57,8 +56,7 @@ using System.Web;
         }
         private String GetUserInfo(string param)
         {
-            var RsultOutput = GetDetails("0", param);           
-            return RsultOutput;
+            return GetDetails("0", param);
         }
 
         private String GetDetails(string Type, string UserID, string Password = "")
@@ -68,27 +66,24 @@ using System.Web;
                 new SqlParameter("@type",Type),
                 new SqlParameter("@Password",Password),
             };
-            string OutPut = Convert.ToString(ConDataAccess.ExecuteScaler("[dbo].[MailDetails_Select]", CommandType.StoredProcedure, objPara));
-            return OutPut;
+            return Convert.ToString(ConDataAccess.ExecuteScaler("[dbo].[MailDetails_Select]", CommandType.StoredProcedure, objPara));
         }
 
-        private String GetForgotPassportDetails(string param)
+        private String GetForgotPasswordDetails(string param)
         {
             var objUserPara = new SqlParameter[]{
                 new SqlParameter("@UID",(object)param ?? DBNull.Value)
             };
             String Password = Convert.ToString(ConDataAccess.ExecuteScaler("SELECT Password FROM Users WHERE UID=@UID", CommandType.Text, objUserPara));
-            var RsultOutput = GetDetails("1", param, PELNONO.BaseLibrary.CommonFunction.DecryptPwd(Password));
-            return RsultOutput;
+            return GetDetails("1", param, PELNONO.BaseLibrary.CommonFunction.DecryptPwd(Password));
         }
         private String GetAdminKeyDetails(string param)
         {
             var objUserPara = new SqlParameter[]{
                 new SqlParameter("@UID",(object)param ?? DBNull.Value)
             };
-            String Password = Convert.ToString(ConDataAccess.ExecuteScaler("select loginkey from Admin_Login where uid=@UID", CommandType.Text, objUserPara));
-            var RsultOutput = GetDetails("2", param, PELNONO.BaseLibrary.CommonFunction.DecryptPwd(Password));            
-            return RsultOutput;
+            String LoginKey = Convert.ToString(ConDataAccess.ExecuteScaler("select loginkey from Admin_Login where uid=@UID", CommandType.Text, objUserPara));
+            return GetDetails("2", param, PELNONO.BaseLibrary.CommonFunction.DecryptPwd(LoginKey));
         }
 
         public enum UserEmailType
@@ -148,8 +143,8 @@ using System.Web;
         public string GetMailFormat(string MailBody, int PrintFlag = 0)
         {
             String SpCommand = "SELECT MainBGColor FROM Mail_Format_Details";
-            DataTable dtCheckIsPWDVerified = ConDataAccess.GetDataTable(SpCommand, CommandType.Text, null);
-            string MainBGColour = dtCheckIsPWDVerified.Rows[0]["MainBGColor"].ToString();
+            DataTable dtMailFormat = ConDataAccess.GetDataTable(SpCommand, CommandType.Text, null);
+            string MainBGColour = dtMailFormat.Rows[0]["MainBGColor"].ToString();
             string OutPut = "";
             string Style = "";
             string BgBody = "";
@@ -183,7 +178,7 @@ using System.Web;
             stringBulder.Append("</div></div></div></div></body>");
             OutPut = stringBulder.ToString();
 
-            return OutPut.ToString();
+            return OutPut;
 
         }
     }
