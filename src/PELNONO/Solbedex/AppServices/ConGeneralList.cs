@@ -31,7 +31,7 @@ namespace PELNONO.Solbedex.AppServices
                     option = i.ToString();
                 }
 
-                ddl.Items.Add(new ListItem(option.ToString(), option.ToString()));
+                ddl.Items.Add(new ListItem(option, option));
             }
             if (StartText != "Initial")
                 ddl.Items.Insert(0, new ListItem(StartText, "-1"));
