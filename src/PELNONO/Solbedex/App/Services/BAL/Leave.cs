@@ -715,11 +715,11 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 result = false;
             }
 
-            string chkMessage = "";
-            bool cmpInvs = objLeaveModules.CheckClubbing(UserID, LeaveTypeID, FromDate, ToDate, SecondHalfStatus, FirstHalfStatus, out chkMessage);
-            if (cmpInvs == true)
+            string noClubLvNames = "";
+            bool isClubExist = objLeaveModules.CheckClubbing(UserID, LeaveTypeID, FromDate, ToDate, SecondHalfStatus, FirstHalfStatus, out noClubLvNames);
+            if (isClubExist == true)
             {
-                ErrorMsg = SystemLeaveName + " can not be clubbed with " + chkMessage;
+                ErrorMsg = SystemLeaveName + " can not be clubbed with " + noClubLvNames;
                 result = false;
             }
 
@@ -1102,9 +1102,9 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             resp.IsHODApprovalDetailsVisible = true;
                         }
 
-                        string fhStatus = "";
-                        string shStatus = "";
-                        GetLvHfStatus(dr["Leave_ID"].ToString(), out fhStatus, out shStatus);
+                        string sndHfStatus = "";
+                        string fstHfStatus = "";
+                        GetLvHfStatus(dr["Leave_ID"].ToString(), out sndHfStatus, out fstHfStatus);
 
                         resp.EmpID = dr["UID"].ToString();
                         SqlParameter[] _userSqlParameter = new SqlParameter[1];
@@ -1126,8 +1126,8 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         resp.Req_No = dr["REQ_NO"].ToString();
                         resp.Req_Date = dr["REQ_DATE"].ToString();
                         resp.Leave_Type = dr["LEAVE_NAME"].ToString();
-                        resp.From_Date = dr["FROM_DATE"].ToString() + " (" + fhStatus + ")";
-                        resp.To_Date = dr["TO_DATE"].ToString() + " (" + shStatus + ")";
+                        resp.From_Date = dr["FROM_DATE"].ToString() + " (" + sndHfStatus + ")";
+                        resp.To_Date = dr["TO_DATE"].ToString() + " (" + fstHfStatus + ")";
                         resp.NoOfDays = dr["NO_OF_DAYS"].ToString();
                         resp.Contact = dr["CONTACT_NO"].ToString();
                         resp.Reason = dr["REASON"].ToString();
@@ -1188,8 +1188,8 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (!string.IsNullOrEmpty(clientReq.RM_HOD_Flag))
                         {
-                            Welleto.LeaveModule.LeaveModule objLeaveModules = new Welleto.LeaveModule.LeaveModule();
-                            objLeaveModules.Approve_Leave(clientReq.EmpID, clientReq.ReqNo, clientReq.UserID, clientReq.Command, clientReq.RM_HOD_Flag, clientReq.Remarks);
+                            Welleto.LeaveModule.LeaveModule objLeave = new Welleto.LeaveModule.LeaveModule();
+                            objLeave.Approve_Leave(clientReq.EmpID, clientReq.ReqNo, clientReq.UserID, clientReq.Command, clientReq.RM_HOD_Flag, clientReq.Remarks);
 
                             SqlParameter[] pReqNo = new SqlParameter[1];
                             pReqNo[0] = new SqlParameter("@ReqNo", clientReq.ReqNo);
@@ -1445,8 +1445,8 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 {
                     if (!string.IsNullOrEmpty(clientReq.UserID))
                     {
-                        Welleto.LeaveModule.LeaveModule objLeaveModules = new Welleto.LeaveModule.LeaveModule();
-                        string str_message = objLeaveModules.Cancel_Leave(clientReq.UserID, clientReq.LeaveId, clientReq.Remarks);
+                        Welleto.LeaveModule.LeaveModule objLeave = new Welleto.LeaveModule.LeaveModule();
+                        string str_message = objLeave.Cancel_Leave(clientReq.UserID, clientReq.LeaveId, clientReq.Remarks);
                         resp.Message = str_message;
                         resp.Status = str_message.ToLower().Contains("successfully");
                     }
