@@ -621,7 +621,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             string firstHalfStatus = string.Empty;
                             string SecondHalf_Status = string.Empty;
                             double NoOfDays = 0;
-                            CalDays(Convert.ToInt32(clientReq.UserID), Convert.ToInt32(clientReq.LeaveTypeID), Convert.ToBoolean(clientReq.FirstHalfLeave), Convert.ToBoolean(clientReq.SecondHalfLeave), Convert.ToString(clientReq.FromDate.Replace("\\/", "/")), Convert.ToString(clientReq.ToDate.Replace("\\/", "/")), out firstHalfStatus, out SecondHalf_Status, out NoOfDays);
+                            CalDays(Convert.ToInt32(clientReq.UserID), Convert.ToInt32(clientReq.LeaveTypeID), Convert.ToBoolean(clientReq.FirstHalfLeave), Convert.ToBoolean(clientReq.SecondHalfLeave), clientReq.FromDate.Replace("\\/", "/"), clientReq.ToDate.Replace("\\/", "/"), out firstHalfStatus, out SecondHalf_Status, out NoOfDays);
                             double calLeaveDays = NoOfDays;
                             string returnVal = CheckLvExHolWkOff(clientReq.FYear, clientReq.UserID, clientReq.FromDate.Replace(@"\/", @"/"), clientReq.ToDate.Replace(@"\/", @"/"), clientReq.LeaveTypeID, calLeaveDays, SecondHalf_Status, firstHalfStatus);
                             if (string.IsNullOrEmpty(returnVal))
@@ -638,7 +638,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                         return resp;
                                     }
                                 }
-                                if (Convert.ToDouble(NoOfDays) <= 0)
+                                if (NoOfDays <= 0)
                                 {
                                     resp.firstHalfStatus = firstHalfStatus;
                                     resp.SecondHalfStatus = SecondHalf_Status;
@@ -909,7 +909,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         return resp;
                     }
                     string errMsg = string.Empty;
-                    if (ValidateLeaves(out errMsg, Convert.ToString(clientReq.FromDate.Replace(@"\/", @"/")), clientReq.UserID, Convert.ToString(clientReq.ToDate.Replace(@"\/", @"/")), clientReq.LeaveTypeText, clientReq.LeaveTypeID, Convert.ToDouble(clientReq.NoOfDays), clientReq.SystemLeaveType, clientReq.BalanceYearType, clientReq.SecondHalfStatus, clientReq.FirstHalfStatus) == false)
+                    if (ValidateLeaves(out errMsg, clientReq.FromDate.Replace(@"\/", @"/"), clientReq.UserID, clientReq.ToDate.Replace(@"\/", @"/"), clientReq.LeaveTypeText, clientReq.LeaveTypeID, Convert.ToDouble(clientReq.NoOfDays), clientReq.SystemLeaveType, clientReq.BalanceYearType, clientReq.SecondHalfStatus, clientReq.FirstHalfStatus) == false)
                     {
                         resp.Message = errMsg;
                         resp.Status = false;
@@ -1618,7 +1618,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (UserMailID != "" && ReportMngEmailID != "")
                         {
-                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From RM To User - Mobile APP", msg.ToString(), ReportMngEmailID, UserMailID, "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")");
+                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From RM To User - Mobile APP", msg, ReportMngEmailID, UserMailID, "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")");
 
                         }
                         else
@@ -1631,7 +1631,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             if (HODMailID != "" && ReportMngEmailID != "")
                             {
                                 msg = msg + "<table><tr><td><p><a href='" + GeneralFunction.GetMailURL() + "Admin/'><b>Click here to Approve/Disapprove</b></a></p></td></tr></table>";
-                                GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From RM To HOD - Mobile APP", msg.ToString(), ReportMngEmailID, HODMailID, "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")");
+                                GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From RM To HOD - Mobile APP", msg, ReportMngEmailID, HODMailID, "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")");
                             }
                             else
                             {
@@ -1643,7 +1643,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (UserMailID != "" && ReportMngEmailID != "")
                         {
-                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From RM To User - Mobile APP", msg.ToString(), ReportMngEmailID, UserMailID, "PLeave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")");
+                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From RM To User - Mobile APP", msg, ReportMngEmailID, UserMailID, "PLeave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")");
                         }
                         else
                         {
@@ -1654,7 +1654,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (UserMailID != "" && ReportMngEmailID != "")
                         {
-                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From HOD To User - Mobile APP", msg.ToString(), ReportMngEmailID, UserMailID, "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")");
+                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From HOD To User - Mobile APP", msg, ReportMngEmailID, UserMailID, "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")");
                         }
                         else
                         {
@@ -1665,7 +1665,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (UserMailID != "" && ReportMngEmailID != "")
                         {
-                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From HOD To User - Mobile APP", msg.ToString(), ReportMngEmailID, UserMailID, "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")");
+                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From HOD To User - Mobile APP", msg, ReportMngEmailID, UserMailID, "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.Name, UserID) + ")");
                         }
                         else
                         {
