@@ -110,17 +110,17 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         DataTable dt = ConDataAccess.GetDataTable("[dbo].[Leave_CycleMaster_SelectForLeave]", CommandType.StoredProcedure, param);
                         if (dt.Rows.Count > 0)
                         {
-                            List<YearList> managerlst = new List<YearList>();
+                            List<YearList> yearList = new List<YearList>();
                             foreach (DataRow dr in dt.Rows)
                             {
-                                managerlst.Add(new YearList
+                                yearList.Add(new YearList
                                 {
                                     YearId = dr["LvCycleYear"].ToString(),
                                     YearName = dr["LvCycleName"].ToString(),
                                     YearSelected = dr["SelYear"].ToString()
                                 });
                             }
-                            ret.YearList = managerlst;
+                            ret.YearList = yearList;
                             ret.Message = "Success";
                             ret.Status = true;
                         }
@@ -179,19 +179,19 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             ret.Status = false;
                             return ret;
                         }
-                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.Leave).ToString() == "2" && dtRM.Rows[0]["RM"].ToString() == "" && dtRM.Rows[0]["HOD"].ToString() == "")
+                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.Leave) == "2" && dtRM.Rows[0]["RM"].ToString() == "" && dtRM.Rows[0]["HOD"].ToString() == "")
                         {
                             ret.Message = "Your RM and HOD is not set.";
                             ret.Status = false;
                             return ret;
                         }
-                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.Leave).ToString() == "1" && dtRM.Rows[0]["RM"].ToString() == "")
+                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.Leave) == "1" && dtRM.Rows[0]["RM"].ToString() == "")
                         {
                             ret.Message = "Your RM is not set.";
                             ret.Status = false;
                             return ret;
                         }
-                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.Leave).ToString() == "2" && dtRM.Rows[0]["HOD"].ToString() == "")
+                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.Leave) == "2" && dtRM.Rows[0]["HOD"].ToString() == "")
                         {
                             ret.Message = "Your HOD is not assigned.";
                             ret.Status = false;
@@ -618,7 +618,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                                         return ret;
                                     }
                                 }
-                                if (Convert.ToDouble(NoOfDays) <= 0)
+                                if (NoOfDays <= 0)
                                 {
                                     ret.firstHalfStatus = firstHalfStatus;
                                     ret.SecondHalfStatus = SecondHalfStatus;
@@ -733,11 +733,11 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         {
                             ret.RM_HOD_Flag = "HOD";
                         }
-                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.Leave).ToString().Equals("1"))
+                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.Leave).Equals("1"))
                         {
                             ret.IsRMApprovalDetailsVisible = true;
                         }
-                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.Leave).ToString().Equals("2") && ret.RM_HOD_Flag.Equals("HOD"))
+                        if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.Leave).Equals("2") && ret.RM_HOD_Flag.Equals("HOD"))
                         {
                             ret.IsRMApprovalDetailsVisible = true;
                             ret.IsHODApprovalDetailsVisible = true;
@@ -1229,12 +1229,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
                 if (userEmailID != "" && userEmailID != "0" && rmEmailID != "" && rmEmailID != "0")
                 {
                     GeneralFunction.SendMailWithService("Leave Application Submission Form Admin Portal to User - Mobile APP", userMailContent, GeneralFunction.GetEmailIDForAdminPortal(), userEmailID,
-                        "Leave Application Form-( Submitted BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID.ToString()) + ")", "", "");
+                        "Leave Application Form-( Submitted BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID) + ")", "", "");
 
                     userMailContent = userMailContent + "<table><tr><td><p><a href='" + GeneralFunction.GetMailURL()+@"Admin/'><b>Click here to Approve/Disapprove</b></a></p></td></tr></table>";
 
                     GeneralFunction.SendMailWithService("Leave Application Submission Form User to RM - Mobile APP", userMailContent, userEmailID, rmEmailID,
-                        "Leave Application Form-( Submitted BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID.ToString()) + ")", "", "");
+                        "Leave Application Form-( Submitted BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID) + ")", "", "");
                 }
                 else
                     GeneralFunction.SendMail_ErrorLog("Leave Application Form Submission - Mobile APP", "RM/User Email id is not set.", RequestNo);
@@ -1313,8 +1313,8 @@ namespace PELNONO.Solbedex.App.Services.BAL
                        
                         if (userEmailID != "" && actionTakenUserEmailId != "")
                         {
-                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From RM To User - Mobile APP", userMailContent.ToString(), actionTakenUserEmailId, userEmailID,
-                            "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID.ToString()) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From RM To User - Mobile APP", userMailContent, actionTakenUserEmailId, userEmailID,
+                            "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -1326,8 +1326,8 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             if ( hodEmailID != "" && actionTakenUserEmailId != "")
                             {
                                 userMailContent = userMailContent + "<table><tr><td><p><a href='" + GeneralFunction.GetMailURL() + @"Admin/'><b>Click here to Approve/Disapprove</b></a></p></td></tr></table>";
-                                GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From RM To HOD - Mobile APP", userMailContent.ToString(),
-                                    actionTakenUserEmailId, hodEmailID, "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID.ToString()) + ")", "", "");
+                                GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From RM To HOD - Mobile APP", userMailContent,
+                                    actionTakenUserEmailId, hodEmailID, "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID) + ")", "", "");
                             }
                             else
                             {
@@ -1340,8 +1340,8 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if ( userEmailID != "" && actionTakenUserEmailId != "")
                         {
-                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From RM To User - Mobile APP", userMailContent.ToString(),
-                            actionTakenUserEmailId, userEmailID, "PLeave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID.ToString()) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From RM To User - Mobile APP", userMailContent,
+                            actionTakenUserEmailId, userEmailID, "PLeave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -1353,8 +1353,8 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (userEmailID != "" && actionTakenUserEmailId != "")
                         {
-                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From HOD To User - Mobile APP", userMailContent.ToString(), actionTakenUserEmailId, userEmailID,
-                            "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID.ToString()) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From HOD To User - Mobile APP", userMailContent, actionTakenUserEmailId, userEmailID,
+                            "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -1366,8 +1366,8 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (userEmailID != "" && actionTakenUserEmailId != "")
                         {
-                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From HOD To User - Mobile APP", userMailContent.ToString(),
-                            actionTakenUserEmailId, userEmailID, "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID.ToString()) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Leave Application " + ActionStatus + " Mail From HOD To User - Mobile APP", userMailContent,
+                            actionTakenUserEmailId, userEmailID, "Leave Application " + ActionStatus + "-(BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -1430,9 +1430,9 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     if (userEmailID != "" && userEmailID != "0" && rmEmailID != "" && rmEmailID != "0")
                     {
                         GeneralFunction.SendMailWithService("Leave Application Cancelation Form Admin Portal to User - Mobile APP", userMailContent, GeneralFunction.GetEmailIDForAdminPortal(), userEmailID,
-                            "Leave Application Form-( Cancel BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID.ToString()) + ")", "", "");
+                            "Leave Application Form-( Cancel BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID) + ")", "", "");
                         GeneralFunction.SendMailWithService("Leave Application Cancelation Form User to RM - Mobile APP", userMailContent, userEmailID, rmEmailID,
-                            "Leave Application Form-( Cancel BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID.ToString()) + ")", "", "");
+                            "Leave Application Form-( Cancel BY " + GeneralFunction.GetUserName(UserNameType.EmployeeFullName, UserID) + ")", "", "");
                     }
                     else
                         GeneralFunction.SendMail_ErrorLog("Leave Application Form Cancelation - Mobile APP", "RM/User Email id is not set.", ReqNo);
