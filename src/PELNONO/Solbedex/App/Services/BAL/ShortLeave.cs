@@ -372,13 +372,12 @@ namespace PELNONO.Solbedex.App.Services.BAL
 
         private bool IsSuperAdmin(string UserID)
         {
-            bool status;
             SqlParameter[] sqlParameter = new SqlParameter[1];
             sqlParameter[0] = new SqlParameter("@UserID", SqlDbType.Int);
             sqlParameter[0].Value = UserID;
 
             DataTable dt = DataAccess.GetDataTable("SELECT ISRole FROM [dbo].[Users] WHERE UID=@UserID", CommandType.Text, sqlParameter);
-            return status = Convert.ToBoolean(dt.Rows[0]["ISRole"].ToString());
+            return Convert.ToBoolean(dt.Rows[0]["ISRole"].ToString());
         }
 
         public SLGetDataListRes MyRequest(SLGetListReq clientReq, string tokenNo)
@@ -389,7 +388,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
             {
                 if (!string.IsNullOrEmpty(clientReq.UserID))
                 {
-                    if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.ShortLeave_STATUS).ToString() == "2")
+                    if (GeneralFunction.GetApprovalLevel(ModuleApprovalLevel.ShortLeave_STATUS) == "2")
                         objRes.IsHODStatusVisable = true;
                     else
                         objRes.IsHODStatusVisable = false;
@@ -969,7 +968,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
 
                     if (ToEmailIds == RMEmailds && ToEmailIds == HODEmailids)
                     {
-                        GeneralFunction.SendMailWithService("Short Leave Approval Mail From Admin Portal to User - Mobile APP", MailBody.ToString(), GeneralFunction.GetEmailIDForAdminPortal(), ToEmailIds, "Short Leave Form -(Submitted By " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
+                        GeneralFunction.SendMailWithService("Short Leave Approval Mail From Admin Portal to User - Mobile APP", MailBody, GeneralFunction.GetEmailIDForAdminPortal(), ToEmailIds, "Short Leave Form -(Submitted By " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
                     }
                     else if (ToEmailIds == RMEmailds)
                     {
@@ -1080,7 +1079,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (ToEmailIds != "")
                         {
-                            GeneralFunction.SendMailWithService("Short Leave Cancellation Mail From admin Portal To User - Mobile APP", MailBody.ToString(), GeneralFunction.GetEmailIDForAdminPortal(), ToEmailIds, "Short Leaves Cancelled-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Short Leave Cancellation Mail From admin Portal To User - Mobile APP", MailBody, GeneralFunction.GetEmailIDForAdminPortal(), ToEmailIds, "Short Leaves Cancelled-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -1088,7 +1087,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                         }
                         if (RMEmailds != "" && fromEmailIds != "")
                         {
-                            GeneralFunction.SendMailWithService("Short Leave Cancellation Mail From User To RM - Mobile APP", MailBody.ToString(), fromEmailIds, RMEmailds, "Short Leave Cancelled-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Short Leave Cancellation Mail From User To RM - Mobile APP", MailBody, fromEmailIds, RMEmailds, "Short Leave Cancelled-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -1099,7 +1098,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (ToEmailIds != "" && fromEmailIds != "")
                         {
-                            GeneralFunction.SendMailWithService("Short Leave " + StatusValue + " Mail From RM To User - Mobile APP", MailBody.ToString(), fromEmailIds, ToEmailIds, "Short Leave " + StatusValue + "-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Short Leave " + StatusValue + " Mail From RM To User - Mobile APP", MailBody, fromEmailIds, ToEmailIds, "Short Leave " + StatusValue + "-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -1112,7 +1111,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                             {
                                 if (HODEmailids != "" && fromEmailIds != "")
                                 {
-                                    GeneralFunction.SendMailWithService("Short Leave " + StatusValue + " Mail From RM To HOD - Mobile APP", MailBody.ToString(), fromEmailIds, HODEmailids, "Short Leave " + StatusValue + "-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
+                                    GeneralFunction.SendMailWithService("Short Leave " + StatusValue + " Mail From RM To HOD - Mobile APP", MailBody, fromEmailIds, HODEmailids, "Short Leave " + StatusValue + "-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
                                 }
                                 else
                                 {
@@ -1125,7 +1124,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (ToEmailIds != "" && fromEmailIds != "")
                         {
-                            GeneralFunction.SendMailWithService("Short Leave " + StatusValue + " Mail From RM To User - Mobile APP", MailBody.ToString(), fromEmailIds, ToEmailIds, "Short Leave " + StatusValue + "-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Short Leave " + StatusValue + " Mail From RM To User - Mobile APP", MailBody, fromEmailIds, ToEmailIds, "Short Leave " + StatusValue + "-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -1136,7 +1135,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     {
                         if (ToEmailIds != "" && fromEmailIds != "")
                         {
-                            GeneralFunction.SendMailWithService("Short Leave " + StatusValue + " Mail From HOD To User - Mobile APP", MailBody.ToString(), fromEmailIds, ToEmailIds, "Short Leave " + StatusValue + "-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
+                            GeneralFunction.SendMailWithService("Short Leave " + StatusValue + " Mail From HOD To User - Mobile APP", MailBody, fromEmailIds, ToEmailIds, "Short Leave " + StatusValue + "-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
                         }
                         else
                         {
@@ -1202,7 +1201,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
 
                     if (ToEmailIds != "" && fromEmailIds != "")
                     {
-                        GeneralFunction.SendMailWithService("Short Leave Cancellation Mail From User To User - Mobile APP", MailBody.ToString(), fromEmailIds, ToEmailIds, "Short Leave Cancellation-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
+                        GeneralFunction.SendMailWithService("Short Leave Cancellation Mail From User To User - Mobile APP", MailBody, fromEmailIds, ToEmailIds, "Short Leave Cancellation-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
                     }
                     else
                     {
@@ -1210,7 +1209,7 @@ namespace PELNONO.Solbedex.App.Services.BAL
                     }
                     if (RMEmailds != "" && fromEmailIds != "")
                     {
-                        GeneralFunction.SendMailWithService("Short Leave Cancellation Mail From User To RM - Mobile APP", MailBody.ToString(), fromEmailIds, RMEmailds, "Short Leave Cancellation-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
+                        GeneralFunction.SendMailWithService("Short Leave Cancellation Mail From User To RM - Mobile APP", MailBody, fromEmailIds, RMEmailds, "Short Leave Cancellation-(BY " + GeneralFunction.GetUserName(UserNameType.AdminName, UserID) + ")", "", "");
                     }
                     else
                     {
