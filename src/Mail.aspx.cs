@@ -27,8 +27,7 @@ public class Mail_LeaveApplication
         string query = "SELECT Email_ID FROM [dbo].[Users] WHERE UID=[dbo].[GetLeaveApprover1](@UserID)";
         SqlParameter[] Param = new SqlParameter[1];
         Param[0] = new SqlParameter("@UserID", userID);
-        string EmailID = Convert.ToString(DataAccess.ExecuteScaler(query, System.Data.CommandType.Text, Param));
-        return EmailID;
+        return Convert.ToString(DataAccess.ExecuteScaler(query, System.Data.CommandType.Text, Param));
     }
 
     /// <summary>
@@ -40,8 +39,7 @@ public class Mail_LeaveApplication
         string query = "SELECT Email_ID FROM [dbo].[Users] WHERE UID=[dbo].[GetLeaveApprover2](@UserID)";
         SqlParameter[] Param = new SqlParameter[1];
         Param[0] = new SqlParameter("@UserID", userID);
-        string EmailID = Convert.ToString(DataAccess.ExecuteScaler(query, System.Data.CommandType.Text, Param));
-        return EmailID;
+        return Convert.ToString(DataAccess.ExecuteScaler(query, System.Data.CommandType.Text, Param));
     }
 
     /// <summary>
